@@ -1,0 +1,5 @@
+class BitString
+{
+    public int len;
+    public int val;
+}

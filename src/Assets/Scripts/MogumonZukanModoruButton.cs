@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// モグモン図鑑のモドルボタンに付与
+/// </summary>
+public class MogumonZukanModoruButton : GameTreeModoruButton {
+
+    private void MogumonDetailClicked(int i) {
+        MogumonZukanClicked(i);
+    }
+}

@@ -1,0 +1,708 @@
+using System;
+using System.Text;
+using System.Xml.Serialization;
+using UnityEngine;
+using Local;
+using Local.ExternalInput;
+
+// おせわシーン
+
+public class OsewaScene : LocalSceneBase  
+{
+    private enum OsewaSceneState {
+        None,
+        IdleForWait,
+
+        Initialize,
+        GaugeAnime,
+        
+        BeginEggBreaking,
+        BreakingEgg,
+        EndEggBreaking,
+        BirthMogumon,
+        
+        BeginEffect,
+        Effect,
+        EndEffect,
+        
+        WaitForTreeMap,
+        DisplayTreeMap,
+        
+        WaitForMogumonDetail,
+        CallMogumonDetail,
+        WaitForMogumonDetailEnd,
+        
+        CheckMogumonOverload,
+        
+        BeginToridasu,
+        Toridasu,
+        EndToridasu,
+        
+        WaitForToridasuDialog,
+        
+        BeginShimau,
+        Shimau,
+        EndShimau,
+        
+        BeginEating,
+        Eating,
+        EndEating,
+        
+        Gaming,
+        
+        BeginModalDialog,
+        InModalDialog,
+        EndModalDialog,
+        
+        BeginDetailDialog,
+        DetailDialog,
+        EndDetailDialog,
+        
+        BeginKamauDialog,
+        KamauDialog,
+        EndKamauDialog,
+        
+        BeginNigasuDialog,
+        NigasuDialog,
+        EndNigasuDialog,
+        
+        BeginNigasuEvent,
+        EndNigasuEvent,
+        
+        BeginNigashitaMessageDialog,
+        NigashitaMessageDialog,
+        EndNigashitaMessageDialog,
+        
+        BeginEvolution,
+        Evolution,
+        EndEvolution,
+
+        EndReizouko,
+
+        BeginLayingEggs,
+        LayingEggs,
+        EndLayingEggs,
+        
+        BeginMogumonOverload,
+        MogumonOverload,
+        EndMogumonOverload,
+
+        BeginItemResultDialog,
+
+        OnReturnFromHunting,
+        OnBeginHuntingResultWindow
+    }
+
+    private OsewaSceneState state;
+    private ApplicationData ad;
+    private UserData ud;
+    private int selectedMogumon;
+    private GameObject DialogButtons;
+    private SsSprite mogumonSprite;
+    private SsSprite mogumonEating;
+    private SsSprite mogumonLayingEggs;
+    private SsSprite mogumonRelease;
+    private SimpleTextureAPlane GaishutsuBoard;
+    private StatusWindowComponent statusWindowComponent;
+    private MogumonParameterWindowComponent mogumonParameterWindowComponent;
+    private TekuBGComponent tekuBGComponent;
+    private PagingMogumonButtonComponent pagingComponent;
+    private AppUIPlane itemTime;
+    private AppUIPlane itemOtoku;
+    private SsSprite evolutionEffect;
+    private Mogumon toEvolve;
+    private string invalidDialogMessage;
+    private AppAudioMasterComponent am;
+    private RendererSwitcher allRenderer;
+    private UnityEngine.Object objInsReizouko;
+    private GameObject gofs;
+    private GameObject gofrs;
+    private GameObject gofes;
+    private GameObject goes;
+    private GameObject goBorn;
+    private SsSprite foodSprite;
+    private SsSprite foodReturnSprite;
+    private SsSprite foodEraseSprite;
+    private SsSprite eggSprite;
+    private BornEffectComponent becEffect;
+    private string currentMogumonImagePath;
+    private string prevMogumonImagePath;
+    private int selectedFoodIndex;
+    private GameObject treemap;
+    private GameObject mogumonDetail;
+    private GameObject commonDialog;
+    private UnityEngine.Object pf;
+    private GameObject goh;
+    private GameObject effect;
+    private GameObject goChengeEffect;
+    private bool layingEggsFlag;
+    private bool evolutionFlag;
+    private Action evolutionSoundPlayer;
+
+    private void OnMenuButtonClicked(GameMenuButtonsComponent.MenuButtonState buttonState)
+    {
+        Vector3 v;
+        switch (buttonState) {
+        case GameMenuButtonsComponent.MenuButtonState.Map:
+            am.PlayButtonClick();
+            state = OsewaSceneState.None;
+            AppHelper.CallFadeOut(this, () => {
+                Application.LoadLevel("Map");
+            });
+            break;
+        case GameMenuButtonsComponent.MenuButtonState.Omise:
+            am.PlayButtonClick();
+            state = OsewaSceneState.None;
+            AppHelper.CallFadeOut(this, () => {
+                Application.LoadLevel("Omise");
+            });
+            break;
+        case GameMenuButtonsComponent.MenuButtonState.Asobikata:
+            am.PlayButtonClick();
+            var prev = state;
+            state = OsewaSceneState.IdleForWait;
+            AndroidAdMob.SetShowAds(false);
+            
+            v = new Vector3(320f, 0f, -500f);
+            var goGuide = MonoBehaviourHelper.InstantiateFromResource("Prefabs/Dialogs/GuideMenuObjects", v);
+            goGuide.GetComponent<GuideMenuComponent>().OnModoruClicked = () => {
+                this.allRenderer.TurnOn();
+                goGuide.GetComponent<Slider>().OnSlidingFinished = () => {
+                    AndroidAdMob.SetShowAds(true);
+                    MonoBehaviourHelper.DestroySafety(goGuide);
+                    LocalHelper.FindComponentInObject <GameMenuButtonsComponent>(
+                        "MenuButtons").SetButtonState(GameMenuButtonsComponent.MenuButtonState.Shiiku, 1);
+                    Resources.UnloadUnusedAssets();
+                    this.state = prev;
+                };
+                goGuide.GetComponent<Slider>().ReverseSliding();
+            };
+            goGuide.GetComponent<Slider>().OnSlidingFinished = () => {
+                goGuide.GetComponent<Slider>().OnSlidingFinished = () => {
+                };
+                this.allRenderer.TurnOff();
+            };
+            goGuide.GetComponent<Slider>().StartSliding();
+            break;
+        case GameMenuButtonsComponent.MenuButtonState.Zukan:
+            am.PlayButtonClick();
+            var prev2 = state;
+            state = OsewaSceneState.IdleForWait;
+            AndroidAdMob.SetShowAds(false);
+            v = new Vector3(320f, 0f, -500f);
+            var goDicRoot = MonoBehaviourHelper
+                .InstantiateFromResource("Prefabs/Dialogs/DictionaryRoot", v);
+            goDicRoot.GetComponent<DictionaryRootComponent>().OnModoruButton = () => {
+                this.allRenderer.TurnOn();
+                goDicRoot.GetComponent<Slider>().OnSlidingFinished = () => {
+                    MonoBehaviourHelper.DestroySafety(goDicRoot);
+                    AndroidAdMob.SetShowAds(true);
+                    LocalHelper.FindComponentInObject<GameMenuButtonsComponent>(
+                        "MenuButtons")
+                        .SetButtonState(GameMenuButtonsComponent.MenuButtonState.Shiiku, 1);
+                    Resources.UnloadUnusedAssets();
+                    this.state = prev2;
+                };
+                goDicRoot.GetComponent<Slider>().ReverseSliding();
+            };
+            goDicRoot.GetComponent<Slider>().OnSlidingFinished = () => {
+                goDicRoot.GetComponent<Slider>().OnSlidingFinished = () => {
+                };
+                this.allRenderer.TurnOff();
+            };
+            goDicRoot.GetComponent<Slider>().StartSliding();
+            break;
+        default:
+            break;
+        }
+    }
+    
+    private void OnNextPageClicked(object[] args)
+    {
+        var go = GameObject.Find("TheMogumon");
+        var ls = go.GetComponent<LoopSlider>();
+        ls.Direction = LoopSlider.LoopDirection.RightToLeft;
+        this.StartSliding(ls, 1);
+    }
+    
+    private void OnPrevPageClicked(object[] args)
+    {
+        var go = GameObject.Find("TheMogumon");
+        var ls = go.GetComponent<LoopSlider>();
+        ls.Direction = LoopSlider.LoopDirection.LeftToRight;
+        this.StartSliding(ls, -1);
+    }
+    
+    private void StartSliding(LoopSlider ls, int a)
+    {
+        am.PlayButtonClick();
+        var storeState = state;
+        state = OsewaSceneState.None;
+        ls.OnFadeOut = () => {
+            this.selectedMogumon += a;
+            if (selectedMogumon < 0) {
+                selectedMogumon = 0;
+            }
+            else if (selectedMogumon >= ud.GetMogumons()) {
+                selectedMogumon = ud.GetMogumons() - 1;
+            }
+            
+            var huntingMode = ud.GetMogumonHuntingMode(selectedMogumon);
+            if ( huntingMode == 1 || huntingMode == 2 ) {
+                SpriteStudioHelper.Disable(mogumonSprite);
+                GaishutsuBoard.SetRenderVisible(true);
+            }
+            else {
+                GaishutsuBoard.SetRenderVisible(false);
+                SpriteStudioHelper.Enable(mogumonSprite);
+            }
+        };
+        ls.OnEndSliding = () => {
+            Resources.UnloadUnusedAssets();
+            state = storeState;
+        };
+        ls.StartSliding();
+    }
+    
+    //>>> mogumonClicked
+    private void mogumonClicked(OsewaMogumonListener sender)
+    {
+        switch(state)
+        {
+        case OsewaSceneState.Gaming:
+            state = OsewaSceneState.BeginDetailDialog;
+            break;
+        case OsewaSceneState.BeginMogumonOverload:
+            state = OsewaSceneState.BeginNigasuDialog;
+            break;
+        }
+    }
+    //<<< mogumonClicked
+    
+    //>>> dialogAgechau
+    private void dialogAgechau(ReizoukoDialogButton sender)
+    {
+        am.PlayButtonClick();
+        this.Wait(.2f, () => {
+            state = OsewaSceneState.BeginEating;
+        });
+    }
+    //<<< dialogAgechau
+    
+    //>>> dialogAgenai
+    private void dialogAgenai(ReizoukoDialogButton sender)
+    {
+        am.PlayButtonClick();
+        this.Wait(.2f, () => {
+            state = OsewaSceneState.BeginShimau;
+        });
+    }
+    //<<< dialogAgenai
+    
+    //>>> reizoukoClicked
+    private void reizoukoClicked(object sender)
+    {
+        if (state != OsewaSceneState.Gaming) {
+            return;
+        }
+        objInsReizouko = UnityEngine.Object.Instantiate(LocalResourceManager.Load("Prefabs/ReizoukoRoot"));
+        objInsReizouko.name = "ReizoukoRoot";
+        
+        var rrc = LocalHelper.FindComponentInObject<ReizoukoRootComponent>("ReizoukoRoot");
+        rrc.FadeInFinished = () => {
+            rrc.FadeInFinished = () => {};
+            
+            this.allRenderer.TurnOff();
+          };
+        rrc.FadeOutBegin = () => {
+            rrc.FadeOutBegin = () => {};
+            
+            this.allRenderer.TurnOn();
+          };
+        rrc.IsReadOnly           = (ud.GetMogumonHuntingMode(selectedMogumon) != 0);
+        rrc.ReizoukoClosed       = reizoukoClosed;
+        state                    = OsewaSceneState.None;
+    }
+    //<<< reizoukoClicked
+
+    //>>> reizoukoClosed
+    private void reizoukoClosed(ReizoukoRootComponent sender)
+    {
+        this.invalidDialogMessage = String.Empty;
+        var rrc = LocalHelper.FindComponentInObject<ReizoukoRootComponent>("ReizoukoRoot");
+        
+        rrc.ResetButtons();
+        rrc.IsParameterEmpty = true;
+        
+        if (rrc.DialogResult == ReizoukoRootComponent.ReizoukoResult.Toridasu) {
+            selectedFoodIndex = sender.SelectedFoodIndex;
+            
+            /*** 満腹チェック ***/
+            if (ud.IsMogumonManpuku(selectedMogumon) && selectedFoodIndex < 70) {
+                this.invalidDialogMessage = this.ad.GetString("sceneMode01a.moguFeelFull").ReplaceSpecialChar();
+                this.state = OsewaSceneState.BeginModalDialog;
+                return;
+            }
+
+            switch (selectedFoodIndex) {
+            case 70: case 71: /*** 健康ジュースチェック ***/
+                if (ud.IsMogumonKenkokuEmpty(selectedMogumon)) {
+                    this.invalidDialogMessage = this.ad.GetString("sceneMode01a.drinkInvalid").ReplaceSpecialChar();
+                    this.state = OsewaSceneState.BeginModalDialog;
+                    return;
+                }
+                break;
+            case 72: case 73: /*** 健康エナジーチェック ***/
+                if (ud.IsMogumonKenkokuFull(selectedMogumon)) {
+                    this.invalidDialogMessage = this.ad.GetString("sceneMode01a.drinkInvalid").ReplaceSpecialChar();
+                    this.state = OsewaSceneState.BeginModalDialog;
+                    return;
+                }
+                break;
+            case 74: /*** テクエナジーチェック ***/
+                if (ud.IsMogumonEffectTime2x(selectedMogumon) ||
+                    ud.IsMogumonEffectTime4x(selectedMogumon))
+                {
+                    this.invalidDialogMessage = this.ad.GetString("sceneMode01a.drinkInvalid").ReplaceSpecialChar();
+                    this.state = OsewaSceneState.BeginModalDialog;
+                    return;
+                }
+                break;
+            case 75: /*** テクエナジーチェック ***/
+                if (ud.IsMogumonEffectTime4x(selectedMogumon)) {
+                    this.invalidDialogMessage = this.ad.GetString("sceneMode01a.drinkInvalid").ReplaceSpecialChar();
+                    this.state = OsewaSceneState.BeginModalDialog;
+                    return;
+                }
+                break;
+            case 76: /*** お得エナジーチェック ***/
+                if (ud.IsMogumonEffectItem2x(selectedMogumon) ||
+                    ud.IsMogumonEffectItem4x(selectedMogumon))
+                {
+                    this.invalidDialogMessage = this.ad.GetString("sceneMode01a.drinkInvalid").ReplaceSpecialChar();
+                    this.state = OsewaSceneState.BeginModalDialog;
+                    return;
+                }
+                break;
+            case 77: /*** お得エナジーチェック ***/
+                if (ud.IsMogumonEffectItem4x(selectedMogumon)) {
+                    this.invalidDialogMessage = this.ad.GetString("sceneMode01a.drinkInvalid").ReplaceSpecialChar();
+                    this.state = OsewaSceneState.BeginModalDialog;
+                    return;
+                }
+                break;
+            }
+
+            gofs = MonoBehaviourHelper.InstantiateFromResource("Prefabs/SpriteStudio/EffectFood");
+            gofrs = MonoBehaviourHelper.InstantiateFromResource("Prefabs/SpriteStudio/EffectFoodReturn");
+            gofes = MonoBehaviourHelper.InstantiateFromResource("Prefabs/SpriteStudio/EffectFoodErase");
+            foodSprite = gofs.GetComponent<SsSprite>();
+            foodReturnSprite = gofrs.GetComponent<SsSprite>();
+            foodEraseSprite = gofes.GetComponent<SsSprite>();
+            SpriteStudioHelper.ReserveInst(foodSprite, this, () => {
+                SpriteStudioHelper.ApplyTextureFromResource(foodSprite, ProgramData.CreateFoodResourcePath(sender.SelectedFoodIndex + 1));
+                SpriteStudioHelper.Disable(foodSprite);
+            });
+            SpriteStudioHelper.ReserveInst(foodReturnSprite, this, () => {
+                SpriteStudioHelper.ApplyTextureFromResource(foodReturnSprite, ProgramData.CreateFoodResourcePath(sender.SelectedFoodIndex + 1));
+                SpriteStudioHelper.Disable(foodReturnSprite);
+            });
+            SpriteStudioHelper.ReserveInst(foodEraseSprite, this, () => {
+                SpriteStudioHelper.ApplyTextureFromResource(foodEraseSprite, ProgramData.CreateFoodResourcePath(sender.SelectedFoodIndex + 1));
+                SpriteStudioHelper.Disable(foodEraseSprite);
+            });
+            
+            state = OsewaSceneState.BeginToridasu;
+        }
+        else {
+            
+            var om = LocalHelper.FindComponentInObject<OsewaReizoukoListener>("Reizouko");
+            om.CloseReizouko();
+            LocalHelper.FindComponentInObject<ReizoukoRootComponent>("ReizoukoRoot").IsDestroyed = true;
+            MonoBehaviourHelper.DestroySafety(objInsReizouko);
+            objInsReizouko = null;
+            state = OsewaSceneState.Gaming;
+        }
+    }
+    //<<< reizoukoClosed
+    
+    protected override void onStart()
+    {
+        base.onStart();
+        
+        SystemLanguage slang = Application.systemLanguage;
+        if( slang == SystemLanguage.Japanese ){
+            GaishutsuBoard.SetTexture2DFromResources("Drawable/Osewa/osewabg");
+        }else{
+            GaishutsuBoard.SetTexture2DFromResources("Drawable/Osewa/osewabg_us");
+        }
+
+        var gmbc = LocalHelper.FindComponentInObject<GameMenuButtonsComponent>("MenuButtons");
+        gmbc.SetButtonState(GameMenuButtonsComponent.MenuButtonState.Shiiku, 1);
+        GaishutsuBoard.SetRenderVisible(false);
+        AppHelper.CallFadeIn(this);
+    }
+    
+    private bool isGaugesMoving()
+    {
+        return this.statusWindowComponent.IsAnimating || this.tekuBGComponent.IsAnimating || this.mogumonParameterWindowComponent.IsAnimating;
+    }
+    
+    //>>> startEvent
+    private void startEvent(GamePlayingData.PlayingScene scene, Action onFinishEvent)
+    {
+        var prev = state;
+        state = OsewaSceneState.IdleForWait;
+        AndroidAdMob.SetShowAdsWithoutBG(true);
+        
+        AppHelper.CallFadeOutAndDestroy(this, () => {
+            AppHelper.GetPlayingData().IsReplayMode = true;
+            AppHelper.GetPlayingData().TargetPlayingScene = scene;
+            var v = new Vector3(0f, 0f, -300f);
+            var goScene = MonoBehaviourHelper.InstantiateFromResource("Prefabs/OpeningSceneRoot", v);
+            goScene.GetComponent<OpeningScene>().StartScene();
+            goScene.GetComponent<OpeningScene>().OnSceneFinished = () => {
+                AppHelper.CallFadeIn(this, () => {
+                    AndroidAdMob.SetShowAds(true);
+                    MonoBehaviourHelper.DestroySafety(goScene);
+                    Resources.UnloadUnusedAssets();
+                    onFinishEvent();
+                    state = prev;
+                });
+            };
+        });
+    }
+    //<<< startEvent
+    
+    //>>> EggActive
+    private void EggActive()
+    {
+        SpriteStudioHelper.Enable(eggSprite);
+        eggSprite.PlayCount = 1;
+        eggSprite.Pause();
+    }
+    //<<< EggActive
+    
+    //>>> waitForTreeMap
+    private void waitForTreeMap()
+    {
+        this.state = OsewaSceneState.WaitForTreeMap;
+    }
+    //<<< waitForTreeMap
+    
+    //>>> endTreeMap
+    private void endTreeMap(UnityEngine.MonoBehaviour sender)
+    {
+        treemap.GetComponent<Slider>().ReverseSliding();
+        state = OsewaSceneState.WaitForMogumonDetail;
+    }
+    //<<< endTreeMap
+    
+    //>>> focusMogumon
+    private void focusMogumon()
+    {
+        treemap.GetComponent<MogumonZukanScene>().SetAutoFocusMode(true, ud.GetMogumonIndex(selectedMogumon));
+        
+        treemap.GetComponent<MogumonZukanScene>().CursorTarget = ud.GetMogumonIndex(selectedMogumon);
+        treemap.GetComponent<MogumonZukanScene>().SetOverlapMode(true);
+    }
+    //<<< focusMogumon
+    
+    //>>> endDetailDialog
+    private void endDetailDialog(UnityEngine.MonoBehaviour sender)
+    {
+        mogumonDetail.GetComponent<Slider>().ReverseSliding();
+        ud.SetEventOpeningDone(true);
+        state = OsewaSceneState.WaitForMogumonDetailEnd;
+    }
+    //<<< endDetailDialog
+    
+    //>>> closeOverloadDialog
+    private void closeOverloadDialog(CommonDialogAComponent sender)
+    {
+        MonoBehaviourHelper.DestroySafety(commonDialog);
+        Resources.UnloadUnusedAssets();
+        state = OsewaSceneState.BeginMogumonOverload;
+    }
+    //<<< closeOverloadDialog
+    
+    //>>> endToridasu
+    private void endToridasu(SsSprite sprite)
+    {
+        state = OsewaSceneState.EndToridasu;
+    }
+    //<<< endToridasu
+    
+    //>>> endShimau
+    private void endShimau(SsSprite sprite)
+    {
+        state = OsewaSceneState.EndShimau;
+    }
+    //<<< endShimau
+    
+    //>>> endEating
+    private void endEating(SsSprite sprite)
+    {
+        ud.AddReizoukoItemAmount(selectedFoodIndex, -1);
+        GameFood gf = ad.GetGameFood(selectedFoodIndex + 1);
+        ud.MogumonEatsFood(selectedMogumon, gf);
+        state = OsewaSceneState.EndEating;
+    }
+    //<<< endEating
+    
+    //>>> nullAction
+    private static void nullAction() {}
+    //<<< nullAction
+    
+    //>>> shinka
+    private void shinka()
+    {
+        am.PlayEvolution();
+    }
+    
+    private void toku()
+    {
+        am.PlaySpecialEvolution();
+    }
+    //<<< shinka
+    
+    //>>> closeReizoukodaystringDialog
+    private void closeReizoukodaystringDialog(CommonDialogAComponent sender)
+    {
+        MonoBehaviourHelper.DestroySafety(commonDialog);
+        commonDialog = null;
+        Resources.UnloadUnusedAssets();
+        state = OsewaSceneState.EndReizouko;
+    }
+    //<<< closeReizoukodaystringDialog
+    
+    //>>> closeModalDialog
+    private void closeModalDialog(CommonDialogAComponent sender)
+    {
+        state = OsewaSceneState.EndModalDialog;
+    }
+    //<<< closeModalDialog
+    
+    //>>> closeDetailDialog
+    private void closeDetailDialog(CommonDialogCComponent sender)
+    {
+        state = OsewaSceneState.EndDetailDialog;
+    }
+    //<<< closeDetailDialog
+    
+    //>>> kamauStart
+    private void kamauStart(SsSprite SsSprite)
+    {
+        state = OsewaSceneState.BeginKamauDialog;
+    }
+    //<<< kamauStart
+    
+    //>>> dialogAkirameru
+    private void dialogAkirameru(CommonDialogDComponent arg)
+    {
+        state = OsewaSceneState.EndNigasuDialog;
+    }
+    //<<< dialogAkirameru
+    
+    //>>> nigasuStart
+    private void nigasuStart(SsSprite sprite)
+    {
+        am.PlayNigasu();
+        state = OsewaSceneState.BeginNigashitaMessageDialog;
+    }
+    //<<< nigasuStart
+    
+    //>>> nigasiStart
+    private void nigasiStart()
+    {
+        state = OsewaSceneState.BeginNigashitaMessageDialog;
+    }
+    //<<< nigasiStart
+    
+    //>>> EndNigashitaMessage
+    private void EndNigashitaMessage(CommonDialogAComponent sender)
+    {
+        state = OsewaSceneState.EndNigashitaMessageDialog;
+    }
+    //<<< EndNigashitaMessage
+    
+    //>>> EndKamauMessage
+    private void EndKamauMessage(CommonDialogAComponent sender)
+    {
+        state = OsewaSceneState.EndKamauDialog;
+    }
+    //<<< EndKamauMessage
+    
+    //>>> EndEvolution
+    private void EndEvolution(SsSprite sprite)
+    {
+        state = OsewaSceneState.EndEvolution;
+    }
+    //<<< EndEvolution
+    
+    //>>> OnReturnFromHunting
+    private void OnReturnFromHunting()
+    {
+        state = OsewaSceneState.WaitForTreeMap;
+    }
+    //<<< OnReturnFromHunting
+    
+    //>>> layingEggs
+    private void layingEggs()
+    {
+        am.PlayTamago();
+        goBorn = MonoBehaviourHelper.InstantiateFromResource("Prefabs/BornEffect");
+        becEffect = goBorn.GetComponent<BornEffectComponent>();
+        becEffect.OnScreenBlackOuted = () => {
+            mogumonParameterWindowComponent.SetNameAndStateVisible(false);
+            ud.SetMogumonManzoku(selectedMogumon, 0);
+            
+            Mogumon md = ad.GetMogumonData(
+                ud.GetMogumonIndex(selectedMogumon));
+            md = ad.GetMogumonData(
+                md.GetNextEggIndex(ud.IsEventFirstUnlocked()));
+            selectedMogumon = ud.AddNewMogumon(md);
+            goes = MonoBehaviourHelper.InstantiateFromResource(
+                string.Format("Prefabs/SpriteStudio/Eggs/MogumonEgg{0}", (int)(md.Index/10)+1));
+            SpriteStudioHelper.Disable(mogumonSprite);
+            SpriteStudioHelper.Disable(mogumonLayingEggs);
+            eggSprite = goes.GetComponent<SsSprite>();
+            SpriteStudioHelper.ReserveInst(eggSprite, this, () => {
+                eggSprite.PlayCount = 1;
+                eggSprite.Pause();
+            });
+        };
+        becEffect.OnScreenEnded = () => {
+            state = OsewaSceneState.EndLayingEggs;
+        };
+    }
+    //<<< layingEggs
+    
+    //>>> closeOverloadResultDialog
+    private void closeOverloadResultDialog(CommonDialogAComponent sender)
+    {
+        state = OsewaSceneState.OnBeginHuntingResultWindow;
+    }
+    //<<< closeOverloadResultDialog
+    
+    //>>> disableEndingFlag
+    private void disableEndingFlag()
+    {
+        ud.SetEndingFlag();
+    }
+    //<<< disableEndingFlag
+    
+    //>>> disableNewEggFlag
+    private void disableNewEggFlag()
+    {
+        ud.SetNewEggFlag();
+    }
+    //<<< disableNewEggFlag
+    
+    //>>> disableCompleteFlag
+    private void disableCompleteFlag()
+    {
+        ud.SetCompleteFlag();
+    }
+    //<<< disableCompleteFlag
+}

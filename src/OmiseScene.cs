@@ -1,0 +1,212 @@
+using System.Xml.Serialization;
+using Local;
+using UnityEngine;
+
+
+/// <summary>
+/// おみせ画面（レシピ本)
+/// </summary>
+public class OmiseScene : LocalSceneBase
+{
+	private enum LocalState
+	{
+		None,
+		Initialize,
+		WaitForUserSelect
+	}
+
+	private OmiseScene.LocalState state;
+
+	private UserData ud;
+
+	private ApplicationData ad;
+
+	private OmiseMainComponent omiseMain;
+
+	private TekuBGComponent tekuBGComponent;
+
+	private AppAudioMasterComponent am;
+
+	private RendererSwitcher allRenderer;
+
+    // メニューボタン関連
+    private GameMenuButtonsComponent menuButtons;
+
+	protected override void onStart()
+	{
+		menuButtons.SetButtonState(GameMenuButtonsComponent.MenuButtonState.Omise, true);
+
+		// ゲーム開始時に１回だけ実行されるプロシージャの保存
+		this.AddOnLateUpdateOnceProc(delegate
+		{
+			omiseMain.SetCurrentItems(ud.GetOmiseFoodIds());
+
+			omiseMain.SetInitialMessage();
+		});
+
+		AppHelper.CallFadeIn(this, delegate {
+
+			this.state = OmiseScene.LocalState.WaitForUserSelect;
+
+			this.omiseMain.BeginOpeningAnimetion();
+		});
+	}
+
+	void OnMenuButtonClicked(GameMenuButtonsComponent.MenuButtonState buttonState)
+	{
+		switch (buttonState)
+		{
+		case GameMenuButtonsComponent.MenuButtonState.Map:
+			am.PlayButtonClick();
+
+			this.state = OmiseScene.LocalState.None;
+
+			this.omiseMain.BeginOnExitAnimation(delegate
+			{
+				AppHelper.CallFadeOut(this, delegate
+				{
+					Resources.UnloadUnusedAssets();
+					Application.LoadLevel("Map");
+				});
+			});
+			break;
+
+		case GameMenuButtonsComponent.MenuButtonState.Shiiku:
+			am.PlayButtonClick();
+
+			this.state = OmiseScene.LocalState.None;
+
+			this.omiseMain.BeginOnExitAnimation(delegate
+			{
+				AppHelper.CallFadeOut(this, delegate
+				{
+					Resources.UnloadUnusedAssets();
+					Application.LoadLevel("Osewa");
+				});
+			});
+			break;
+
+		case GameMenuButtonsComponent.MenuButtonState.Asobikata:
+			am.PlayButtonClick();
+
+			var prev = this.state;
+
+			this.state = OmiseScene.LocalState.None;
+
+			AndroidAdMob.SetShowAds(false);
+
+			var guidePositionOffset = new Vector3(320f, 0f, -500f);
+
+			var goGuide = MonoBehaviourHelper.InstantiateFromResource(
+				"Prefabs/Dialogs/GuideMenuObjects",
+				guidePositionOffset);
+
+			goGuide.GetComponent<GuideMenuComponent>().OnModoruClicked = delegate
+			{
+				this.allRenderer.TurnOn();
+
+				goGuide.GetComponent<Slider>().OnSlidingFinished = delegate
+				{
+					AndroidAdMob.SetShowAds(true);
+
+					MonoBehaviourHelper.DestroySafety (goGuide);
+
+					this.menuButtons.SetButtonState(GameMenuButtonsComponent.MenuButtonState.Omise, true);
+					
+					Resources.UnloadUnusedAssets();
+
+					this.state = prev;
+
+				};
+				goGuide.GetComponent<Slider>().ReverseSliding();
+			};
+
+			goGuide.GetComponent<Slider>().OnSlidingFinished = delegate
+			{
+				goGuide.GetComponent<Slider>().OnSlidingFinished = delegate
+				{
+				};
+				this.allRenderer.TurnOff();
+			};
+			goGuide.GetComponent<Slider>().StartSliding();
+			break;
+
+		case GameMenuButtonsComponent.MenuButtonState.Zukan:
+			am.PlayButtonClick();
+
+			var prev2 = this.state;
+
+			this.state = OmiseScene.LocalState.None;
+
+			AndroidAdMob.SetShowAds(false);
+
+			var zanPositionOffset1 = new Vector3(320f, 0f, -500f);
+
+			var goDicRoot = MonoBehaviourHelper.InstantiateFromResource(
+				"Prefabs/Dialogs/DictionaryRoot",
+				zanPositionOffset1);
+
+			goDicRoot.GetComponent<DictionaryRootComponent>().OnModoruButton = delegate
+			{
+				this.allRenderer.TurnOn();
+
+				goDicRoot.GetComponent<Slider>().OnSlidingFinished = delegate
+				{
+					MonoBehaviourHelper.DestroySafety(goDicRoot);
+
+					AndroidAdMob.SetShowAds(true);
+
+					this.menuButtons.SetButtonState(GameMenuButtonsComponent.MenuButtonState.Omise, true);
+
+					Resources.UnloadUnusedAssets();
+
+					this.state = prev2;
+				};
+
+				goDicRoot.GetComponent<Slider>().ReverseSliding();
+			};
+
+			goDicRoot.GetComponent<Slider>().OnSlidingFinished = delegate
+			{
+				goDicRoot.GetComponent<Slider>().OnSlidingFinished = delegate
+				{
+				};
+				this.allRenderer.TurnOff();
+			};
+			goDicRoot.GetComponent<Slider>().StartSliding();
+			break;
+		}
+	}
+
+	protected override void onUpdate()
+	{
+		base.onUpdate();
+
+		switch (state)
+		{
+		case OmiseScene.LocalState.Initialize:
+		{
+			Resources.UnloadUnusedAssets();
+
+			state = OmiseScene.LocalState.None;
+		}
+		break;
+
+		case OmiseScene.LocalState.WaitForUserSelect:
+			// 料理おばちゃんが喋ってない間だけ走る
+			if (this.omiseMain.IsObachanSpeaking == false)
+			{
+                SceneHelper.MouseProcess(this);
+				SceneHelper.MouseProcess(this, "OmiseItemClicked");
+
+                if (LocalSceneBase.CheckBackKeyDownOnce())
+                {
+                    this.LoadToTitle();
+                }
+			}
+			break;
+		}
+
+		this.tekuBGComponent.Teku = (int)ud.GetTeku();
+	}
+}

@@ -1,0 +1,50 @@
+using System;
+using UnityEngine;
+using Local;
+using LocalEntity;
+using LocalDelegate;
+using Math = Local.LocalMath;
+using Application = UnityEngine.Application;
+using EntityModel;
+using LocalTran = Local.SQLiteRunner.Transaction;
+
+public class OsewaReizoukoListener : MonoBehaviour {
+	public LocalHandler ButtonClicked = sender => { };
+	private bool clicked;
+	private AppAudioMasterComponent am;
+	
+	void Awake() {
+		am = AppAudioMasterComponent.TryLoad();
+		clicked = false;
+	}
+	
+	public void CloseReizouko() {
+		if (!clicked) return;
+		am.PlayReizoukoClose();
+		GetComponent<AppUIPlane>().Parts = AppUIPlane.AppUIName.ReizouClose;
+		GetComponent<AppUIPlane>().ApplyCore();
+		var pos = transform.localPosition;
+		pos.x += 4f;
+		transform.localPosition = pos;
+		clicked = false;
+	}
+	
+	private void proc() {
+		var rrc = LocalHelper.FindComponentInObject<ReizoukoRootComponent>("ReizoukoRoot");
+		rrc.ResetButtons();
+		MonoBehaviourHelper.Wait(this, 0.1f, () => { rrc.IsAnimationActive = true; });
+	}
+	
+	public void Clicked(int i) {
+		if (clicked) return;
+		am.PlayReizoukoOpen();
+		ButtonClicked(this);
+		GetComponent<AppUIPlane>().Parts = AppUIPlane.AppUIName.ReizouOpen;
+		GetComponent<AppUIPlane>().ApplyCore();
+		var pos = transform.localPosition;
+		pos.x -= 4f;
+		transform.localPosition = pos;
+		clicked = true;
+		proc();
+	}
+}
