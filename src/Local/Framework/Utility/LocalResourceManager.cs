@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public static class LocalResourceManager {
+	public static Object Load(string path) {
+		return Resources.Load(path);
+	}
+}
