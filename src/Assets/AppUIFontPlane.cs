@@ -37,7 +37,9 @@ public class AppUIFontPlane : ImageFontTexturePlane{
 		Orange1_16x16,
 		Gray1_16x16,
 		Black2_8x8,
-		White2_8x12
+		White2_8x12,
+		Small,
+		Normal
 	}
 	
 	
@@ -148,12 +150,32 @@ public class AppUIFontPlane : ImageFontTexturePlane{
 		info_white2_8x12.Add('8', p.createInfo(OFFSETX + 128, 192, 8, 12));
 		info_white2_8x12.Add('9', p.createInfo(OFFSETX + 144, 192, 8, 12));
 		
+		/* small 8x16/16 */
+		var info_small = new System.Collections.Hashtable();
+		
+		OFFSETX = 4F;
+		for(int i = 0; i < 10; i++){
+			info_small.Add((char)('0' + i), p.createInfo(OFFSETX + 16*i, 168, 8, 16));
+		}
+		info_small.Add('X', p.createInfo(320, 64, 40, 16));
+		
+		/* normal 12x16/16 */
+		var info_normal = new System.Collections.Hashtable();
+		
+		OFFSETX = 2F;
+		for(int i = 0; i < 10; i++){
+			info_normal.Add((char)('0' + i), p.createInfo(OFFSETX + 160 + 16*i, 144, 12, 16));
+		}
+		info_normal.Add('X', p.createInfo(320, 64, 40, 16));
+		
 		dic.Add(AppUIFontType.White1_8x16, info_white1_8x16);
 		dic.Add(AppUIFontType.Black1_8x16, info_black1_8x16);
 		dic.Add(AppUIFontType.Black2_8x8, info_black2_8x8);
 		dic.Add(AppUIFontType.Orange1_16x16, info_orange1_16x16);
 		dic.Add(AppUIFontType.Gray1_16x16, info_gray1_16x16);
 		dic.Add(AppUIFontType.White2_8x12, info_white2_8x12);
+		dic.Add(AppUIFontType.Small, info_small);
+		dic.Add(AppUIFontType.Normal, info_normal);
 	}
 	
 	protected override ImageFontCharInfo getUVInfo (char c){

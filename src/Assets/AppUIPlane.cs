@@ -64,6 +64,12 @@ public class AppUIPlane : SimpleTextureAPlane {
 		info.Add(AppUIName.ManpukuGauge, new TextureInfo(0, 288, 120, 8));
 		info.Add(AppUIName.ManzokuGauge, new TextureInfo(0, 304, 200, 8));
 		info.Add(AppUIName.TopBottomMargin, new TextureInfo(0, 464, 320, 48));
+		info.Add(AppUIName.Health, new TextureInfo(120, 216, 56, 24));
+		info.Add(AppUIName.UnHealth, new TextureInfo(120, 240, 56, 24));
+		info.Add(AppUIName.AgechauSH, new TextureInfo(256, 304, 128, 56));
+		info.Add(AppUIName.AgechauST, new TextureInfo(384, 304, 128, 56));
+		info.Add(AppUIName.MrOGoHide, new TextureInfo(176, 216, 56, 24));
+		info.Add(AppUIName.MsOGoHide, new TextureInfo(176, 240, 56, 24));
 	}
 	
 	public enum AppUIName{
@@ -110,6 +116,12 @@ public class AppUIPlane : SimpleTextureAPlane {
 		ButtonOmiseB = 39,
 		ButtonZukanB = 40,
 		ButtonGuideB = 41,
+		Health = 42,
+		UnHealth = 43,
+		AgechauSH = 44,
+		AgechauST = 45,
+		MrOGoHide = 46,
+		MsOGoHide = 47,
 	}
 	
 	public AppUIName Parts = AppUIName.None;

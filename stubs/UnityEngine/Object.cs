@@ -57,6 +57,18 @@ namespace UnityEngine {
 			if (go != null) go.transform.root.gameObject.keptOnLoad = true;
 		}
 
+		/// <summary>The components of that type on the scene's active objects.</summary>
+		public static Object[] FindObjectsOfType(Type type) {
+			var found = new List<Object>();
+			foreach (GameObject go in Engine.SceneObjects()) {
+				if (!go.activeInHierarchy) continue;
+				foreach (Component c in go.components) {
+					if (type.IsInstanceOfType(c) && !c.destroyed) found.Add(c);
+				}
+			}
+			return found.ToArray();
+		}
+
 		internal Object ShallowCopy() {
 			Object copy = (Object)MemberwiseClone();
 			typeof(Object).GetField("instanceId", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(copy, ++nextInstanceId);

@@ -61,7 +61,6 @@ namespace UnityEngine {
 		internal static void Reset() {
 			time = 0f;
 			deltaTime = 0f;
-			frameCount = 0;
 			timeScale = 1f;
 		}
 

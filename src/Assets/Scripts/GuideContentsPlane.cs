@@ -34,6 +34,7 @@ public class GuideContentsPlane : SimpleTextureAPlane {
     }
 
     protected override Mesh CreateMeshForCollider() {
+        if (forCollider == null) forCollider = new Mesh();
         Mesh mesh = forCollider;
         Vector3[] vertices = new Vector3[] {
             new Vector3(InputFieldLeft, InputFieldBottom, 0),

@@ -1,12 +1,8 @@
 using System;
 using UnityEngine;
 using Local;
-using LocalEntity;
 using LocalDelegate;
-using Math = Local.LocalMath;
 using Application = UnityEngine.Application;
-using EntityModel;
-using LocalTran = Local.SQLiteRunner.Transaction;
 
 public class OsewaReizoukoListener : MonoBehaviour {
 	public LocalHandler ButtonClicked = sender => { };

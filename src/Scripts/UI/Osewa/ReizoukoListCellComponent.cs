@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 using Local;
-using LocalEntity;
-using Math = Local.LocalMath;
 using Application = UnityEngine.Application;
 
 public class ReizoukoListCellComponent : MonoBehaviour {

@@ -1,0 +1,3 @@
+namespace LocalDelegate {
+	public delegate void LocalHandler(object sender);
+}
