@@ -39,6 +39,24 @@ public class SellSelectAmountComponent : MonoBehaviour
 		this.onUranai(null);
 	}
 
+	void Awake ()
+	{
+		this.itemIcon = this.FindChildComponentRecursively<SimpleTextureAPlane>("SellAmountItemIcon");
+		this.itemName = this.FindChildComponentRecursively<TextMesh>("SellAmountItemName");
+		this.itemType = this.FindChildComponentRecursively<TextMesh>("SellAmountItemType");
+		this.itemDesc = this.FindChildComponentRecursively<TextMesh>("SellAmountItemDesc");
+		this.cursor = this.FindChildComponentRecursively<SimpleAlphaTextureAPlane>("Cursor");
+		this.left = this.FindChildComponentRecursively<SimpleAlphaPlane>("SellAmountBarLeft");
+		this.right = this.FindChildComponentRecursively<SimpleAlphaPlane>("SellAmountBarRight");
+		this.amount = this.FindChildComponentRecursively<TextMesh>("SellAmount");
+		this.totalTeku = this.FindChildComponentRecursively<TextMesh>("SellAmountTotalTeku");
+		this.message = this.FindChildComponentRecursively<TextMesh>("SellAmountMessage");
+		this.buttonUranai = this.FindChildComponentRecursively<SimpleAlphaTextureAPlane>("SellAmountButtonUranai");
+		this.buttonUcchau = this.FindChildComponentRecursively<SimpleAlphaTextureAPlane>("SellAmountButtonUcchau");
+		this.tekuBG = this.FindChildComponentRecursively<TekuBGComponent>("TekuBG");
+		this.ls = LocalState.UserInput;
+	}
+
 	// Use this for initialization
 	void Start ()
 	{
