@@ -17,6 +17,12 @@ public class GameMapMogumonPagerComponent : MonoBehaviour
 		Local.MonoBehaviourHelper.SetRenderVisible(this.nextButton, next);
 	}
 
+	private void Awake ()
+	{
+		nextButton = Local.MonoBehaviourHelper.FindChildComponentRecursively<AppUIAlphaPlane> (this, "MogumonNext");
+		prevButton = Local.MonoBehaviourHelper.FindChildComponentRecursively<AppUIAlphaPlane> (this, "MogumonPrev");
+	}
+
 	// Use this for initialization
 	private void Start ()
 	{

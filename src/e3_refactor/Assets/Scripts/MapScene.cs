@@ -117,7 +117,7 @@ public class MapScene: LocalSceneBase
 		mogumonSlider.StartSliding();
 	}
 
-    void onMenuButtonClicked(GameMenuButtonsComponent.MenuButtonState buttonState) {
+    void OnMenuButtonClicked(GameMenuButtonsComponent.MenuButtonState buttonState) {
         switch (buttonState) {
           case GameMenuButtonsComponent.MenuButtonState.Shiiku:
             am.PlayButtonClick();
@@ -187,6 +187,72 @@ public class MapScene: LocalSceneBase
             break;
         }
     }
+
+	protected override void onAwake() {
+		base.onAwake();
+		ud = AppHelper.GetUserData();
+		ad = AppHelper.GetApplicationData();
+		am = AppAudioMasterComponent.TryLoad();
+
+		tekuBGComponent = LocalHelper.FindComponentInObject<TekuBGComponent>("TekuBG");
+		statusWindow = LocalHelper.FindComponentInObject<StatusWindowComponent>("StatusWindow");
+		mogumonName = LocalHelper.FindComponentInObject<SimpleTextureAPlane>("MogumonName");
+		mogumonIcon = LocalHelper.FindComponentInObject<SimpleTextureAPlane>("MogumonIcon");
+		mogumonStatus = LocalHelper.FindComponentInObject<AppUIPlane>("MogumonStatus");
+		mainBG = LocalHelper.FindComponentInObject<GameMapMainBGComponent>("MapMainBG");
+		infoBGMenu = LocalHelper.FindComponentInObject<GameMapMogumonInfoComponent>("BGInfoMenu");
+		infoBGMogumon = LocalHelper.FindComponentInObject<GameMapMogumonStatusInfoComponent>("BGInfoMogumon");
+		pager = LocalHelper.FindComponentInObject<GameMapMogumonPagerComponent>("BGInfoMogumon");
+		mogumonSlider = LocalHelper.FindComponentInObject<LoopSlider>("TheMogumon");
+		itemTime = LocalHelper.FindComponentInObject<AppUIPlane>("ItemTime");
+		itemOtoku = LocalHelper.FindComponentInObject<AppUIPlane>("ItemOtoku");
+		message = LocalHelper.FindComponentInObject<TextMesh>("Message");
+		allRenderer = new RendererSwitcher();
+
+		pager.OnNextButtonClicked = onNextButtonClicked;
+		pager.OnPrevButtonClicked = onPrevButtonClicked;
+
+		selectedMogumon = ud.GetSelectedMogumon();
+		state = LocalState.Initial;
+	}
+
+	/// <summary>
+	/// 場所が押された（場所ごとの MouseEventListener が "PlaceClicked" で place を渡す）
+	/// </summary>
+	void OnPlaceClicked(int place) {
+		MapPlaceDataEntry entry = ad.MapData.Entries[place];
+		am.PlayButtonClick();
+		requiredManpuku = entry.requiredManpuku;
+
+		goMapInfoDialog = MonoBehaviourHelper.InstantiateFromResource("Prefabs/Dialogs/MapInfoDialog");
+		mapinfo = goMapInfoDialog.GetComponent<MapInfoDialogComponent>();
+		mapinfo.SetTargetDestination(place, ud.GetMogumonItemEffect(selectedMogumon));
+		infoBGMenu.StartMovingDown();
+		infoBGMogumon.StartMovingDown();
+
+		mapinfo.DialogStartClosing = () => {
+			state = LocalState.None;
+			infoBGMenu.StartMovingUp();
+			infoBGMogumon.StartMovingUp();
+		};
+		mapinfo.OnDialogClosed = () => {
+			if (mapinfo.DialogResult == MapInfoDialogComponent.MapInfoDialogResult.Iku) {
+				ud.SetMogumonHuntingMode(selectedMogumon, place, entry);
+				ud.SetMogumonHuntingItems(selectedMogumon, ad.GetMogumonData(ud.GetMogumonIndex(selectedMogumon)), entry.mapItems);
+				state = LocalState.BeginWalkingMogumon;
+			}
+			else {
+				state = LocalState.SelectingDestination;
+			}
+			goMapInfoDialog.DestroySafety();
+			goMapInfoDialog = null;
+			mapinfo = null;
+			commonDialog.DestroySafety();
+			commonDialog = null;
+			Resources.UnloadUnusedAssets();
+		};
+		state = LocalState.MapInfoDialog;
+	}
 
 	protected override void onStart() {
         base.onStart();

@@ -33,6 +33,17 @@ public class HuntingCollectItemEntryComponent : MonoBehaviour {
 		IntTeku = 0;
 	}
 
+	public void SetEntryItem(int id) {
+		var item = ad.GetGameItem(id);
+		ItemId = id;
+		IntTeku = item.ItemTeku;
+		icon.SourceImageTop = (item.ImageId - 1) / 8 * 32;
+		icon.SourceImageLeft = (item.ImageId - 1) % 8 * 32;
+		itemName.text = item.Name;
+		teku.text = string.Format(ad.GetString("mode00DispatchView.teku"), item.ItemTeku);
+		checkBox.text = checkState ? checkChar : string.Empty;
+	}
+
 	void Awake() {
 		checkState = true;
 		ad = AppHelper.GetApplicationData();
@@ -118,6 +129,20 @@ public class HuntingCollectDialogComponent : MonoBehaviour {
 			ent4.AlphaValue = value;
 			ent5.AlphaValue = value;
 		}
+	}
+
+	void Awake() {
+		thisBG = GetComponent<SimpleAlphaTextureAPlane>();
+		destination = Local.MonoBehaviourHelper.FindChildComponentRecursively<SimpleAlphaTextureAPlane>(this, "HuntingCollectDialogDestination");
+		dialogButton = Local.MonoBehaviourHelper.FindChildComponentRecursively<SimpleAlphaTextureAPlane>(this, "HuntingCollectDialogButton");
+		totalTeku = Local.MonoBehaviourHelper.FindChildComponentRecursively<TextMesh>(this, "HuntingCollectTotalTeku");
+		dialogMessage = Local.MonoBehaviourHelper.FindChildComponentRecursively<TextMesh>(this, "HuntingCollectDialogMessage");
+		ent1 = Local.MonoBehaviourHelper.FindChildComponentRecursively<HuntingCollectItemEntryComponent>(this, "HuntingCollectItem1");
+		ent2 = Local.MonoBehaviourHelper.FindChildComponentRecursively<HuntingCollectItemEntryComponent>(this, "HuntingCollectItem2");
+		ent3 = Local.MonoBehaviourHelper.FindChildComponentRecursively<HuntingCollectItemEntryComponent>(this, "HuntingCollectItem3");
+		ent4 = Local.MonoBehaviourHelper.FindChildComponentRecursively<HuntingCollectItemEntryComponent>(this, "HuntingCollectItem4");
+		ent5 = Local.MonoBehaviourHelper.FindChildComponentRecursively<HuntingCollectItemEntryComponent>(this, "HuntingCollectItem5");
+		list = new HuntingCollectItemEntryComponent[] { ent1, ent2, ent3, ent4, ent5 };
 	}
 
 	// Use this for initialization
