@@ -32,9 +32,29 @@ public class OmiseScene : LocalSceneBase
     // メニューボタン関連
     private GameMenuButtonsComponent menuButtons;
 
+	protected override void onAwake()
+	{
+		this.ud = AppHelper.GetUserData();
+		this.ad = AppHelper.GetApplicationData();
+		this.am = AppAudioMasterComponent.TryLoad();
+		this.omiseMain = GameObject.Find("OmiseMain").GetComponent<OmiseMainComponent>();
+		this.tekuBGComponent = GameObject.Find("TekuBG").GetComponent<TekuBGComponent>();
+		this.menuButtons = GameObject.Find("MenuButtons").GetComponent<GameMenuButtonsComponent>();
+		this.allRenderer = new RendererSwitcher();
+
+		// 修行場の品物を売って決まった品揃えのあいさつ (引き直しで消える前に読む)
+		this.omiseMain.SetSpecialItemEffectForInitMessage(ud.GetSpecialItemEffect());
+		this.ud.SetOmiseFoodItems(ad);
+
+		this.state = OmiseScene.LocalState.Initialize;
+	}
+
 	protected override void onStart()
 	{
-		menuButtons.SetButtonState(GameMenuButtonsComponent.MenuButtonState.Omise, true);
+		menuButtons.SetButtonState(GameMenuButtonsComponent.MenuButtonState.Omise, 1);
+
+		// 徳の表示は所持徳から (TekuBG の Awake の後で)
+		this.tekuBGComponent.SetInitialTeku(ud.GetTeku());
 
 		// ゲーム開始時に１回だけ実行されるプロシージャの保存
 		this.AddOnLateUpdateOnceProc(delegate
@@ -111,7 +131,7 @@ public class OmiseScene : LocalSceneBase
 
 					MonoBehaviourHelper.DestroySafety (goGuide);
 
-					this.menuButtons.SetButtonState(GameMenuButtonsComponent.MenuButtonState.Omise, true);
+					this.menuButtons.SetButtonState(GameMenuButtonsComponent.MenuButtonState.Omise, 1);
 					
 					Resources.UnloadUnusedAssets();
 
@@ -156,7 +176,7 @@ public class OmiseScene : LocalSceneBase
 
 					AndroidAdMob.SetShowAds(true);
 
-					this.menuButtons.SetButtonState(GameMenuButtonsComponent.MenuButtonState.Omise, true);
+					this.menuButtons.SetButtonState(GameMenuButtonsComponent.MenuButtonState.Omise, 1);
 
 					Resources.UnloadUnusedAssets();
 

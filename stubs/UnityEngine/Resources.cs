@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Resources and the assets it gives (Unity 4): `<dataPath>/Resources/<path>.<ext>`:
 // .txt/.xml/.bytes as a TextAsset, .png as a Texture2D (its size read from the PNG header),
-// .prefab as a prefab read from JSON (see DESIGN.md "Prefabs"). A missing asset gives null.
+// .prefab as a prefab read from JSON (see DESIGN.md "Prefabs"), .asset as an asset of the type asked for
+// (its fields as JSON). A missing asset gives null.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -58,14 +59,14 @@ namespace UnityEngine {
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
 
 		public static Object Load(string path, Type type) {
-			Object asset = LoadAsset(path);
+			Object asset = LoadAsset(path, type);
 			if (asset is GameObject go && typeof(Component).IsAssignableFrom(type)) return go.GetComponent(type);
 			return type.IsInstanceOfType(asset) ? asset : null;
 		}
 
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
 
-		static Object LoadAsset(string path) {
+		static Object LoadAsset(string path, Type type) {
 			if (cache.TryGetValue(path, out Object cached)) return cached;
 			string basePath = Path.Combine(Application.dataPath, "Resources", path);
 			Object asset = null;
@@ -74,6 +75,9 @@ namespace UnityEngine {
 			} else if (File.Exists(basePath + ".png")) {
 				byte[] png = File.ReadAllBytes(basePath + ".png");
 				asset = new Texture2D(ReadBigEndian(png, 16), ReadBigEndian(png, 20));
+			} else if (File.Exists(basePath + ".asset")) {
+				// An asset of the type asked for (such as an SsAnimation): its fields by name, as JSON.
+				asset = PrefabReader.ReadAsset(File.ReadAllText(basePath + ".asset"), type);
 			} else {
 				string file = textExtensions.Select(e => basePath + e).FirstOrDefault(File.Exists);
 				if (file != null) asset = new TextAsset(File.ReadAllBytes(file));
@@ -131,6 +135,10 @@ namespace UnityEngine {
 			return go;
 		}
 
+		internal static Object ReadAsset(string json, Type type) {
+			using (JsonDocument doc = JsonDocument.Parse(json)) return (Object)Convert(doc.RootElement, type, null);
+		}
+
 		static Type FindType(string name) {
 			if (types.TryGetValue(name, out Type found)) return found;
 			found = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => {
@@ -180,6 +188,15 @@ namespace UnityEngine {
 				var list = (IList)Activator.CreateInstance(type);
 				foreach (JsonElement item in e.EnumerateArray()) list.Add(Convert(item, type.GetGenericArguments()[0], root));
 				return list;
+			}
+			if (typeof(Object).IsAssignableFrom(type) && e.ValueKind == JsonValueKind.Object) {
+				// An asset written inline (such as an SsAnimation): its fields by name.
+				object asset = Activator.CreateInstance(type, true);
+				foreach (JsonProperty p in e.EnumerateObject()) {
+					FieldInfo f = type.GetField(p.Name);
+					f.SetValue(asset, Convert(p.Value, f.FieldType, root));
+				}
+				return asset;
 			}
 			if (typeof(Object).IsAssignableFrom(type)) {
 				string reference = e.GetString();

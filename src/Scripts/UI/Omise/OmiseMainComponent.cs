@@ -2,10 +2,8 @@ using System;
 using UnityEngine;
 using Local;
 using LocalDelegate;
-using Math = Local.LocalMath;
 using Application = UnityEngine.Application;
 using Object = UnityEngine.Object;
-using LocalEntity;
 
 public class OmiseMainComponent : MonoBehaviour {
 	private ApplicationData ad; private UserData ud;
@@ -208,6 +206,36 @@ public class OmiseMainComponent : MonoBehaviour {
 		IsObachanSpeaking = false;
 	}
 	#endregion
+	
+	void Awake() {
+		ad = AppHelper.GetApplicationData();
+		ud = AppHelper.GetUserData();
+		am = AppAudioMasterComponent.TryLoad();
+		defaultMessage = MonoBehaviourHelper.FindChildComponentRecursively<SimpleTextureAPlane>(this, "DefaultMessage");
+		obachanMessage = MonoBehaviourHelper.FindChildComponentRecursively<TextMesh>(this, "ObachanMessage");
+		food1 = MonoBehaviourHelper.FindChildComponentRecursively<SimpleTextureAPlane>(this, "Food1");
+		food2 = MonoBehaviourHelper.FindChildComponentRecursively<SimpleTextureAPlane>(this, "Food2");
+		food3 = MonoBehaviourHelper.FindChildComponentRecursively<SimpleTextureAPlane>(this, "Food3");
+		food4 = MonoBehaviourHelper.FindChildComponentRecursively<SimpleTextureAPlane>(this, "Food4");
+		food5 = MonoBehaviourHelper.FindChildComponentRecursively<SimpleTextureAPlane>(this, "Food5");
+		foods = new SimpleTextureAPlane[] { food1, food2, food3, food4, food5 };
+		foodTargetIcon = MonoBehaviourHelper.FindChildComponentRecursively<SimpleTextureAPlane>(this, "FoodTargetIcon");
+		foodTargetExp = MonoBehaviourHelper.FindChildComponentRecursively<SimpleTextureAPlane>(this, "FoodTargetExp");
+		foodTargetName = MonoBehaviourHelper.FindChildComponentRecursively<SimpleTextureAPlane>(this, "FoodTargetName");
+		foodHome = MonoBehaviourHelper.FindChildComponentRecursively<AppUIFontPlane>(this, "FoodHome");
+		foodRich = MonoBehaviourHelper.FindChildComponentRecursively<AppUIFontPlane>(this, "FoodRich");
+		foodSlim = MonoBehaviourHelper.FindChildComponentRecursively<AppUIFontPlane>(this, "FoodSlim");
+		foodSpicy = MonoBehaviourHelper.FindChildComponentRecursively<AppUIFontPlane>(this, "FoodSpicy");
+		foodStamina = MonoBehaviourHelper.FindChildComponentRecursively<AppUIFontPlane>(this, "FoodStamina");
+		foodSweet = MonoBehaviourHelper.FindChildComponentRecursively<AppUIFontPlane>(this, "FoodSweet");
+		foodTeku = MonoBehaviourHelper.FindChildComponentRecursively<AppUIFontPlane>(this, "FoodTeku");
+		foodManzoku = MonoBehaviourHelper.FindChildComponentRecursively<AppUIStarPlane>(this, "FoodManzoku");
+		kacchau = MonoBehaviourHelper.FindChildComponentRecursively<AppUIPlane>(this, "Kacchau");
+		theObachan = MonoBehaviourHelper.FindChildComponentRecursively<SsSprite>(this, "Obachan");
+		// おばちゃんのアニメーション: 1 待機 (ループ), 2 おしゃべり
+		obaAnime1 = Resources.Load("SpriteStudio/Omise/obachan1", typeof(SsAnimation)) as SsAnimation;
+		obaAnime2 = Resources.Load("SpriteStudio/Omise/obachan2", typeof(SsAnimation)) as SsAnimation;
+	}
 	
 	void Start() {
 		Texture2D tex;
