@@ -36,6 +36,13 @@ public class DicMogumonListRootComponent : MonoBehaviour
 				OnModoruClicked ();
 		}
 
+		private void Awake ()
+		{
+				dc = new Local.DelayCounter (6, 3);
+				htMogu = new Hashtable ();
+				state = LocalState.OnDialog;
+		}
+
 		// Use this for initialization
 		private void Start ()
 		{

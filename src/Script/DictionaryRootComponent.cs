@@ -58,6 +58,21 @@ public class DictionaryRootComponent : MonoBehaviour
 				};
 		}
 
+		private void Awake ()
+		{
+				complete = Local.MonoBehaviourHelper.FindChildComponentRecursively<SimpleTextureAPlane> (this, "CompleteButton");
+				ending = Local.MonoBehaviourHelper.FindChildComponentRecursively<SimpleTextureAPlane> (this, "EndingButton");
+				modoru = Local.MonoBehaviourHelper.FindChildComponentRecursively<SimpleTextureAPlane> (this, "ModoruButton");
+				mogumonZukan = Local.MonoBehaviourHelper.FindChildComponentRecursively<SimpleTextureAPlane> (this, "MogumonZukanButton");
+				newEgg = Local.MonoBehaviourHelper.FindChildComponentRecursively<SimpleTextureAPlane> (this, "NewEggButton");
+				opening = Local.MonoBehaviourHelper.FindChildComponentRecursively<SimpleTextureAPlane> (this, "OpeningButton");
+				tabemonoZukan = Local.MonoBehaviourHelper.FindChildComponentRecursively<SimpleTextureAPlane> (this, "TabemonoZukanButton");
+				thisSlider = GetComponent<Slider> ();
+				am = AppAudioMasterComponent.TryLoad ();
+				ud = AppHelper.GetUserData ();
+				state = LocalState.OnDialog;
+		}
+
 		// Use this for initialization
 		private void Start ()
 		{

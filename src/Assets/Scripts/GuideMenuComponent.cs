@@ -33,6 +33,10 @@ public class GuideMenuComponent : MonoBehaviour {
         OnModoruClicked();
     }
 
+    void Awake() {
+        state = LocalState.Menu;
+    }
+
     void Update() {
         if (state != LocalState.Menu) {
             return;

@@ -34,6 +34,56 @@ public class FoodDictionaryListPlane : MonoBehaviour
 		OnDialog,
 	}
 
+	void Awake ()
+	{
+		this.slider = this.transform.parent.GetComponent<Slider>();
+		this.app = AppHelper.GetApplicationData();
+		this.user = AppHelper.GetUserData();
+
+		// 入力範囲の当たり
+		this.meshForCollider = new Mesh();
+		this.meshForCollider.vertices = new Vector3[] {
+			new Vector3(InputFieldLeft, InputFieldBottom, 0.0f),
+			new Vector3(InputFieldRight, InputFieldBottom, 0.0f),
+			new Vector3(InputFieldLeft, InputFieldTop, 0.0f),
+			new Vector3(InputFieldRight, InputFieldTop, 0.0f)
+		};
+		this.meshForCollider.triangles = new int[] { 0, 2, 1, 2, 3, 1 };
+		GetComponent<MeshCollider>().sharedMesh = this.meshForCollider;
+
+		// たべもの 1..78 のセル: 見つけたものは名前とアイコン、ほかは空欄
+		this.cellList = new ArrayList();
+		this.htCells = new Hashtable();
+		this.root = new GameObject("cellRootTmp");
+		this.root.transform.position = this.transform.position;
+		this.root.transform.parent = this.transform;
+		GameObject template = Local.MonoBehaviourHelper.FindRecursively(this, "TabemonoListCell");
+		float posy = 166.0f;
+		for (int i = 1; i <= 78; i++) {
+			GameObject go = Instantiate(template) as GameObject;
+			FoodListCell cell = go.GetComponent<FoodListCell>();
+			if (this.user.IsFoodDiscovered(i)) {
+				cell.FoodName = this.app.GetGameFood(i).Name;
+				cell.SetFoodIconIndex(i);
+				this.htCells.Add(go, i);
+			} else {
+				cell.EmptyFlag = true;
+				cell.ClearContents();
+				go.transform.Find("TabemonoCellBody").GetComponent<MeshCollider>().enabled = false;
+			}
+			cell.ActiveFlag = true;
+			go.transform.position = this.root.transform.position;
+			go.transform.parent = this.root.transform;
+			go.transform.Translate(0.0f, posy, 50.0f);
+			this.cellList.Add(go);
+			posy -= 44.0f;
+		}
+		Destroy(template);
+		this.topCell = this.cellList[0] as GameObject;
+		this.bottomCell = this.cellList[this.cellList.Count - 1] as GameObject;
+		this.state = LocalState.OnDialog;
+	}
+
 	void Update ()
 	{
 		if (this.slider.IsSliding) {
