@@ -3,7 +3,6 @@ using System.Text;
 using System.Xml.Serialization;
 using UnityEngine;
 using Local;
-using Local.ExternalInput;
 
 // おせわシーン
 
@@ -705,4 +704,499 @@ public class OsewaScene : LocalSceneBase
         ud.SetCompleteFlag();
     }
     //<<< disableCompleteFlag
+    
+    //>>> onAwake
+    protected override void onAwake()
+    {
+        base.onAwake();
+        
+        ad = AppHelper.GetApplicationData();
+        ud = AppHelper.GetUserData();
+        am = AppAudioMasterComponent.TryLoad();
+        selectedMogumon = ud.GetSelectedMogumon();
+        
+        var goMogumon = GameObject.Find("TheMogumon");
+        mogumonSprite = goMogumon.GetComponent<SsSprite>();
+        goMogumon.GetComponent<OsewaMogumonListener>().MogumonClicked = mogumonClicked;
+        mogumonEating = LocalHelper.FindComponentInObject<SsSprite>("MogumonEating");
+        mogumonLayingEggs = LocalHelper.FindComponentInObject<SsSprite>("MogumonLayingEggs");
+        mogumonRelease = LocalHelper.FindComponentInObject<SsSprite>("MogumonRelease");
+        evolutionEffect = LocalHelper.FindComponentInObject<SsSprite>("EvolutionEffect");
+        GaishutsuBoard = LocalHelper.FindComponentInObject<SimpleTextureAPlane>("GaishutsuBoard");
+        statusWindowComponent = LocalHelper.FindComponentInObject<StatusWindowComponent>("StatusWindow");
+        mogumonParameterWindowComponent = LocalHelper.FindComponentInObject<MogumonParameterWindowComponent>("MogumonParameterWindow");
+        tekuBGComponent = LocalHelper.FindComponentInObject<TekuBGComponent>("TekuBG");
+        pagingComponent = LocalHelper.FindComponentInObject<PagingMogumonButtonComponent>("PagingButtons");
+        itemTime = LocalHelper.FindComponentInObject<AppUIPlane>("ItemTime");
+        itemOtoku = LocalHelper.FindComponentInObject<AppUIPlane>("ItemOtoku");
+        LocalHelper.FindComponentInObject<OsewaReizoukoListener>("Reizouko").ButtonClicked = reizoukoClicked;
+        
+        // ページ送りボタンの MouseEventListener ("Clicked", おおすぎるときは "MogumonOverload") をこのシーンへ
+        foreach (var l in GameObject.Find("SelectMogumonPrev").GetComponents<MouseEventListener>()) {
+            l.Target = gameObject;
+            l.Method = "OnPrevPageClicked";
+        }
+        foreach (var l in GameObject.Find("SelectMogumonNext").GetComponents<MouseEventListener>()) {
+            l.Target = gameObject;
+            l.Method = "OnNextPageClicked";
+        }
+        
+        // あげちゃう・あげない
+        DialogButtons = GameObject.Find("DialogButtons");
+        TransformHelper.FindChildComponent<ReizoukoDialogButton>(DialogButtons.transform, "ButtonAgechau").ButtonClicked = dialogAgechau;
+        TransformHelper.FindChildComponent<ReizoukoDialogButton>(DialogButtons.transform, "ButtonAgenai").ButtonClicked = dialogAgenai;
+        DialogButtons.SetActiveRecursively(false);
+        
+        SpriteStudioHelper.Disable(mogumonEating);
+        SpriteStudioHelper.Disable(mogumonLayingEggs);
+        SpriteStudioHelper.Disable(mogumonRelease);
+        SpriteStudioHelper.Disable(evolutionEffect);
+        
+        allRenderer = new RendererSwitcher();
+        state = OsewaSceneState.Initialize;
+    }
+    //<<< onAwake
+    
+    //>>> onUpdate
+    protected override void onUpdate()
+    {
+        base.onUpdate();
+        ud.UpdateAllMogumon();
+        
+        switch (state) {
+        case OsewaSceneState.Initialize:
+            state = OsewaSceneState.GaugeAnime;
+            break;
+            
+        case OsewaSceneState.GaugeAnime:
+            if (isGaugesMoving()) {
+                break;
+            }
+            if (!ud.IsEventOpeningDone()) {
+                state = OsewaSceneState.BeginEggBreaking;
+            }
+            else if (ud.CheckEnding()) {
+                startEvent(GamePlayingData.PlayingScene.Ending, disableEndingFlag);
+            }
+            else if (ud.CheckNewEgg()) {
+                startEvent(GamePlayingData.PlayingScene.NewEgg, disableNewEggFlag);
+            }
+            else if (ud.CheckComplete()) {
+                startEvent(GamePlayingData.PlayingScene.Complete, disableCompleteFlag);
+            }
+            else {
+                state = OsewaSceneState.CheckMogumonOverload;
+            }
+            break;
+            
+        /*** タマゴがかえる ***/
+        case OsewaSceneState.BeginEggBreaking:
+            if (goes == null) {
+                goes = MonoBehaviourHelper.InstantiateFromResource(
+                    string.Format("Prefabs/SpriteStudio/Eggs/MogumonEgg{0}", ud.GetMogumonIndex(selectedMogumon) / 10 + 1));
+                eggSprite = goes.GetComponent<SsSprite>();
+                SpriteStudioHelper.Disable(mogumonSprite);
+                mogumonParameterWindowComponent.SetNameAndStateVisible(false);
+                SpriteStudioHelper.ReserveInst(eggSprite, this, EggActive);
+            }
+            state = OsewaSceneState.IdleForWait;
+            this.Wait(1f, () => {
+                eggSprite.AnimationFinished = sprite => {
+                    state = OsewaSceneState.EndEggBreaking;
+                };
+                am.PlayEggBreaking();
+                eggSprite.Play();
+                state = OsewaSceneState.BreakingEgg;
+            });
+            break;
+            
+        case OsewaSceneState.EndEggBreaking:
+            MonoBehaviourHelper.DestroySafety(goes);
+            goes = null;
+            SpriteStudioHelper.Enable(mogumonSprite);
+            mogumonParameterWindowComponent.SetNameAndStateVisible(true);
+            state = OsewaSceneState.BirthMogumon;
+            break;
+            
+        case OsewaSceneState.BirthMogumon:
+            am.PlayCracker();
+            state = OsewaSceneState.IdleForWait;
+            if (ud.IsEventOpeningDone()) {
+                this.Wait(1f, () => {
+                    state = OsewaSceneState.CheckMogumonOverload;
+                });
+            }
+            else {
+                this.Wait(1f, waitForTreeMap);
+            }
+            break;
+            
+        /*** はじめて: ずかん（しんかのき）と詳細 ***/
+        case OsewaSceneState.WaitForTreeMap:
+            treemap = MonoBehaviourHelper.InstantiateFromResource(
+                "Prefabs/MogumonZukan/MogumonZukanScene", new Vector3(320f, 0f, -500f));
+            treemap.GetComponent<MogumonZukanScene>().ModoruButtonClicked = endTreeMap;
+            treemap.GetComponent<Slider>().OnSlidingFinished = () => {
+                treemap.GetComponent<Slider>().OnSlidingFinished = () => {};
+                focusMogumon();
+            };
+            treemap.GetComponent<Slider>().StartSliding();
+            state = OsewaSceneState.DisplayTreeMap;
+            break;
+            
+        case OsewaSceneState.WaitForMogumonDetail:
+            if (treemap.GetComponent<Slider>().IsSliding) {
+                break;
+            }
+            MonoBehaviourHelper.DestroySafety(treemap);
+            treemap = null;
+            mogumonDetail = MonoBehaviourHelper.InstantiateFromResource(
+                "Prefabs/MogumonZukan/MogumonDetailRoot", new Vector3(0f, 0f, -900f));
+            var mdrc = mogumonDetail.GetComponent<MogumonDetailRootComponent>();
+            mdrc.SetLeftBlackMarginVisible(false);
+            mdrc.TargetMogumonIndex = ud.GetMogumonIndex(selectedMogumon);
+            mdrc.ModoruButtonClicked = endDetailDialog;
+            mogumonDetail.GetComponent<Slider>().StartSliding();
+            state = OsewaSceneState.CallMogumonDetail;
+            break;
+            
+        case OsewaSceneState.WaitForMogumonDetailEnd:
+            if (mogumonDetail.GetComponent<Slider>().IsSliding) {
+                break;
+            }
+            MonoBehaviourHelper.DestroySafety(mogumonDetail);
+            mogumonDetail = null;
+            Resources.UnloadUnusedAssets();
+            state = OsewaSceneState.GaugeAnime;
+            break;
+            
+        /*** もぐもんがおおすぎる ***/
+        case OsewaSceneState.CheckMogumonOverload:
+            if (ud.IsMogumonOverload()) {
+                commonDialog = MonoBehaviourHelper.InstantiateFromResource("Prefabs/Dialogs/CommonDialogA");
+                var dlgOverload = commonDialog.GetComponent<CommonDialogAComponent>();
+                dlgOverload.DialogMessage = ad.GetString("sceneMode01a.overload").ReplaceSpecialChar();
+                dlgOverload.Closed = closeOverloadDialog;
+                state = OsewaSceneState.None;
+            }
+            else {
+                state = OsewaSceneState.Gaming;
+            }
+            break;
+            
+        case OsewaSceneState.BeginMogumonOverload:
+            SceneHelper.MouseProcess(this, "MogumonOverload");
+            break;
+            
+        case OsewaSceneState.Gaming: {
+            var huntingMode = ud.GetMogumonHuntingMode(selectedMogumon);
+            if (huntingMode == 1 || huntingMode == 2) {
+                SpriteStudioHelper.Disable(mogumonSprite);
+                GaishutsuBoard.SetRenderVisible(true);
+            }
+            else {
+                GaishutsuBoard.SetRenderVisible(false);
+                SpriteStudioHelper.Enable(mogumonSprite);
+            }
+            SceneHelper.MouseProcess(this);
+            if (CheckBackKeyDownOnce()) {
+                LoadToTitle();
+            }
+            break;
+        }
+            
+        /*** れいぞうこから: とりだす → あげちゃう / あげない ***/
+        case OsewaSceneState.BeginToridasu:
+            state = OsewaSceneState.IdleForWait;
+            SpriteStudioHelper.ReserveInst(foodSprite, this, () => {
+                SpriteStudioHelper.Enable(foodSprite);
+                foodSprite.AnimationFinished = endToridasu;
+                foodSprite.PlayOnce();
+                state = OsewaSceneState.Toridasu;
+            });
+            break;
+            
+        case OsewaSceneState.EndToridasu:
+            DialogButtons.SetActiveRecursively(true);
+            foreach (var b in DialogButtons.GetComponentsInChildren<ReizoukoDialogButton>()) {
+                b.ResetButton();
+            }
+            state = OsewaSceneState.WaitForToridasuDialog;
+            break;
+            
+        case OsewaSceneState.WaitForToridasuDialog:
+            SceneHelper.MouseProcess(this, "DialogButtonClicked");
+            break;
+            
+        case OsewaSceneState.BeginShimau:
+            DialogButtons.SetActiveRecursively(false);
+            SpriteStudioHelper.Disable(foodSprite);
+            SpriteStudioHelper.Enable(foodReturnSprite);
+            foodReturnSprite.AnimationFinished = endShimau;
+            foodReturnSprite.PlayOnce();
+            am.PlayFoodCancel();
+            state = OsewaSceneState.Shimau;
+            break;
+            
+        case OsewaSceneState.EndShimau:
+            destroyFoodSprites();
+            state = OsewaSceneState.EndReizouko;
+            break;
+            
+        case OsewaSceneState.BeginEating:
+            DialogButtons.SetActiveRecursively(false);
+            SpriteStudioHelper.Disable(foodSprite);
+            SpriteStudioHelper.Enable(foodEraseSprite);
+            foodEraseSprite.PlayOnce();
+            SpriteStudioHelper.Disable(mogumonSprite);
+            SpriteStudioHelper.Enable(mogumonEating);
+            mogumonEating.AnimationFinished = endEating;
+            mogumonEating.PlayOnce();
+            am.PlayEating();
+            state = OsewaSceneState.Eating;
+            break;
+            
+        case OsewaSceneState.EndEating: {
+            SpriteStudioHelper.Disable(mogumonEating);
+            SpriteStudioHelper.Enable(mogumonSprite);
+            destroyFoodSprites();
+            var md = ad.GetMogumonData(ud.GetMogumonIndex(selectedMogumon));
+            switch (ud.JudgeEvolution(selectedMogumon, md)) {
+            case CurrentMogumonsStatus.EvolutionResult.Evolution:
+                toEvolve = ad.GetEvolveMogumonData(md.Index);
+                evolutionSoundPlayer = shinka;
+                evolutionFlag = true;
+                break;
+            case CurrentMogumonsStatus.EvolutionResult.SpecialEvolution:
+                toEvolve = ad.GetSpecialEvolveMogumonData(md.Index);
+                evolutionSoundPlayer = toku;
+                evolutionFlag = true;
+                break;
+            case CurrentMogumonsStatus.EvolutionResult.LayingEggs:
+                layingEggsFlag = true;
+                break;
+            }
+            state = OsewaSceneState.EndReizouko;
+            break;
+        }
+            
+        case OsewaSceneState.EndReizouko:
+            LocalHelper.FindComponentInObject<OsewaReizoukoListener>("Reizouko").CloseReizouko();
+            LocalHelper.FindComponentInObject<ReizoukoRootComponent>("ReizoukoRoot").IsDestroyed = true;
+            MonoBehaviourHelper.DestroySafety(objInsReizouko);
+            objInsReizouko = null;
+            if (evolutionFlag) {
+                evolutionFlag = false;
+                state = OsewaSceneState.BeginEvolution;
+            }
+            else if (layingEggsFlag) {
+                layingEggsFlag = false;
+                state = OsewaSceneState.BeginLayingEggs;
+            }
+            else {
+                state = OsewaSceneState.Gaming;
+            }
+            break;
+            
+        /*** しんか ***/
+        case OsewaSceneState.BeginEvolution:
+            SpriteStudioHelper.Enable(evolutionEffect);
+            evolutionEffect.AnimationFinished = EndEvolution;
+            evolutionEffect.PlayOnce();
+            evolutionSoundPlayer();
+            state = OsewaSceneState.Evolution;
+            break;
+            
+        case OsewaSceneState.EndEvolution:
+            SpriteStudioHelper.Disable(evolutionEffect);
+            ud.Evolve(selectedMogumon, toEvolve);
+            ud.SetDiscoveredMogumonFlag(toEvolve.Index, ud.GetMogumonStatus(selectedMogumon), true);
+            state = OsewaSceneState.GaugeAnime;
+            break;
+            
+        /*** タマゴをうむ ***/
+        case OsewaSceneState.BeginLayingEggs:
+            SpriteStudioHelper.Disable(mogumonSprite);
+            SpriteStudioHelper.Enable(mogumonLayingEggs);
+            mogumonLayingEggs.AnimationFinished = sprite => layingEggs();
+            mogumonLayingEggs.PlayOnce();
+            state = OsewaSceneState.LayingEggs;
+            break;
+            
+        case OsewaSceneState.EndLayingEggs:
+            MonoBehaviourHelper.DestroySafety(goBorn);
+            goBorn = null;
+            state = OsewaSceneState.BeginEggBreaking;
+            break;
+            
+        /*** れいぞうこ: あげられないとき ***/
+        case OsewaSceneState.BeginModalDialog: {
+            commonDialog = MonoBehaviourHelper.InstantiateFromResource("Prefabs/Dialogs/CommonDialogA");
+            var dlgA = commonDialog.GetComponent<CommonDialogAComponent>();
+            dlgA.DialogMessage = invalidDialogMessage;
+            dlgA.Closed = closeModalDialog;
+            state = OsewaSceneState.InModalDialog;
+            break;
+        }
+            
+        case OsewaSceneState.EndModalDialog:
+            MonoBehaviourHelper.DestroySafety(commonDialog);
+            commonDialog = null;
+            // れいぞうこをもう一度ひらく
+            LocalHelper.FindComponentInObject<ReizoukoRootComponent>("ReizoukoRoot").IsAnimationActive = true;
+            state = OsewaSceneState.None;
+            break;
+            
+        /*** もぐもんの詳細: かまう / にがす ***/
+        case OsewaSceneState.BeginDetailDialog: {
+            commonDialog = MonoBehaviourHelper.InstantiateFromResource("Prefabs/Dialogs/CommonDialogC");
+            var dlgC = commonDialog.GetComponent<CommonDialogCComponent>();
+            dlgC.SetMogumonInfo(ad.GetMogumonData(ud.GetMogumonIndex(selectedMogumon)), ud.GetMogumonStatus(selectedMogumon));
+            int home = 0;
+            for (int i = 0; i < ud.GetMogumons(); i++) {
+                if (ud.IsMogumonInOsewa(i)) {
+                    home++;
+                }
+            }
+            dlgC.NigasuVisible = home > 1;
+            dlgC.Closed = closeDetailDialog;
+            state = OsewaSceneState.DetailDialog;
+            break;
+        }
+            
+        case OsewaSceneState.EndDetailDialog: {
+            var result = commonDialog.GetComponent<CommonDialogCComponent>().DialogResult;
+            MonoBehaviourHelper.DestroySafety(commonDialog);
+            commonDialog = null;
+            if (result == CommonDialogCComponent.DialogCResult.Nigasu) {
+                state = OsewaSceneState.BeginNigasuDialog;
+                break;
+            }
+            am.PlayHeart();
+            mogumonSprite.AnimationFinished = kamauStart;
+            mogumonSprite.PlayOnce();
+            state = OsewaSceneState.IdleForWait;
+            break;
+        }
+            
+        case OsewaSceneState.BeginKamauDialog: {
+            mogumonSprite.AnimationFinished = null;
+            mogumonSprite.PlayCount = 0;
+            mogumonSprite.Play();
+            commonDialog = MonoBehaviourHelper.InstantiateFromResource("Prefabs/Dialogs/CommonDialogA");
+            var dlgKamau = commonDialog.GetComponent<CommonDialogAComponent>();
+            dlgKamau.DialogMessage = ad.GetString("sceneMode01a.kamau").ReplaceSpecialChar();
+            dlgKamau.Closed = EndKamauMessage;
+            state = OsewaSceneState.KamauDialog;
+            break;
+        }
+            
+        case OsewaSceneState.EndKamauDialog:
+            MonoBehaviourHelper.DestroySafety(commonDialog);
+            commonDialog = null;
+            mogumonSprite.GetComponent<OsewaMogumonListener>().ResetState();
+            state = OsewaSceneState.Gaming;
+            break;
+            
+        case OsewaSceneState.BeginNigasuDialog: {
+            commonDialog = MonoBehaviourHelper.InstantiateFromResource("Prefabs/Dialogs/CommonDialogD");
+            var dlgD = commonDialog.GetComponent<CommonDialogDComponent>();
+            dlgD.SetMogumonInfo(ad.GetMogumonData(ud.GetMogumonIndex(selectedMogumon)), ud.GetMogumonStatus(selectedMogumon));
+            dlgD.Closed = dialogAkirameru;
+            state = OsewaSceneState.NigasuDialog;
+            break;
+        }
+            
+        case OsewaSceneState.EndNigasuDialog: {
+            var resultD = commonDialog.GetComponent<CommonDialogDComponent>().DialogResult;
+            MonoBehaviourHelper.DestroySafety(commonDialog);
+            commonDialog = null;
+            if (resultD == CommonDialogDComponent.DialogDResult.Nigasu) {
+                state = OsewaSceneState.BeginNigasuEvent;
+                break;
+            }
+            mogumonSprite.GetComponent<OsewaMogumonListener>().ResetState();
+            state = ud.IsMogumonOverload() ? OsewaSceneState.BeginMogumonOverload : OsewaSceneState.Gaming;
+            break;
+        }
+            
+        case OsewaSceneState.BeginNigasuEvent:
+            SpriteStudioHelper.Disable(mogumonSprite);
+            SpriteStudioHelper.Enable(mogumonRelease);
+            mogumonRelease.AnimationFinished = nigasuStart;
+            mogumonRelease.PlayOnce();
+            state = OsewaSceneState.EndNigasuEvent;
+            break;
+            
+        case OsewaSceneState.BeginNigashitaMessageDialog: {
+            SpriteStudioHelper.Disable(mogumonRelease);
+            commonDialog = MonoBehaviourHelper.InstantiateFromResource("Prefabs/Dialogs/CommonDialogA");
+            var dlgNigashita = commonDialog.GetComponent<CommonDialogAComponent>();
+            dlgNigashita.DialogMessage = ad.GetString("sceneMode01a.nigashita").ReplaceSpecialChar();
+            dlgNigashita.Closed = EndNigashitaMessage;
+            state = OsewaSceneState.NigashitaMessageDialog;
+            break;
+        }
+            
+        case OsewaSceneState.EndNigashitaMessageDialog:
+            MonoBehaviourHelper.DestroySafety(commonDialog);
+            commonDialog = null;
+            ud.ReleaseMogumon(selectedMogumon);
+            if (selectedMogumon >= ud.GetMogumons()) {
+                selectedMogumon = ud.GetMogumons() - 1;
+            }
+            mogumonSprite.GetComponent<OsewaMogumonListener>().ResetState();
+            state = OsewaSceneState.Gaming;
+            break;
+        }
+        
+        /*** ゲージ, アイテム, もぐもんの絵 ***/
+        statusWindowComponent.KenkouCurrent = ud.GetMogumonKenkou(selectedMogumon);
+        statusWindowComponent.KenkouMax = 100;
+        statusWindowComponent.ManpukuCurrent = ud.GetMogumonManpuku(selectedMogumon);
+        statusWindowComponent.ManpukuMax = ud.GetMogumonManpukuMax(selectedMogumon);
+        mogumonParameterWindowComponent.SetStatusValue(selectedMogumon, ud.GetMogumonStatus());
+        tekuBGComponent.Teku = (int)ud.GetTeku();
+        
+        int itemEffect = ud.GetMogumonItemEffect(selectedMogumon);
+        itemTime.Parts = AppUIPlane.AppUIName.None;
+        itemOtoku.Parts = AppUIPlane.AppUIName.None;
+        if ((itemEffect & 1) != 0) {
+            itemTime.Parts = AppUIPlane.AppUIName.IconClockx2;
+        }
+        if ((itemEffect & 2) != 0) {
+            itemTime.Parts = AppUIPlane.AppUIName.IconClockx4;
+        }
+        if ((itemEffect & 4) != 0) {
+            itemOtoku.Parts = AppUIPlane.AppUIName.Iconx2;
+        }
+        if ((itemEffect & 8) != 0) {
+            itemOtoku.Parts = AppUIPlane.AppUIName.Iconx4;
+        }
+        
+        prevMogumonImagePath = currentMogumonImagePath;
+        currentMogumonImagePath = ProgramData.CreateCharaResourcePath(
+            ad.GetMogumonData(ud.GetMogumonIndex(selectedMogumon)).Image, ud.GetMogumonStatus(selectedMogumon));
+        if (prevMogumonImagePath != currentMogumonImagePath) {
+            SpriteStudioHelper.ApplyTextureFromResource(mogumonSprite, currentMogumonImagePath);
+            SpriteStudioHelper.ApplyTextureFromResource(mogumonEating, currentMogumonImagePath);
+            SpriteStudioHelper.ApplyTextureFromResource(mogumonLayingEggs, currentMogumonImagePath);
+            SpriteStudioHelper.ApplyTextureFromResource(mogumonRelease, currentMogumonImagePath);
+        }
+        
+        pagingComponent.PrevButtonVisible = selectedMogumon > 0;
+        pagingComponent.NextButtonVisible = selectedMogumon < ud.GetMogumons() - 1;
+        ud.SetSelectedMogumon(selectedMogumon);
+    }
+    //<<< onUpdate
+    
+    //>>> destroyFoodSprites
+    private void destroyFoodSprites()
+    {
+        MonoBehaviourHelper.DestroySafety(gofs);
+        MonoBehaviourHelper.DestroySafety(gofrs);
+        MonoBehaviourHelper.DestroySafety(gofes);
+        gofs = gofrs = gofes = null;
+    }
+    //<<< destroyFoodSprites
 }
