@@ -7,8 +7,6 @@ using UnityEngine;
 /// </summary>
 [AddComponentMenu("Talroto/Local/SimpleAlphaPlane")]
 public class SimpleAlphaPlane : SimplePlaneBase {
-	private const float FadeSeconds = 0.5f;
-
 	public Color CurrentColor = Color.white;
 	public float Alpha = 1.0f;
 
@@ -35,15 +33,9 @@ public class SimpleAlphaPlane : SimplePlaneBase {
 	}
 
 	protected override void buildCore() {
-		if (isFading) {
-			var step = Time.deltaTime / FadeSeconds;
-			if (Mathf.Abs(fadeTarget - Alpha) <= step) {
-				Alpha = fadeTarget;
-				isFading = false;
-				OnFadingFinished();
-			} else {
-				Alpha += (fadeTarget > Alpha) ? step : -step;
-			}
+		if (isFading && StepFade(ref Alpha, fadeTarget)) {
+			isFading = false;
+			OnFadingFinished();
 		}
 
 		setVerticesAndTrianglesToMesh();

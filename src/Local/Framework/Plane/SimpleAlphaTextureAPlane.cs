@@ -6,8 +6,6 @@ using UnityEngine;
 /// </summary>
 [AddComponentMenu("Talroto/Local/SimpleAlphaTextureAPlane")]
 public class SimpleAlphaTextureAPlane : SimpleTextureAPlane {
-	private const float FadeSeconds = 0.5f;
-
 	public float AlphaValue = 1.0f;
 	public float BaseColorAlpha = 1.0f;
 
@@ -31,14 +29,8 @@ public class SimpleAlphaTextureAPlane : SimpleTextureAPlane {
 	}
 
 	protected override void buildCore() {
-		if (isFading) {
-			var step = Time.deltaTime / FadeSeconds;
-			if (Mathf.Abs(fadeTarget - BaseColorAlpha) <= step) {
-				BaseColorAlpha = fadeTarget;
-				isFading = false;
-			} else {
-				BaseColorAlpha += (fadeTarget > BaseColorAlpha) ? step : -step;
-			}
+		if (isFading && StepFade(ref BaseColorAlpha, fadeTarget)) {
+			isFading = false;
 		}
 
 		base.buildCore();

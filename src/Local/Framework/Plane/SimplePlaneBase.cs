@@ -117,6 +117,20 @@ public abstract class SimplePlaneBase : MonoBehaviour {
 		mesh.vertices = moved;
 	}
 
+	// フェードにかける秒数
+	protected const float FadeSeconds = 0.5f;
+
+	// value を target へ一フレームぶん動かす。着いたら true
+	protected static bool StepFade(ref float value, float target) {
+		var step = Time.deltaTime / FadeSeconds;
+		if (Mathf.Abs(target - value) <= step) {
+			value = target;
+			return true;
+		}
+		value += (target > value) ? step : -step;
+		return false;
+	}
+
 	protected static void DestroySafety(Object o) {
 		if (o != null) {
 			Destroy(o);
