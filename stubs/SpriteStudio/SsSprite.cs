@@ -28,8 +28,6 @@ public class SsSprite : MonoBehaviour {
 		}
 	}
 
-	public bool IsPlaying() { return playing; }
-
 	public void Play() { playing = true; }
 
 	public void Pause() { playing = false; }

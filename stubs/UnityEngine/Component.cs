@@ -20,15 +20,9 @@ namespace UnityEngine {
 
 		public Camera camera { get { return owner.camera; } }
 
-		public Collider collider { get { return owner.collider; } }
-
-		public AudioSource audio { get { return owner.audio; } }
-
 		public Component GetComponent(Type type) { return owner.GetComponent(type); }
 
 		public T GetComponent<T>() where T : Component { return owner.GetComponent<T>(); }
-
-		public Component GetComponent(string type) { return owner.GetComponent(type); }
 
 		public T GetComponentInChildren<T>() where T : Component { return owner.GetComponentInChildren<T>(); }
 
@@ -37,10 +31,6 @@ namespace UnityEngine {
 		public T[] GetComponentsInChildren<T>() where T : Component { return owner.GetComponentsInChildren<T>(); }
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return owner.GetComponentsInChildren<T>(includeInactive); }
-
-		public void SendMessage(string methodName) { owner.SendMessage(methodName); }
-
-		public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { owner.SendMessage(methodName, value, options); }
 	}
@@ -97,14 +87,6 @@ namespace UnityEngine {
 			if (!co.done) coroutines.Add(co);
 			return co;
 		}
-
-		public void StopAllCoroutines() { coroutines.Clear(); }
-
-		public void StopCoroutine(Coroutine routine) { coroutines.Remove(routine); }
-
-		public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, null, false); }
-
-		public static void print(object message) { Debug.Log(message); }
 
 		internal void StepCoroutines() {
 			foreach (var co in coroutines.ToArray()) {

@@ -16,17 +16,12 @@ namespace UnityEngine {
 		internal bool inScene;
 		internal bool keptOnLoad;
 		public string tag = "Untagged";
-		public int layer;
 
 		public GameObject() : this("New Game Object") {
 		}
 
 		public GameObject(string name) : this(name, false) {
 			Engine.AddToScene(this);
-		}
-
-		public GameObject(string name, params Type[] components) : this(name) {
-			foreach (var t in components) AddComponent(t);
 		}
 
 		internal GameObject(string name, bool unused) {
@@ -43,8 +38,6 @@ namespace UnityEngine {
 
 		public GameObject gameObject { get { return this; } }
 
-		public bool activeSelf { get { return activeSelfValue; } }
-
 		public bool activeInHierarchy {
 			get {
 				for (Transform t = transform; t != null; t = t.parentTransform) {
@@ -52,13 +45,6 @@ namespace UnityEngine {
 				}
 				return true;
 			}
-		}
-
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-
-		public void SetActive(bool value) {
-			activeSelfValue = value;
-			if (value) Engine.AwakeTree(this);
 		}
 
 		public void SetActiveRecursively(bool state) {
@@ -70,10 +56,6 @@ namespace UnityEngine {
 
 		public Camera camera { get { return GetComponent<Camera>(); } }
 
-		public Collider collider { get { return GetComponent<Collider>(); } }
-
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-
 		public Component GetComponent(Type type) {
 			foreach (var c in components) {
 				if (type.IsInstanceOfType(c) && !c.destroyed) return c;
@@ -82,10 +64,6 @@ namespace UnityEngine {
 		}
 
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
-
-		public Component GetComponent(string type) {
-			return components.FirstOrDefault(c => c.GetType().Name == type && !c.destroyed);
-		}
 
 		public T GetComponentInChildren<T>() where T : Component {
 			foreach (var t in transform.SelfAndDescendants()) {
@@ -119,12 +97,6 @@ namespace UnityEngine {
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-
 		public void SendMessage(string methodName, object value, SendMessageOptions options) {
 			bool received = false;
 			foreach (var c in components.ToArray()) {
@@ -152,12 +124,6 @@ namespace UnityEngine {
 
 		public static GameObject FindGameObjectWithTag(string tag) {
 			return Engine.SceneObjects().FirstOrDefault(go => go.tag == tag && go.activeInHierarchy);
-		}
-
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-		public static GameObject[] FindGameObjectsWithTag(string tag) {
-			return Engine.SceneObjects().Where(go => go.tag == tag && go.activeInHierarchy).ToArray();
 		}
 	}
 }

@@ -50,8 +50,6 @@ namespace UnityEngine {
 
 		public static void Destroy(Object obj, float t) { Engine.QueueDestroy(obj); }
 
-		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
-
 		public static void DontDestroyOnLoad(Object target) {
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
 			if (go != null) go.transform.root.gameObject.keptOnLoad = true;
@@ -78,15 +76,6 @@ namespace UnityEngine {
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute {
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class HideInInspector : Attribute {
-	}
-
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public sealed class RequireComponent : Attribute {
-		public RequireComponent(Type type) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
@@ -117,7 +106,6 @@ namespace UnityEngine {
 		static GameObject CopyTree(GameObject source, Transform parent, Dictionary<Object, Object> map) {
 			var go = new GameObject(source.name, false);
 			go.tag = source.tag;
-			go.layer = source.layer;
 			go.activeSelfValue = source.activeSelfValue;
 			map[source] = go;
 			map[source.transform] = go.transform;
@@ -125,7 +113,6 @@ namespace UnityEngine {
 			if (parent != null) parent.children.Add(go.transform);
 			go.transform.localPosition = source.transform.localPosition;
 			go.transform.localScale = source.transform.localScale;
-			go.transform.localRotation = source.transform.localRotation;
 			foreach (var c in source.components) {
 				if (c is Transform) continue;
 				var copy = (Component)Activator.CreateInstance(c.GetType(), true);

@@ -16,9 +16,7 @@ namespace UnityEngine {
 			extents = size * 0.5f;
 		}
 
-		public Vector3 size { get { return extents * 2f; } set { extents = value * 0.5f; } }
-		public Vector3 min { get { return center - extents; } }
-		public Vector3 max { get { return center + extents; } }
+		public Vector3 size { get { return extents * 2f; } }
 
 		internal static Bounds Enclosing(IEnumerable<Vector3> points) {
 			Vector3[] p = points.ToArray();
@@ -32,8 +30,6 @@ namespace UnityEngine {
 	public sealed class Mesh : Object {
 		public Vector3[] vertices = new Vector3[0];
 		public Vector2[] uv = new Vector2[0];
-		public Vector3[] normals = new Vector3[0];
-		public Color[] colors = new Color[0];
 		public int[] triangles = new int[0];
 
 		public Bounds bounds { get { return Bounds.Enclosing(vertices); } }
@@ -41,16 +37,8 @@ namespace UnityEngine {
 		public void Clear() {
 			vertices = new Vector3[0];
 			uv = new Vector2[0];
-			normals = new Vector3[0];
-			colors = new Color[0];
 			triangles = new int[0];
 		}
-
-		public void RecalculateBounds() { }
-
-		public void RecalculateNormals() { normals = vertices.Select(v => Vector3.forward * -1f).ToArray(); }
-
-		public void Optimize() { }
 	}
 
 	public class Shader : Object {
@@ -61,20 +49,9 @@ namespace UnityEngine {
 		public Shader shader;
 		public Color color = Color.white;
 		public Texture mainTexture;
-		public Vector2 mainTextureOffset;
-		public Vector2 mainTextureScale = Vector2.one;
-		public int renderQueue;
 		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
 
 		public Material(Shader shader) { this.shader = shader; }
-
-		public Material(Material source) {
-			shader = source.shader;
-			color = source.color;
-			mainTexture = source.mainTexture;
-			mainTextureOffset = source.mainTextureOffset;
-			mainTextureScale = source.mainTextureScale;
-		}
 
 		public void SetColor(string property, Color value) {
 			if (property == "_Color") color = value;
@@ -85,20 +62,10 @@ namespace UnityEngine {
 			if (property == "_Color") return color;
 			return colors.TryGetValue(property, out Color c) ? c : Color.white;
 		}
-
-		public void SetTexture(string property, Texture texture) { if (property == "_MainTex") mainTexture = texture; }
 	}
 
 	public class MeshFilter : Component {
 		public Mesh sharedMesh;
-
-		public Mesh mesh {
-			get {
-				if (sharedMesh == null) sharedMesh = new Mesh();
-				return sharedMesh;
-			}
-			set { sharedMesh = value; }
-		}
 	}
 
 	public class Renderer : Component {
@@ -106,7 +73,6 @@ namespace UnityEngine {
 		public Material sharedMaterial;
 		public bool castShadows;
 		public bool receiveShadows;
-		public int sortingOrder;
 
 		public Material material {
 			get {
@@ -115,18 +81,6 @@ namespace UnityEngine {
 			}
 			set { sharedMaterial = value; }
 		}
-
-		public Material[] materials {
-			get { return new[] { material }; }
-			set { sharedMaterial = value.Length > 0 ? value[0] : null; }
-		}
-
-		public Material[] sharedMaterials {
-			get { return sharedMaterial == null ? new Material[0] : new[] { sharedMaterial }; }
-			set { sharedMaterial = value.Length > 0 ? value[0] : null; }
-		}
-
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 
 		/// <summary>World bounds: the mesh placed in the world, or the text of a TextMesh.</summary>
 		public Bounds bounds {
@@ -149,12 +103,10 @@ namespace UnityEngine {
 
 	public class Collider : Component {
 		public bool enabled = true;
-		public bool isTrigger;
 	}
 
 	public class MeshCollider : Collider {
 		public Mesh sharedMesh;
-		public bool convex;
 	}
 
 	public class Font : Object {
@@ -172,21 +124,12 @@ namespace UnityEngine {
 		LowerRight = 8,
 	}
 
-	public enum TextAlignment {
-		Left = 0,
-		Center = 1,
-		Right = 2,
-	}
-
 	public class TextMesh : Component {
 		public string text = "";
 		public Color color = Color.white;
 		public float characterSize = 1f;
 		public int fontSize = 0;
-		public float lineSpacing = 1f;
-		public float offsetZ;
 		public TextAnchor anchor;
-		public TextAlignment alignment;
 		public Font font;
 
 		/// <summary>The text's size before scaling: each character as wide as it is high for a full-width
@@ -196,16 +139,9 @@ namespace UnityEngine {
 				float em = characterSize * (fontSize > 0 ? fontSize : 13) / 10f;
 				string[] lines = (text ?? "").Split('\n');
 				float width = lines.Max(l => l.Sum(ch => ch < 0x80 ? 0.5f : 1f)) * em;
-				return new Vector3(width, lines.Length * em * lineSpacing, 0);
+				return new Vector3(width, lines.Length * em, 0);
 			}
 		}
-	}
-
-	public enum CameraClearFlags {
-		Skybox = 1,
-		Color = 2,
-		Depth = 3,
-		Nothing = 4,
 	}
 
 	public class Camera : Behaviour {
@@ -213,14 +149,11 @@ namespace UnityEngine {
 		public float orthographicSize = 240f;
 		public float nearClipPlane = 0.3f;
 		public float farClipPlane = 1000f;
-		public float depth;
 		public Color backgroundColor = Color.black;
-		public CameraClearFlags clearFlags = CameraClearFlags.Color;
-		public int cullingMask = -1;
 
 		public bool isOrthoGraphic { get { return orthographic; } set { orthographic = value; } }
 
-		public float aspect { get { return (float)Screen.width / Screen.height; } }
+		float aspect { get { return (float)Screen.width / Screen.height; } }
 
 		public static Camera main {
 			get {
@@ -229,7 +162,7 @@ namespace UnityEngine {
 			}
 		}
 
-		public Vector3 ScreenToWorldPoint(Vector3 p) {
+		Vector3 ScreenToWorldPoint(Vector3 p) {
 			Vector3 c = transform.position;
 			float x = c.x + (p.x / Screen.width * 2f - 1f) * orthographicSize * aspect;
 			float y = c.y + (p.y / Screen.height * 2f - 1f) * orthographicSize;
@@ -252,36 +185,25 @@ namespace UnityEngine {
 
 	public struct RaycastHit {
 		public Collider collider;
-		public Vector3 point;
-		public float distance;
+		internal float distance;
 
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
+		public Transform transform { get { return collider.transform; } }
 	}
 
 	public static class Physics {
-		public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, float.PositiveInfinity); }
-
-		public static RaycastHit[] RaycastAll(Ray ray, float distance) { return RaycastAll(ray, distance, -1); }
-
-		public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask) {
+		public static RaycastHit[] RaycastAll(Ray ray) {
 			var hits = new List<RaycastHit>();
 			foreach (GameObject go in Engine.SceneObjects()) {
 				if (!go.activeInHierarchy) continue;
 				foreach (MeshCollider c in go.GetComponents<MeshCollider>()) {
 					if (!c.enabled || c.sharedMesh == null) continue;
 					float? d = Intersect(ray, c.sharedMesh, c.transform);
-					if (d.HasValue && d.Value <= distance) {
-						hits.Add(new RaycastHit { collider = c, distance = d.Value, point = ray.GetPoint(d.Value) });
+					if (d.HasValue) {
+						hits.Add(new RaycastHit { collider = c, distance = d.Value });
 					}
 				}
 			}
 			return hits.OrderBy(h => h.distance).ToArray();
-		}
-
-		public static bool Raycast(Ray ray, out RaycastHit hit) {
-			RaycastHit[] hits = RaycastAll(ray);
-			hit = hits.FirstOrDefault();
-			return hits.Length > 0;
 		}
 
 		static float? Intersect(Ray ray, Mesh mesh, Transform t) {

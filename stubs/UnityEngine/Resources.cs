@@ -18,29 +18,12 @@ namespace UnityEngine {
 		internal TextAsset(byte[] data) { this.data = data; }
 
 		public string text { get { return new UTF8Encoding(false).GetString(data).TrimStart('\uFEFF'); } }
-
-		public byte[] bytes { get { return data; } }
 	}
 
 	public class Texture : Object {
 		public virtual int width { get; protected set; }
 
 		public virtual int height { get; protected set; }
-
-		public TextureWrapMode wrapMode { get; set; }
-
-		public FilterMode filterMode { get; set; }
-	}
-
-	public enum TextureWrapMode {
-		Repeat = 0,
-		Clamp = 1,
-	}
-
-	public enum FilterMode {
-		Point = 0,
-		Bilinear = 1,
-		Trilinear = 2,
 	}
 
 	public class Texture2D : Texture {
@@ -176,7 +159,6 @@ namespace UnityEngine {
 			if (type == typeof(Vector3)) { var v = Floats(e); return new Vector3(v[0], v[1], v.Length > 2 ? v[2] : 0); }
 			if (type == typeof(Vector2)) { var v = Floats(e); return new Vector2(v[0], v[1]); }
 			if (type == typeof(Color)) { var v = Floats(e); return new Color(v[0], v[1], v[2], v.Length > 3 ? v[3] : 1); }
-			if (type == typeof(Rect)) { var v = Floats(e); return new Rect(v[0], v[1], v[2], v[3]); }
 			if (type.IsArray) {
 				Type element = type.GetElementType();
 				JsonElement[] items = e.EnumerateArray().ToArray();

@@ -6,23 +6,15 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 	public enum SystemLanguage {
-		Chinese = 6,
 		English = 10,
-		French = 14,
-		German = 15,
 		Japanese = 22,
-		Korean = 23,
-		Unknown = 42,
 	}
 
 	public enum RuntimePlatform {
 		OSXEditor = 0,
 		OSXPlayer = 1,
-		WindowsPlayer = 2,
 		OSXWebPlayer = 3,
 		OSXDashboardPlayer = 4,
-		WindowsWebPlayer = 5,
-		WindowsEditor = 7,
 		IPhonePlayer = 8,
 		Android = 11,
 	}
@@ -38,15 +30,7 @@ namespace UnityEngine {
 
 		public static int targetFrameRate { get; set; }
 
-		public static bool isEditor { get { return false; } }
-
-		public static string loadedLevelName { get { return Engine.RequestedLevel; } }
-
 		public static void LoadLevel(string name) { Engine.RequestLevel(name); }
-
-		public static void Quit() { }
-
-		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
 	}
 
 	public static class Time {
@@ -56,12 +40,9 @@ namespace UnityEngine {
 
 		public static int frameCount { get; private set; }
 
-		public static float timeScale { get; set; }
-
 		internal static void Reset() {
 			time = 0f;
 			deltaTime = 0f;
-			timeScale = 1f;
 		}
 
 		internal static void Advance() {
@@ -79,12 +60,7 @@ namespace UnityEngine {
 
 	public enum KeyCode {
 		None = 0,
-		Backspace = 8,
-		Return = 13,
 		Escape = 27,
-		Space = 32,
-		Menu = 319,
-		Mouse0 = 323,
 	}
 
 	/// <summary>The input of one frame. The host sets it with SetMouse and PressKey before Engine.Frame.</summary>
@@ -134,11 +110,7 @@ namespace UnityEngine {
 
 		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
 
-		public static bool GetKeyUp(KeyCode key) { return false; }
-
 		public static bool anyKeyDown { get { return keys.Count > 0 || mouseDown; } }
-
-		public static bool anyKey { get { return keys.Count > 0 || mouseHeld; } }
 	}
 
 	public static class Debug {
@@ -146,40 +118,15 @@ namespace UnityEngine {
 
 		public static void Log(object message, Object context) { Console.WriteLine(message); }
 
-		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
 
-		public static void LogException(Exception e) { Console.WriteLine(e); }
-
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-
-		public static void Break() { }
 	}
 
 	public class AsyncOperation : YieldInstruction {
-		public bool isDone { get { return true; } }
-
-		public float progress { get { return 1f; } }
-	}
-
-	public class AudioClip : Object {
 	}
 
 	public class AudioSource : Behaviour {
-		public AudioClip clip;
-		public float volume = 1f;
-		public bool loop;
-		public bool mute;
-		public bool playOnAwake;
 		bool playing;
 
 		/// <summary>True from Play until Stop: there is no sound device to end it.</summary>
@@ -188,7 +135,5 @@ namespace UnityEngine {
 		public void Play() { playing = true; }
 
 		public void Stop() { playing = false; }
-
-		public void PlayOneShot(AudioClip clip) { playing = true; }
 	}
 }

@@ -4,22 +4,11 @@ using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	public enum Space {
-		World = 0,
-		Self = 1,
-	}
-
 	public class Transform : Component, IEnumerable {
 		internal Transform parentTransform;
 		internal readonly List<Transform> children = new List<Transform>();
 		public Vector3 localPosition;
 		public Vector3 localScale = Vector3.one;
-		public Quaternion localRotation = Quaternion.identity;
-		public Vector3 localEulerAngles;
-
-		public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
-
-		public Vector3 eulerAngles { get { return localEulerAngles; } set { localEulerAngles = value; } }
 
 		public Vector3 lossyScale {
 			get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); }
@@ -64,15 +53,7 @@ namespace UnityEngine {
 			}
 		}
 
-		public int childCount { get { return children.Count; } }
-
-		public Transform GetChild(int index) { return children[index]; }
-
-		public void Translate(Vector3 translation) { position += translation; }
-
-		public void Translate(Vector3 translation, Space relativeTo) { position += translation; }
-
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
+		public void Translate(float x, float y, float z) { position += new Vector3(x, y, z); }
 
 		public Transform Find(string name) {
 			Transform current = this;
@@ -89,8 +70,6 @@ namespace UnityEngine {
 			}
 			return current;
 		}
-
-		public Transform FindChild(string name) { return Find(name); }
 
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
