@@ -8,7 +8,6 @@ static class Program {
 	static int Main() {
 		string folder = Application.persistentDataPath;
 		var save = new FileInfo(Path.Combine(folder, "savedata"));
-		bool hadSave = save.Exists && save.Length > 0;
 
 		// Logo シーン
 		var camera = new GameObject("Main Camera");
@@ -21,7 +20,8 @@ static class Program {
 		ApplicationData ad = GameDataInstance.TryLoad().CurrentApplicationData;
 		Console.WriteLine("language: " + Application.systemLanguage);
 		Console.WriteLine("data loaded: mogumon 0 \"" + ad.GetMogumonData(0).Name + "\", food 1 \"" + ad.GetGameFood(1).Name + "\", item 1 \"" + ad.GetGameItem(1).Name + "\"");
-		Console.WriteLine("save data: " + (hadSave ? "loaded" : "new") + " in " + folder);
+		UserData ud = AppHelper.GetUserData();
+		Console.WriteLine("save data in " + folder + ": teku " + ud.GetTeku() + ", mogumons " + ud.GetMogumons());
 		Console.WriteLine("level asked for: " + (Engine.RequestedLevel ?? "(none)"));
 
 		Engine.Quit();

@@ -82,6 +82,9 @@ public class DictionaryTests : EngineTest {
 		Assert.Equal(2, cells.Count(c => Text(c.gameObject, "TabemonoFoodName") != ""));
 		Assert.Equal(2, cells.Count(c => Child(c.gameObject, "TabemonoIcon").GetComponent<SimpleTextureAPlane>().CurrentTexture != null));
 
+		ClickAt(cells[1].transform.position);	// まだ みつけていない
+		Engine.RunFrames(12);
+		Assert.Null(GameObject.Find("FoodDetailPage"));
 		ClickAt(cells[2].transform.position);
 		Engine.RunFrames(12);
 		GameObject page = GameObject.Find("FoodDetailPage");

@@ -73,6 +73,26 @@ public class FrameworkTests : EngineTest {
 	}
 
 	[Fact]
+	public void MouseProcessSkipsAPlaneWhoseRendererIsHidden() {
+		CreateMainCamera();
+		new GameObject("Scene").AddComponent<TestScene>();
+		var plane = Quad("Plane", 0);
+		var receiver = plane.AddComponent<Receiver>();
+		var menu = new GameObject("Menu").AddComponent<Receiver>();
+		Listen(plane, "Clicked", menu.gameObject, "callContents", false, 4);
+		var renderer = plane.AddComponent<MeshRenderer>();
+
+		renderer.enabled = false;
+		ClickAt(Vector3.zero);
+		Assert.Empty(receiver.Calls);
+		Assert.Empty(menu.Calls);
+		renderer.enabled = true;
+		ClickAt(Vector3.zero);
+		Assert.Equal(new[] { "Clicked 1", "Clicked 3" }, receiver.Calls);
+		Assert.Equal(new[] { "callContents 4" }, menu.Calls);
+	}
+
+	[Fact]
 	public void MenuButtonClickReachesTheSceneWithItsState() {
 		CreateMainCamera();
 		var scene = new GameObject("Scene").AddComponent<TestScene>();

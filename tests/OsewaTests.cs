@@ -191,20 +191,29 @@ public class OsewaTests : EngineTest {
 		Obj("ItemOtoku", ui);
 		var reizouko = Button("Reizouko", AppUIPlane.AppUIName.ReizouClose, 120, -200, typeof(OsewaReizoukoListener));
 		var agechau = Button("ButtonAgechau", AppUIPlane.AppUIName.AgechauH, -60, -100, typeof(ReizoukoDialogButton));
-		Obj("DialogButtons", agechau, Button("ButtonAgenai", AppUIPlane.AppUIName.AgechauH, 60, -100, typeof(ReizoukoDialogButton)));
+		var agenai = Button("ButtonAgenai", AppUIPlane.AppUIName.AgechauH, 60, -100, typeof(ReizoukoDialogButton));
+		Obj("DialogButtons", agechau, agenai);
 		Obj("MenuButtons", Obj("ButtonMap", typeof(GameMenuButtonComponent)), Obj("ButtonShiiku", typeof(GameMenuButtonComponent)), Obj("ButtonOmise", typeof(GameMenuButtonComponent)),
 			Obj("ButtonZukan", typeof(GameMenuButtonComponent)), Obj("ButtonGuide", typeof(GameMenuButtonComponent)), typeof(GameMenuButtonsComponent));
 		Obj("OsewaScene", typeof(OsewaScene));
 		Engine.RunFrames(30);
 
-		ClickAt(reizouko.transform.position);
-		Assert.True(Engine.RunUntil(() => GameObject.Find("ReizoukoRoot") != null && GameObject.Find("ReizoukoRoot").transform.localScale.x == 1f, 60));
-		ClickAt(GameObject.Find("ReizoukoCellRoot").GetComponentInChildren<ReizoukoListCellComponent>().transform.position);
-		ClickAt(GameObject.Find("ButtonToridasu").transform.position);
-		Assert.True(Engine.RunUntil(() => agechau.activeInHierarchy, 120));
-		Engine.RunFrames(2);
-		ClickAt(agechau.transform.position);
-		Assert.True(Engine.RunUntil(() => GameObject.Find("ReizoukoRoot") == null && ud.GetMogumonIndex(0) == 1, 300));
+		System.Action<GameObject[]> serve = buttons => {
+			ClickAt(reizouko.transform.position);
+			Assert.True(Engine.RunUntil(() => GameObject.Find("ReizoukoRoot") != null && GameObject.Find("ReizoukoRoot").transform.localScale.x == 1f, 60));
+			ClickAt(GameObject.Find("ReizoukoCellRoot").GetComponentInChildren<ReizoukoListCellComponent>().transform.position);
+			ClickAt(GameObject.Find("ButtonToridasu").transform.position);
+			Assert.True(Engine.RunUntil(() => agechau.activeInHierarchy, 120));
+			Engine.RunFrames(2);
+			foreach (var b in buttons) ClickAt(b.transform.position);
+			Assert.True(Engine.RunUntil(() => GameObject.Find("ReizoukoRoot") == null, 300));
+			Engine.RunFrames(60);
+		};
+		serve(new[] { agenai, agechau });	// あげない の すぐ あとの あげちゃう は とどかない
+		Assert.Equal(1, ud.GetReizoukoItemAmount(11));
+		Assert.Equal(0, ud.GetMogumonIndex(0));
+		serve(new[] { agechau });
+		Assert.True(Engine.RunUntil(() => ud.GetMogumonIndex(0) == 1, 300));
 		Assert.Equal(0, ud.GetReizoukoItemAmount(11));
 		Assert.Equal(AppUIPlane.AppUIName.ReizouClose, reizouko.GetComponent<AppUIPlane>().Parts);
 	}

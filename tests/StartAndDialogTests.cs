@@ -61,6 +61,21 @@ public class StartAndDialogTests : EngineTest {
 	}
 
 	[Fact]
+	public void AdsShowAndLosingFocusHidesThemUntilItComesBack() {
+		GameDataInstance.TryLoad();
+		var adBG = new GameObject("AdBG").AddComponent<MeshRenderer>();
+		adBG.enabled = false;
+
+		AndroidAdMob.SetShowAds(true);
+		Assert.True(jp.co.talroto.Mogumon.LocalMogumonExtActivity.AdsShown);
+		Assert.True(adBG.enabled);
+		Engine.Focus(false);
+		Assert.False(jp.co.talroto.Mogumon.LocalMogumonExtActivity.AdsShown);
+		Engine.Focus(true);
+		Assert.True(jp.co.talroto.Mogumon.LocalMogumonExtActivity.AdsShown);
+	}
+
+	[Fact]
 	public void DialogsCAndDShowTheMogumonAndGiveTheButtonPressed() {
 		CreateMainCamera();
 		ApplicationData ad = GameDataInstance.TryLoad().CurrentApplicationData;
@@ -75,8 +90,8 @@ public class StartAndDialogTests : EngineTest {
 			results.Add(c.DialogResult);
 			Assert.Equal(m.Name, c.FindChildComponentRecursively<TextMesh>("LabelName").text);
 			Assert.Equal(ad.GetReachableString(m.GrowLevel).ReplaceSpecialChar(), c.FindChildComponentRecursively<TextMesh>("LabelReachable").text);
-			Assert.Equal(ad.GetSkillString(m.ExAttribute).ReplaceSpecialChar().Replace("\n", ""),
-				c.FindChildComponentRecursively<TextMesh>("LabelSkill").text.Replace("\n", ""));
+			Assert.Equal(ad.GetSkillString(m.ExAttribute).ReplaceSpecialChar(),	// 空白で改行する
+				c.FindChildComponentRecursively<TextMesh>("LabelSkill").text.Replace("\n", " "));
 		}
 		foreach (string button in new[] { "CDDButtonNigasu", "CDDButtonNigasanai" }) {
 			var d = Open<CommonDialogDComponent>("Prefabs/Dialogs/CommonDialogD");

@@ -741,10 +741,16 @@ public class OsewaScene : LocalSceneBase
             l.Method = "OnNextPageClicked";
         }
         
-        // あげちゃう・あげない
+        // あげちゃう・あげない: どちらかが押されたら, もう一方へはタップを渡さない
         DialogButtons = GameObject.Find("DialogButtons");
-        TransformHelper.FindChildComponent<ReizoukoDialogButton>(DialogButtons.transform, "ButtonAgechau").ButtonClicked = dialogAgechau;
-        TransformHelper.FindChildComponent<ReizoukoDialogButton>(DialogButtons.transform, "ButtonAgenai").ButtonClicked = dialogAgenai;
+        TransformHelper.FindChildComponent<ReizoukoDialogButton>(DialogButtons.transform, "ButtonAgechau").ButtonClicked = sender => {
+            state = OsewaSceneState.IdleForWait;
+            dialogAgechau(sender);
+        };
+        TransformHelper.FindChildComponent<ReizoukoDialogButton>(DialogButtons.transform, "ButtonAgenai").ButtonClicked = sender => {
+            state = OsewaSceneState.IdleForWait;
+            dialogAgenai(sender);
+        };
         DialogButtons.SetActiveRecursively(false);
         
         SpriteStudioHelper.Disable(mogumonEating);

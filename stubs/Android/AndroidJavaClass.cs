@@ -10,7 +10,7 @@ namespace UnityEngine {
 		public AndroidJavaException(string message) : base(message) { }
 	}
 
-	public class AndroidJavaClass : IDisposable {
+	public class AndroidJavaClass {
 		readonly Type standIn;
 
 		public AndroidJavaClass(string className) {
@@ -28,8 +28,6 @@ namespace UnityEngine {
 			if (m == null) throw new AndroidJavaException("java.lang.NoSuchMethodError: " + methodName);
 			return m.Invoke(null, args);
 		}
-
-		public void Dispose() { }
 
 		internal static void Reset() { jp.co.talroto.Mogumon.LocalMogumonExtActivity.Reset(); }
 	}

@@ -22,16 +22,14 @@ namespace UnityEngine {
 		/// <summary>The device language (default: from the machine's UI culture).</summary>
 		public static SystemLanguage Language { get; set; }
 
-		public static RuntimePlatform Platform { get; set; }
+		public static RuntimePlatform Platform { get; private set; }
 
 		public static string PersistentDataPath { get; set; }
 
-		public static string DataPath { get; set; }
+		public static string DataPath { get; private set; }
 
 		/// <summary>The last level the game asked for with Application.LoadLevel.</summary>
 		public static string RequestedLevel { get; private set; }
-
-		public static int FrameCount { get; private set; }
 
 		/// <summary>Forgets the whole scene and sets every setting back to the device's defaults.</summary>
 		public static void Reset() {
@@ -39,7 +37,6 @@ namespace UnityEngine {
 			destroyQueue.Clear();
 			pendingLevel = null;
 			RequestedLevel = null;
-			FrameCount = 0;
 			Language = CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "ja" ? SystemLanguage.Japanese : SystemLanguage.English;
 			Platform = RuntimePlatform.Android;
 			string persistent = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
@@ -136,7 +133,6 @@ namespace UnityEngine {
 
 		/// <summary>Runs one frame.</summary>
 		public static void Frame() {
-			FrameCount++;
 			Time.Advance();
 			Input.BeginFrame();
 			Each("Start", mb => {
@@ -173,8 +169,6 @@ namespace UnityEngine {
 		public static void Quit() { Broadcast("OnApplicationQuit", null); }
 
 		public static void Focus(bool focus) { Broadcast("OnApplicationFocus", focus); }
-
-		public static void Pause(bool pause) { Broadcast("OnApplicationPause", pause); }
 
 		static void Broadcast(string message, object arg) {
 			foreach (var mb in LiveBehaviours().ToArray()) Invoke(mb, message, arg, arg != null);

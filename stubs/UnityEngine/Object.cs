@@ -48,8 +48,6 @@ namespace UnityEngine {
 
 		public static void Destroy(Object obj) { Engine.QueueDestroy(obj); }
 
-		public static void Destroy(Object obj, float t) { Engine.QueueDestroy(obj); }
-
 		public static void DontDestroyOnLoad(Object target) {
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
 			if (go != null) go.transform.root.gameObject.keptOnLoad = true;

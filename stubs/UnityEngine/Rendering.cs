@@ -109,9 +109,6 @@ namespace UnityEngine {
 		public Mesh sharedMesh;
 	}
 
-	public class Font : Object {
-	}
-
 	public enum TextAnchor {
 		UpperLeft = 0,
 		UpperCenter = 1,
@@ -130,7 +127,6 @@ namespace UnityEngine {
 		public float characterSize = 1f;
 		public int fontSize = 0;
 		public TextAnchor anchor;
-		public Font font;
 
 		/// <summary>The text's size before scaling: each character as wide as it is high for a full-width
 		/// one and half that for ASCII, one line height a line.</summary>

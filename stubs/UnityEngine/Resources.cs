@@ -35,7 +35,7 @@ namespace UnityEngine {
 
 	public static class Resources {
 		static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
-		static readonly string[] textExtensions = { ".txt", ".xml", ".bytes", ".json" };
+		static readonly string[] textExtensions = { ".txt", ".xml", ".bytes" };
 
 		internal static void ClearCache() { cache.Clear(); }
 

@@ -18,7 +18,7 @@ namespace Local {
 
 		/// <summary>
 		/// このフレームのマウスの動き (MOUSE_DOWN, MOUSE_MOVED, MOUSE_UP, なければ 0) を返し,
-		/// メインカメラからのレイが当たったオブジェクトすべてに message (引数はその動き) を送る:
+		/// メインカメラからのレイが当たったオブジェクトすべて (レンダラを隠したものは除く) に message (引数はその動き) を送る:
 		/// SendMessage で, そして MouseEventListener で.
 		/// </summary>
 		public static int MouseProcess(MonoBehaviour caller, string message) {
@@ -40,6 +40,9 @@ namespace Local {
 			MousePositionRay = Camera.main.ScreenPointToRay(MousePosition);
 			foreach (RaycastHit hit in Physics.RaycastAll(MousePositionRay)) {
 				var go = hit.collider.gameObject;
+				if (go.renderer != null && !go.renderer.enabled) {
+					continue;	// 絵を隠したものはタップを受けない
+				}
 				go.SendMessage(message, evt, SendMessageOptions.DontRequireReceiver);
 				foreach (var listener in go.GetComponents<MouseEventListener>()) {
 					listener.Receive(message, evt);

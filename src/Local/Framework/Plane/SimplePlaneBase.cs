@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -71,8 +72,10 @@ public abstract class SimplePlaneBase : MonoBehaviour {
 		var prevVertices = currentMesh.vertices;
 		buildCore();
 
-		// 作り直されなかったとき（テクスチャが無いなど）はオフセットを重ねない
-		if (currentMesh.vertices != prevVertices) {
+		// 作り直されなかったとき（テクスチャが無いなど）はオフセットを重ねない。
+		// 値で比べる（Unity の Mesh.vertices は毎回コピーを返す）。オフセットが 0 なら重ねても変わらないので毎回かける
+		var vertices = currentMesh.vertices;
+		if (!vertices.SequenceEqual(prevVertices) || (vertices.Length > 0 && VerticesOffsetX == 0 && VerticesOffsetY == 0)) {
 			ModifyMeshOnPostBuild(currentMesh);
 		}
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Local;
 
-// モグモン切り替えボタン（左右）: 見えていないボタンは押せない
+// モグモン切り替えボタン（左右）: 見えていないボタンは押せない (SceneHelper.MouseProcess が隠れたものを飛ばす)
 public partial class PagingMogumonButtonComponent {
 	private GameObject selectMogumonPrev;
 	private GameObject selectMogumonNext;
@@ -11,10 +11,5 @@ public partial class PagingMogumonButtonComponent {
 	void Awake() {
 		selectMogumonPrev = MonoBehaviourHelper.FindRecursively(this, "SelectMogumonPrev");
 		selectMogumonNext = MonoBehaviourHelper.FindRecursively(this, "SelectMogumonNext");
-	}
-
-	void Update() {
-		selectMogumonPrev.GetComponent<MeshCollider>().enabled = prevButtonVisible;
-		selectMogumonNext.GetComponent<MeshCollider>().enabled = nextButtonVisible;
 	}
 }
