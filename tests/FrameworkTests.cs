@@ -3,7 +3,7 @@ using Local;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The framework: the scene base, the mouse input and its listener, the menu buttons, AnimationNumber.</summary>
+/// <summary>The framework: the cache path, the scene base, the mouse input and its listener, the menu buttons, AnimationNumber.</summary>
 public class FrameworkTests : EngineTest {
 	class TestScene : LocalSceneBase {
 		public readonly List<int> Events = new List<int>();
@@ -156,5 +156,12 @@ public class FrameworkTests : EngineTest {
 		teku.SetNumber(7, true);
 		Assert.False(teku.IsAnimating);
 		Assert.Equal(7, teku.DisplayValue);
+	}
+
+	[Fact]
+	public void CachePathOnAndroidIsTheWritableCacheFolderNotTheGameData() {
+		string path = FrameworkUtility.GetCachePath();
+		Assert.Equal(Application.temporaryCachePath, path);
+		Assert.NotEqual(Application.dataPath, path);
 	}
 }

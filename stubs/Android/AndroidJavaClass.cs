@@ -10,13 +10,16 @@ namespace UnityEngine {
 		public AndroidJavaException(string message) : base(message) { }
 	}
 
-	public class AndroidJavaClass {
+	public class AndroidJavaClass : IDisposable {
 		readonly Type standIn;
 
 		public AndroidJavaClass(string className) {
 			standIn = typeof(AndroidJavaClass).Assembly.GetType(className);
 			if (standIn == null) throw new AndroidJavaException("java.lang.ClassNotFoundException: " + className);
 		}
+
+		/// <summary>Releases the handle (a device's JNI reference; nothing is held here).</summary>
+		public void Dispose() { }
 
 		public void CallStatic(string methodName, params object[] args) { Call(methodName, args); }
 

@@ -88,6 +88,11 @@ namespace UnityEngine {
 			return co;
 		}
 
+		public void StopAllCoroutines() {
+			foreach (var co in coroutines) co.done = true;
+			coroutines.Clear();
+		}
+
 		internal void StepCoroutines() {
 			foreach (var co in coroutines.ToArray()) {
 				if (destroyed || !gameObject.activeInHierarchy) return;

@@ -28,6 +28,9 @@ namespace UnityEngine {
 
 		public static string dataPath { get { return Engine.DataPath; } }
 
+		/// <summary>A writable cache folder (as on a desktop player: the product's folder in the system's temp folder).</summary>
+		public static string temporaryCachePath { get { return System.IO.Directory.CreateDirectory(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "mogumon")).FullName; } }
+
 		public static int targetFrameRate { get; set; }
 
 		public static void LoadLevel(string name) { Engine.RequestLevel(name); }

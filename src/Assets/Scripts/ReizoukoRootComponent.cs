@@ -116,9 +116,9 @@ public class ReizoukoRootComponent : MonoBehaviour
 					this.transform.localScale = TerminalScale;
 					this.transform.localPosition = TerminalPoint;
 					fadeInFinishedFlag = true;
+					this.FadeInFinished();
 				}
 
-				this.FadeInFinished();
 				adjustCells();
 
 				Local.SceneHelper.MouseProcess(this, "ClickedOnReizouko");
@@ -137,7 +137,8 @@ public class ReizoukoRootComponent : MonoBehaviour
 			break;
 
 			case PopupDirection.FadeOut:
-			this.FadeOutBegin();
+			if(frame == Frames)
+				this.FadeOutBegin();
 			
 			if(frame < 0)
 			{

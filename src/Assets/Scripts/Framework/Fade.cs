@@ -33,6 +33,7 @@ public class Fade : MonoBehaviour
         {
             isEnd = false;
             fadeTime = time;
+            StopAllCoroutines();
             StartCoroutine(FadeIn());
         }
         else
@@ -64,6 +65,7 @@ public class Fade : MonoBehaviour
         {
             isEnd = false;
             fadeTime = time;
+            StopAllCoroutines();
             StartCoroutine(FadeOut());
         }
     }

@@ -21,7 +21,7 @@ public class FrameworkUtility : MonoBehaviour
     {
         if (Application.platform == RuntimePlatform.Android)
         {
-            AndroidJavaClass jcl = new AndroidJavaClass("android.util.Log");
+            using AndroidJavaClass jcl = new AndroidJavaClass("android.util.Log");
             jcl.CallStatic<int>("i", "App", msg);
         }
         else if (Application.platform != RuntimePlatform.IPhonePlayer)
@@ -32,7 +32,7 @@ public class FrameworkUtility : MonoBehaviour
 
     public static string GetSdCardPath()
     {
-        AndroidJavaClass jcl = new AndroidJavaClass(ACTIVITY_CLASS_NAME);
+        using AndroidJavaClass jcl = new AndroidJavaClass(ACTIVITY_CLASS_NAME);
         if (jcl != null)
         {
             return jcl.CallStatic<string>("getSdCardPath");
@@ -46,7 +46,7 @@ public class FrameworkUtility : MonoBehaviour
 
     public static void WriteFileWithReadOption(string name, byte[] bin)
     {
-        AndroidJavaClass jcl = new AndroidJavaClass(ACTIVITY_CLASS_NAME);
+        using AndroidJavaClass jcl = new AndroidJavaClass(ACTIVITY_CLASS_NAME);
         if (jcl != null)
         {
             jcl.CallStatic("wirteForOtherApplication", name, bin);
@@ -70,7 +70,7 @@ public class FrameworkUtility : MonoBehaviour
         }
         else
         {
-            cachePath = Application.dataPath;
+            cachePath = Application.temporaryCachePath;
         }
 
         return cachePath;

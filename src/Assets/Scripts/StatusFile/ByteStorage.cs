@@ -32,6 +32,7 @@ public class ByteStorage {
 
         Encrypt();
         output.Write(buffer, 0, pos);
+        Decrypt();
 	}
 
     public void Read(FileStream input) {
@@ -151,7 +152,7 @@ public class ByteStorage {
     }
 
     private void doubler() {
-        byte[] newBuffer = new byte[buffer.Length * 2];
+        byte[] newBuffer = new byte[Math.Max(buffer.Length * 2, 8)];
         Array.Copy(buffer, newBuffer, size);
         buffer = newBuffer;
         size = buffer.Length;

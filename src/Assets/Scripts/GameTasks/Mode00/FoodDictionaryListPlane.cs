@@ -177,6 +177,7 @@ public class FoodDictionaryListPlane : MonoBehaviour
 	public void Clicked (int i, int foodid)
 	{
 		if (Local.SceneHelper.MousePositionRay.origin.y > 200.0f) {
+			if (i == Local.SceneHelper.MOUSE_UP) isTouching = false;
 			return;
 		}
 		switch (i) {

@@ -228,6 +228,7 @@ public partial class SellSelectMainComponent : LocalSceneBase
 	
 	private void procModoru ()
 	{
+		this.state = LocalState.None;
 		AppAudioMasterComponent.ButtonClick();
 		this.button.SourceImageTop += 56;
 		this.message.text = Local.StringHelper.ReplaceSpecialChar(this.ad.GetString("sceneMode00a.shopMain00"));

@@ -16,7 +16,7 @@ public class AndroidAdMob  {
 	public static void SetShowAdsWithoutBG( bool b ){
 		AdBgComponent.SetVisible( false );
 
-		AndroidJavaClass cs = new AndroidJavaClass( className );
+		using AndroidJavaClass cs = new AndroidJavaClass( className );
 		cs.CallStatic( "setShowAds", b );
 
 		latestState = b;
@@ -25,19 +25,19 @@ public class AndroidAdMob  {
 	public static void SetShowAds( bool b ){
 		AdBgComponent.SetVisible( b );
 
-		AndroidJavaClass cs = new AndroidJavaClass( className );
+		using AndroidJavaClass cs = new AndroidJavaClass( className );
 		cs.CallStatic( "setShowAds", b );
 
 		latestState = b;
 	}
 
 	public static void HideAds(){
-		AndroidJavaClass cs = new AndroidJavaClass( className );
+		using AndroidJavaClass cs = new AndroidJavaClass( className );
 		cs.CallStatic( "setShowAds", false );
 	}
 
 	public static void RestoreAds(){
-		AndroidJavaClass cs = new AndroidJavaClass( className );
+		using AndroidJavaClass cs = new AndroidJavaClass( className );
 		cs.CallStatic( "setShowAds", latestState );
 	}
 
@@ -47,7 +47,7 @@ public class AndroidAdMob  {
 	/// <returns>The slent mode.</returns>
 	public static int GetSlentMode()
 	{
-		AndroidJavaClass cs = new AndroidJavaClass( className );
+		using AndroidJavaClass cs = new AndroidJavaClass( className );
 		return cs.CallStatic<int>( "mannerMode" );
 	}
 }
