@@ -15,15 +15,15 @@ public static class AppHelper {
 		return GameDataInstance.TryLoad().PlayingData;
 	}
 	
-	public static void CallFadeIn(LocalSceneBase b){
-		CallFadeIn(b, null);
+	public static void CallFadeIn(LocalSceneBase scene){
+		CallFadeIn(scene, null);
 	}
 	
-	public static void CallFadeIn(LocalSceneBase b, Action onFinished){
+	public static void CallFadeIn(LocalSceneBase scene, Action onFinished){
 	
 		/* FadeはLateUpdateで開始 */
-		var obj = LocalResourceManager.Load("Prefabs/Fader");
-		var Fader = GameObject.Instantiate(obj) as GameObject;
+		var faderPrefab = LocalResourceManager.Load("Prefabs/Fader");
+		var Fader = GameObject.Instantiate(faderPrefab) as GameObject;
 		var FadePlane = Fader.GetComponent<SimpleAlphaPlane>();
 		
 		FadePlane.CurrentColor = Color.black;
@@ -37,21 +37,21 @@ public static class AppHelper {
 			}
 		};
 		
-		b.AddOnLateUpdateOnceProc(delegate(){
+		scene.AddOnLateUpdateOnceProc(delegate(){
 		
 			FadePlane.StartFadeIn();
 		});
 	}
 	
-	public static void CallFadeOut(LocalSceneBase b){
-		CallFadeOut(b, null);
+	public static void CallFadeOut(LocalSceneBase scene){
+		CallFadeOut(scene, null);
 	}
 	
-	public static void CallFadeOut(LocalSceneBase b, Action onFinished){
+	public static void CallFadeOut(LocalSceneBase scene, Action onFinished){
 		
 		/* FadeはLateUpdateで開始 */
-		var obj = LocalResourceManager.Load("Prefabs/Fader");
-		var Fader = GameObject.Instantiate(obj) as GameObject;
+		var faderPrefab = LocalResourceManager.Load("Prefabs/Fader");
+		var Fader = GameObject.Instantiate(faderPrefab) as GameObject;
 		var FadePlane = Fader.GetComponent<SimpleAlphaPlane>();
 		
 		FadePlane.CurrentColor = Color.black;
@@ -63,17 +63,17 @@ public static class AppHelper {
 			}
 		};
 		
-		b.AddOnLateUpdateOnceProc(delegate(){
+		scene.AddOnLateUpdateOnceProc(delegate(){
 		
 			FadePlane.StartFadeOut();
 		});
 	}
 	
-	public static void CallFadeOutAndDestroy(LocalSceneBase b, Action onFinished){
+	public static void CallFadeOutAndDestroy(LocalSceneBase scene, Action onFinished){
 	
 		/* FadeはLateUpdateで開始 */
-		var obj = LocalResourceManager.Load("Prefabs/Fader");
-		var Fader = GameObject.Instantiate(obj) as GameObject;
+		var faderPrefab = LocalResourceManager.Load("Prefabs/Fader");
+		var Fader = GameObject.Instantiate(faderPrefab) as GameObject;
 		var FadePlane = Fader.GetComponent<SimpleAlphaPlane>();
 		
 		FadePlane.CurrentColor = Color.black;
@@ -84,12 +84,12 @@ public static class AppHelper {
 				onFinished();	
 			}
 			
-			Local.MonoBehaviourHelper.Wait(b, 0.1F, delegate(){
+			Local.MonoBehaviourHelper.Wait(scene, 0.1F, delegate(){
 				Local.MonoBehaviourHelper.DestroySafety(Fader);
 			});
 		};
 		
-		b.AddOnLateUpdateOnceProc(delegate(){
+		scene.AddOnLateUpdateOnceProc(delegate(){
 		
 			FadePlane.StartFadeOut();
 		});

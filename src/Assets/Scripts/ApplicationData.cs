@@ -90,14 +90,14 @@ public class ApplicationData {
 		if (attrValue==0) {
 			return GetString("moguDialog.commentNone");
 		}
-		int lo = attrValue / 10;
-		int hi = attrValue % 10;
+		int tens = attrValue / 10;
+		int ones = attrValue % 10;
 		
 		StringBuilder sb = new StringBuilder();
 		sb.Append(GetString("moguDialog.commentHead"));
 		
-		if (lo != hi) {
-			switch(lo) {
+		if (tens != ones) {
+			switch(tens) {
 			case 0:
 				sb.Append(GetString("moguDialog.commentNone"));
 				break;
@@ -105,7 +105,7 @@ public class ApplicationData {
 				sb.Append(GetString("moguDialog.comment1Home"));
 				break;
 			case 2:
-				sb.Append(GetString("moguDialog.comment1Slim"));;
+				sb.Append(GetString("moguDialog.comment1Slim"));
 				break;
 			case 3:
 				sb.Append(GetString("moguDialog.comment1Stamina"));
@@ -122,7 +122,7 @@ public class ApplicationData {
 			}
 		}
 		
-		switch(hi) {
+		switch(ones) {
 		case 0:
 			sb.Append(GetString("moguDialog.commentNone"));
 			break;
@@ -161,25 +161,25 @@ public class ApplicationData {
 		{
 			TextAsset textAsset = LocalResourceManager.Load(mogumonsPath) as TextAsset;
 
-			XmlDocument d = new XmlDocument();
-			d.LoadXml(textAsset.text);
+			XmlDocument doc = new XmlDocument();
+			doc.LoadXml(textAsset.text);
 
 			mogumons = new ArrayList();
 
-			foreach(XmlNode node in d.ChildNodes) {
+			foreach(XmlNode node in doc.ChildNodes) {
 				if (node.Name != "items") continue;
 				foreach(XmlNode item in node.ChildNodes)
 				{
 					if (item.Name != "item") continue;
 
-					Mogumon a = new Mogumon();
-					a.Index = int.Parse(item.Attributes["index"].Value);
-					a.Name = item.Attributes["name"].Value;
-					a.Image = item.Attributes["image"].Value;
-					a.Values = item.Attributes["values"].Value;
-					a.Text = item.InnerText;
+					Mogumon mogumon = new Mogumon();
+					mogumon.Index = int.Parse(item.Attributes["index"].Value);
+					mogumon.Name = item.Attributes["name"].Value;
+					mogumon.Image = item.Attributes["image"].Value;
+					mogumon.Values = item.Attributes["values"].Value;
+					mogumon.Text = item.InnerText;
 					
-					mogumons.Add(a);
+					mogumons.Add(mogumon);
 				}
 			}
 		}
@@ -187,25 +187,25 @@ public class ApplicationData {
 		{
 			TextAsset textAsset = LocalResourceManager.Load(itemsPath) as TextAsset;
 
-			XmlDocument d = new XmlDocument();
-			d.LoadXml(textAsset.text);
+			XmlDocument doc = new XmlDocument();
+			doc.LoadXml(textAsset.text);
 
 			items = new ArrayList();
 			
-			foreach(XmlNode node in d.ChildNodes) {
+			foreach(XmlNode node in doc.ChildNodes) {
 				if (node.Name != "items") continue;
 				foreach(XmlNode item in node.ChildNodes)
 				{
 					if (item.Name != "item") continue;
 					
-					GameItem a = new GameItem();
-					a.Index = int.Parse(item.Attributes["index"].Value);
-					a.Name = item.Attributes["name"].Value;
-					a.Image = item.Attributes["image"].Value;
-					a.Values = item.Attributes["values"].Value;
-					a.Text = item.InnerText;
+					GameItem gameItem = new GameItem();
+					gameItem.Index = int.Parse(item.Attributes["index"].Value);
+					gameItem.Name = item.Attributes["name"].Value;
+					gameItem.Image = item.Attributes["image"].Value;
+					gameItem.Values = item.Attributes["values"].Value;
+					gameItem.Text = item.InnerText;
 
-					items.Add(a);
+					items.Add(gameItem);
 				}
 			}
 		}
@@ -214,25 +214,25 @@ public class ApplicationData {
 		{
 			TextAsset textAsset = LocalResourceManager.Load(foodsPath) as TextAsset;
 
-			XmlDocument d = new XmlDocument();
-			d.LoadXml(textAsset.text);
+			XmlDocument doc = new XmlDocument();
+			doc.LoadXml(textAsset.text);
 			
 			foods = new ArrayList();
 
-			foreach(XmlNode node in d.ChildNodes) {
+			foreach(XmlNode node in doc.ChildNodes) {
 				if (node.Name != "items") continue;
 				foreach(XmlNode item in node.ChildNodes)
 				{
 					if (item.Name != "item") continue;
 					
-					GameFood a = new GameFood();
-					a.Index = int.Parse(item.Attributes["index"].Value);
-					a.Name = item.Attributes["name"].Value;
-					a.Image = item.Attributes["image"].Value;
-					a.Values = item.Attributes["values"].Value;
-					a.Text = item.InnerText;
+					GameFood gameFood = new GameFood();
+					gameFood.Index = int.Parse(item.Attributes["index"].Value);
+					gameFood.Name = item.Attributes["name"].Value;
+					gameFood.Image = item.Attributes["image"].Value;
+					gameFood.Values = item.Attributes["values"].Value;
+					gameFood.Text = item.InnerText;
 
-					foods.Add(a);
+					foods.Add(gameFood);
 				}
 			}
 		}

@@ -285,7 +285,7 @@ public class UserData : AppSerializable
 		return MogumonsStatus;
 	}
 
-	public void SetMogumonHuntingMode(int selectedMogumon, int i, MapPlaceDataEntry ent) {
+	public void SetMogumonHuntingMode(int selectedMogumon, int place, MapPlaceDataEntry ent) {
 		lock(GameDataInstance.instanceForLock) {
 			float effect = 1;
 			int itemEffect = MogumonsStatus.ItemEffect [ selectedMogumon ];
@@ -295,7 +295,7 @@ public class UserData : AppSerializable
 			if ((itemEffect & 2) != 0) {
 				effect = 1.0f / 3.0f;
 			}
-			MogumonsStatus.SetHuntingMode (selectedMogumon, i, (int)(ent.secondToExplore * AppConfig.HuntingJikanRatio * effect));
+			MogumonsStatus.SetHuntingMode (selectedMogumon, place, (int)(ent.secondToExplore * AppConfig.HuntingJikanRatio * effect));
 			MogumonsStatus.Manpuku[selectedMogumon] -= ent.requiredManpuku;
 		}
 	}

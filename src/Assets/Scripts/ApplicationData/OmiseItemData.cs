@@ -76,7 +76,7 @@ public class OmiseItemData {
 				break;
 			}
 			
-			GameFood MyFoods = ad.GetGameFood(ItemId);
+			GameFood MyFood = ad.GetGameFood(ItemId);
 			
 			// 再取得
 			bool alreadyInShop = false;
@@ -85,14 +85,14 @@ public class OmiseItemData {
 			}
 			if (alreadyInShop) { continue; }
 			
-			int myWeightPercent = accTable[MyFoods.Rare-1];
+			int myWeightPercent = accTable[MyFood.Rare-1];
 			if (myWeightPercent == 0 ) { //"作用なし"
 				continue;
 			}
 			
 			// 積載された中から確率的に取得されるか.
 			if (RandomUtil.CheckMTRandomD100(myWeightPercent)) {
-				return MyFoods;
+				return MyFood;
 			}
 		}
 	}

@@ -207,14 +207,14 @@ public class SimpleTexturePlane : SimplePlaneBase
         }
 
         // 頂点座標に対するUVの比率
-        var rateUV = (meshUvs[1].x - meshUvs[0].x) / (localVertices[1].x - localVertices[0].x);
-        var rateUY = (meshUvs[2].y - meshUvs[0].y) / (localVertices[2].y - localVertices[0].y);
+        var rateU = (meshUvs[1].x - meshUvs[0].x) / (localVertices[1].x - localVertices[0].x);
+        var rateV = (meshUvs[2].y - meshUvs[0].y) / (localVertices[2].y - localVertices[0].y);
 
         // カット後のUV
-        var leftU = meshUvs[0].x + rateUV * CutMarginLeft;
-        var rightU = meshUvs[1].x - rateUV * CutMarginRight;
-        var bottomV = meshUvs[0].y + rateUY * CutMarginBottom;
-        var topV = meshUvs[2].y - rateUY * CutMarginTop;
+        var leftU = meshUvs[0].x + rateU * CutMarginLeft;
+        var rightU = meshUvs[1].x - rateU * CutMarginRight;
+        var bottomV = meshUvs[0].y + rateV * CutMarginBottom;
+        var topV = meshUvs[2].y - rateV * CutMarginTop;
 
         // カット後の頂点座標
         var left = localVertices[0].x + CutMarginLeft;
@@ -251,9 +251,6 @@ public class SimpleTexturePlane : SimplePlaneBase
         // 同じ名前の場合は何もしない
         if( nextResTexName == prevResTexName ) return;
 
-        var res = LocalResourceManager.Load( path );
-        var tex = res as Texture2D;
-
-        CurrentTexture = tex;
+        CurrentTexture = LocalResourceManager.Load( path ) as Texture2D;
     }
 }

@@ -8,7 +8,7 @@ public class Slider : MonoBehaviour
     public Vector3 TerminalPosition;
 
     private Vector3 currentPosition;
-    private Vector3 initialPosition;
+    private Vector3 basePosition;
     private int currentStep;
     public int steps;
     private Vector3 diff;
@@ -85,8 +85,8 @@ public class Slider : MonoBehaviour
     private void StartProcess()
     {
         currentStep = 0;
-        initialPosition = transform.position;
-        currentPosition = initialPosition + InitialPosition;
+        basePosition = transform.position;
+        currentPosition = basePosition + InitialPosition;
         if( steps <= 0 ){ return; }
         diff = ( ( TerminalPosition - InitialPosition ) / steps );
     }

@@ -24,11 +24,11 @@ public class ByteStorage {
     }
 
     public void Write(FileStream output) {
-        byte[] l = BitConverter.GetBytes(pos);
-        output.Write(l, 0, l.Length);
-        uint cc = CRC32.Compute(buffer, 0, pos);
-        byte[] ccb = BitConverter.GetBytes(cc);
-        output.Write(ccb, 0, ccb.Length);
+        byte[] lengthBytes = BitConverter.GetBytes(pos);
+        output.Write(lengthBytes, 0, lengthBytes.Length);
+        uint crc = CRC32.Compute(buffer, 0, pos);
+        byte[] crcBytes = BitConverter.GetBytes(crc);
+        output.Write(crcBytes, 0, crcBytes.Length);
 
         Encrypt();
         output.Write(buffer, 0, pos);
@@ -36,11 +36,11 @@ public class ByteStorage {
 	}
 
     public void Read(FileStream input) {
-        byte[] l = new byte[4];
-        int read = input.Read(l, 0, 4);
+        byte[] lengthBytes = new byte[4];
+        int read = input.Read(lengthBytes, 0, 4);
         if (read != 4)
             throw new Exception("invalid file format: read size:" + read);
-        int bufferLen = BitConverter.ToInt32(l, 0);
+        int bufferLen = BitConverter.ToInt32(lengthBytes, 0);
         buffer = new byte[bufferLen];
 
         byte[] crcbuffer = new byte[4];
@@ -52,14 +52,14 @@ public class ByteStorage {
         input.Read(buffer, 0, bufferLen);
         Decrypt();
 
-        uint crc2 = CRC32.Compute(buffer);
-        if (crc != crc2)
-            throw new System.Exception(string.Format("invalid CRC {0} vs {1}", crc, crc2));
+        uint computedCrc = CRC32.Compute(buffer);
+        if (crc != computedCrc)
+            throw new System.Exception(string.Format("invalid CRC {0} vs {1}", crc, computedCrc));
         pos = 0; size = bufferLen;
     }
 
-    public void Store(bool i) {
-        var src = BitConverter.GetBytes(i);
+    public void Store(bool value) {
+        var src = BitConverter.GetBytes(value);
         if (size < src.Length + pos) doubler();
         Array.Copy(src, 0, buffer, pos, src.Length);
         pos += src.Length;
@@ -74,16 +74,16 @@ public class ByteStorage {
             Store(b);
         }
     }
-    public bool[] LoadBoolArray(int size) {
-        bool[] ret = new bool[size];
-        for (int i = 0; i < size; i++) {
+    public bool[] LoadBoolArray(int count) {
+        bool[] ret = new bool[count];
+        for (int i = 0; i < count; i++) {
             ret[i] = LoadBool();
         }
         return ret;
     }
 
-    public void Store(long i) {
-        var src = BitConverter.GetBytes(i);
+    public void Store(long value) {
+        var src = BitConverter.GetBytes(value);
         if (size < src.Length + pos) doubler();
         Array.Copy(src, 0, buffer, pos, src.Length);
         pos += src.Length;
@@ -96,21 +96,21 @@ public class ByteStorage {
     public void Store(long[] ls) {
         Store(ls, ls.Length);
     }
-    public void Store(long[] ls, int size) {
-        for (int i = 0; i < size; i++) {
+    public void Store(long[] ls, int count) {
+        for (int i = 0; i < count; i++) {
             Store(ls[i]);
         }
     }
-    public long[] LoadLongArray(int size) {
-        long[] ret = new long[size];
-        for (int i = 0; i < size; i++) {
+    public long[] LoadLongArray(int count) {
+        long[] ret = new long[count];
+        for (int i = 0; i < count; i++) {
             ret[i] = LoadLong();
         }
         return ret;
     }
 
-    public void Store(int i) {
-		var src = BitConverter.GetBytes(i);
+    public void Store(int value) {
+		var src = BitConverter.GetBytes(value);
         if (size < src.Length + pos)
             doubler();
         Array.Copy(src, 0, buffer, pos, src.Length);
@@ -124,27 +124,27 @@ public class ByteStorage {
 	public void Store(int[] ints) {
 		Store(ints, ints.Length);
 	}
-    public void Store(int[] ints, int size) {
-        for (int i = 0; i < size; i++) {
+    public void Store(int[] ints, int count) {
+        for (int i = 0; i < count; i++) {
             Store(ints[i]);
         }
     }
-    public int[] LoadIntArray(int size) {
-        int[] ret = new int[size];
-        for (int i = 0; i < size; i++) {
+    public int[] LoadIntArray(int count) {
+        int[] ret = new int[count];
+        for (int i = 0; i < count; i++) {
             ret[i] = LoadInt();
         }
         return ret;
     }
-    public void Store(int[][] intss, int size) {
-        for (int i = 0; i < size; i++) {
+    public void Store(int[][] intss, int count) {
+        for (int i = 0; i < count; i++) {
             Store(intss[i].Length);
             Store(intss[i], intss[i].Length);
         }
     }
-    public int[][] LoadIntArrayOfArray(int size) {
-        int[][] ret = new int[size][];
-        for (int i = 0; i < size; i++) {
+    public int[][] LoadIntArrayOfArray(int count) {
+        int[][] ret = new int[count][];
+        for (int i = 0; i < count; i++) {
             var len = LoadInt();
             ret[i] = LoadIntArray(len);
         }

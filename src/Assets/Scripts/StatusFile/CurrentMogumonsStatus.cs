@@ -323,9 +323,9 @@ public class CurrentMogumonsStatus : AppSerializable {
         Update(selectedMogumon);
     }
 
-    public void SetHuntingMode(int selectedMogumon, int i, int secondToExplore) {
+    public void SetHuntingMode(int selectedMogumon, int place, int secondToExplore) {
         Mode[selectedMogumon] = 1;
-        HuntingDestination[selectedMogumon] = i;
+        HuntingDestination[selectedMogumon] = place;
         HuntingTimeRemains[selectedMogumon] = secondToExplore;
         CounterForHuntingKaifuku[selectedMogumon] = AppConfig.HarapekoUnitSec;
 
@@ -379,10 +379,10 @@ public class CurrentMogumonsStatus : AppSerializable {
             if (Kenkou[selectedMogumon] <= 50)
                 Status[selectedMogumon] = 1;
 
-            long c = DateTimeUtil.CurrentTimeLong();
-            long diff = c - LastCheck[selectedMogumon];
+            long now = DateTimeUtil.CurrentTimeLong();
+            long diff = now - LastCheck[selectedMogumon];
             if (diff < 0) {
-                LastCheck[selectedMogumon] = c;
+                LastCheck[selectedMogumon] = now;
                 return;
             }
             if (diff == 0)
@@ -393,7 +393,7 @@ public class CurrentMogumonsStatus : AppSerializable {
                     while (diff > AppConfig.HarapekoUnitSec) {
                         if (Manpuku[selectedMogumon] <= 0 && Kenkou[selectedMogumon] <= 0)
                         {
-                            LastCheck[selectedMogumon] = c;
+                            LastCheck[selectedMogumon] = now;
                             return;
                         }
                         diff -= AppConfig.HarapekoUnitSec;
