@@ -114,10 +114,10 @@ public class OsewaScene : LocalSceneBase
     private AppAudioMasterComponent am;
     private RendererSwitcher allRenderer;
     private UnityEngine.Object objInsReizouko;
-    private GameObject gofs;
-    private GameObject gofrs;
-    private GameObject gofes;
-    private GameObject goes;
+    private GameObject goFood;
+    private GameObject goFoodReturn;
+    private GameObject goFoodErase;
+    private GameObject goEgg;
     private GameObject goBorn;
     private SsSprite foodSprite;
     private SsSprite foodReturnSprite;
@@ -158,7 +158,7 @@ public class OsewaScene : LocalSceneBase
             break;
         case GameMenuButtonsComponent.MenuButtonState.Asobikata:
             am.PlayButtonClick();
-            var prev = state;
+            var stateBeforeGuide = state;
             state = OsewaSceneState.IdleForWait;
             AndroidAdMob.SetShowAds(false);
             
@@ -172,7 +172,7 @@ public class OsewaScene : LocalSceneBase
                     LocalHelper.FindComponentInObject <GameMenuButtonsComponent>(
                         "MenuButtons").SetButtonState(GameMenuButtonsComponent.MenuButtonState.Shiiku, 1);
                     Resources.UnloadUnusedAssets();
-                    this.state = prev;
+                    this.state = stateBeforeGuide;
                 };
                 goGuide.GetComponent<Slider>().ReverseSliding();
             };
@@ -185,7 +185,7 @@ public class OsewaScene : LocalSceneBase
             break;
         case GameMenuButtonsComponent.MenuButtonState.Zukan:
             am.PlayButtonClick();
-            var prev2 = state;
+            var stateBeforeZukan = state;
             state = OsewaSceneState.IdleForWait;
             AndroidAdMob.SetShowAds(false);
             v = new Vector3(320f, 0f, -500f);
@@ -200,7 +200,7 @@ public class OsewaScene : LocalSceneBase
                         "MenuButtons")
                         .SetButtonState(GameMenuButtonsComponent.MenuButtonState.Shiiku, 1);
                     Resources.UnloadUnusedAssets();
-                    this.state = prev2;
+                    this.state = stateBeforeZukan;
                 };
                 goDicRoot.GetComponent<Slider>().ReverseSliding();
             };
@@ -232,13 +232,13 @@ public class OsewaScene : LocalSceneBase
         this.StartSliding(ls, -1);
     }
     
-    private void StartSliding(LoopSlider ls, int a)
+    private void StartSliding(LoopSlider ls, int step)
     {
         am.PlayButtonClick();
         var storeState = state;
         state = OsewaSceneState.None;
         ls.OnFadeOut = () => {
-            this.selectedMogumon += a;
+            this.selectedMogumon += step;
             if (selectedMogumon < 0) {
                 selectedMogumon = 0;
             }
@@ -263,7 +263,6 @@ public class OsewaScene : LocalSceneBase
         ls.StartSliding();
     }
     
-    //>>> mogumonClicked
     private void mogumonClicked(OsewaMogumonListener sender)
     {
         switch(state)
@@ -276,9 +275,7 @@ public class OsewaScene : LocalSceneBase
             break;
         }
     }
-    //<<< mogumonClicked
     
-    //>>> dialogAgechau
     private void dialogAgechau(ReizoukoDialogButton sender)
     {
         am.PlayButtonClick();
@@ -286,9 +283,7 @@ public class OsewaScene : LocalSceneBase
             state = OsewaSceneState.BeginEating;
         });
     }
-    //<<< dialogAgechau
     
-    //>>> dialogAgenai
     private void dialogAgenai(ReizoukoDialogButton sender)
     {
         am.PlayButtonClick();
@@ -296,9 +291,7 @@ public class OsewaScene : LocalSceneBase
             state = OsewaSceneState.BeginShimau;
         });
     }
-    //<<< dialogAgenai
     
-    //>>> reizoukoClicked
     private void reizoukoClicked(object sender)
     {
         if (state != OsewaSceneState.Gaming) {
@@ -322,9 +315,7 @@ public class OsewaScene : LocalSceneBase
         rrc.ReizoukoClosed       = reizoukoClosed;
         state                    = OsewaSceneState.None;
     }
-    //<<< reizoukoClicked
 
-    //>>> reizoukoClosed
     private void reizoukoClosed(ReizoukoRootComponent sender)
     {
         this.invalidDialogMessage = String.Empty;
@@ -392,12 +383,12 @@ public class OsewaScene : LocalSceneBase
                 break;
             }
 
-            gofs = MonoBehaviourHelper.InstantiateFromResource("Prefabs/SpriteStudio/EffectFood");
-            gofrs = MonoBehaviourHelper.InstantiateFromResource("Prefabs/SpriteStudio/EffectFoodReturn");
-            gofes = MonoBehaviourHelper.InstantiateFromResource("Prefabs/SpriteStudio/EffectFoodErase");
-            foodSprite = gofs.GetComponent<SsSprite>();
-            foodReturnSprite = gofrs.GetComponent<SsSprite>();
-            foodEraseSprite = gofes.GetComponent<SsSprite>();
+            goFood = MonoBehaviourHelper.InstantiateFromResource("Prefabs/SpriteStudio/EffectFood");
+            goFoodReturn = MonoBehaviourHelper.InstantiateFromResource("Prefabs/SpriteStudio/EffectFoodReturn");
+            goFoodErase = MonoBehaviourHelper.InstantiateFromResource("Prefabs/SpriteStudio/EffectFoodErase");
+            foodSprite = goFood.GetComponent<SsSprite>();
+            foodReturnSprite = goFoodReturn.GetComponent<SsSprite>();
+            foodEraseSprite = goFoodErase.GetComponent<SsSprite>();
             SpriteStudioHelper.ReserveInst(foodSprite, this, () => {
                 SpriteStudioHelper.ApplyTextureFromResource(foodSprite, ProgramData.CreateFoodResourcePath(sender.SelectedFoodIndex + 1));
                 SpriteStudioHelper.Disable(foodSprite);
@@ -415,29 +406,25 @@ public class OsewaScene : LocalSceneBase
         }
         else {
             
-            var om = LocalHelper.FindComponentInObject<OsewaReizoukoListener>("Reizouko");
-            om.CloseReizouko();
+            LocalHelper.FindComponentInObject<OsewaReizoukoListener>("Reizouko").CloseReizouko();
             LocalHelper.FindComponentInObject<ReizoukoRootComponent>("ReizoukoRoot").IsDestroyed = true;
             MonoBehaviourHelper.DestroySafety(objInsReizouko);
             objInsReizouko = null;
             state = OsewaSceneState.Gaming;
         }
     }
-    //<<< reizoukoClosed
     
     protected override void onStart()
     {
         base.onStart();
         
-        SystemLanguage slang = Application.systemLanguage;
-        if( slang == SystemLanguage.Japanese ){
+        if( Application.systemLanguage == SystemLanguage.Japanese ){
             GaishutsuBoard.SetTexture2DFromResources("Drawable/Osewa/osewabg");
         }else{
             GaishutsuBoard.SetTexture2DFromResources("Drawable/Osewa/osewabg_us");
         }
 
-        var gmbc = LocalHelper.FindComponentInObject<GameMenuButtonsComponent>("MenuButtons");
-        gmbc.SetButtonState(GameMenuButtonsComponent.MenuButtonState.Shiiku, 1);
+        LocalHelper.FindComponentInObject<GameMenuButtonsComponent>("MenuButtons").SetButtonState(GameMenuButtonsComponent.MenuButtonState.Shiiku, 1);
         GaishutsuBoard.SetRenderVisible(false);
         AppHelper.CallFadeIn(this);
     }
@@ -447,7 +434,6 @@ public class OsewaScene : LocalSceneBase
         return this.statusWindowComponent.IsAnimating || this.tekuBGComponent.IsAnimating || this.mogumonParameterWindowComponent.IsAnimating;
     }
     
-    //>>> startEvent
     private void startEvent(GamePlayingData.PlayingScene scene, Action onFinishEvent)
     {
         var prev = state;
@@ -471,33 +457,25 @@ public class OsewaScene : LocalSceneBase
             };
         });
     }
-    //<<< startEvent
     
-    //>>> EggActive
     private void EggActive()
     {
         SpriteStudioHelper.Enable(eggSprite);
         eggSprite.PlayCount = 1;
         eggSprite.Pause();
     }
-    //<<< EggActive
     
-    //>>> waitForTreeMap
     private void waitForTreeMap()
     {
         this.state = OsewaSceneState.WaitForTreeMap;
     }
-    //<<< waitForTreeMap
     
-    //>>> endTreeMap
     private void endTreeMap(UnityEngine.MonoBehaviour sender)
     {
         treemap.GetComponent<Slider>().ReverseSliding();
         state = OsewaSceneState.WaitForMogumonDetail;
     }
-    //<<< endTreeMap
     
-    //>>> focusMogumon
     private void focusMogumon()
     {
         treemap.GetComponent<MogumonZukanScene>().SetAutoFocusMode(true, ud.GetMogumonIndex(selectedMogumon));
@@ -505,41 +483,31 @@ public class OsewaScene : LocalSceneBase
         treemap.GetComponent<MogumonZukanScene>().CursorTarget = ud.GetMogumonIndex(selectedMogumon);
         treemap.GetComponent<MogumonZukanScene>().SetOverlapMode(true);
     }
-    //<<< focusMogumon
     
-    //>>> endDetailDialog
     private void endDetailDialog(UnityEngine.MonoBehaviour sender)
     {
         mogumonDetail.GetComponent<Slider>().ReverseSliding();
         ud.SetEventOpeningDone(true);
         state = OsewaSceneState.WaitForMogumonDetailEnd;
     }
-    //<<< endDetailDialog
     
-    //>>> closeOverloadDialog
     private void closeOverloadDialog(CommonDialogAComponent sender)
     {
         MonoBehaviourHelper.DestroySafety(commonDialog);
         Resources.UnloadUnusedAssets();
         state = OsewaSceneState.BeginMogumonOverload;
     }
-    //<<< closeOverloadDialog
     
-    //>>> endToridasu
     private void endToridasu(SsSprite sprite)
     {
         state = OsewaSceneState.EndToridasu;
     }
-    //<<< endToridasu
     
-    //>>> endShimau
     private void endShimau(SsSprite sprite)
     {
         state = OsewaSceneState.EndShimau;
     }
-    //<<< endShimau
     
-    //>>> endEating
     private void endEating(SsSprite sprite)
     {
         ud.AddReizoukoItemAmount(selectedFoodIndex, -1);
@@ -547,13 +515,9 @@ public class OsewaScene : LocalSceneBase
         ud.MogumonEatsFood(selectedMogumon, gf);
         state = OsewaSceneState.EndEating;
     }
-    //<<< endEating
     
-    //>>> nullAction
     private static void nullAction() {}
-    //<<< nullAction
     
-    //>>> shinka
     private void shinka()
     {
         am.PlayEvolution();
@@ -563,9 +527,7 @@ public class OsewaScene : LocalSceneBase
     {
         am.PlaySpecialEvolution();
     }
-    //<<< shinka
     
-    //>>> closeReizoukodaystringDialog
     private void closeReizoukodaystringDialog(CommonDialogAComponent sender)
     {
         MonoBehaviourHelper.DestroySafety(commonDialog);
@@ -573,80 +535,58 @@ public class OsewaScene : LocalSceneBase
         Resources.UnloadUnusedAssets();
         state = OsewaSceneState.EndReizouko;
     }
-    //<<< closeReizoukodaystringDialog
     
-    //>>> closeModalDialog
     private void closeModalDialog(CommonDialogAComponent sender)
     {
         state = OsewaSceneState.EndModalDialog;
     }
-    //<<< closeModalDialog
     
-    //>>> closeDetailDialog
     private void closeDetailDialog(CommonDialogCComponent sender)
     {
         state = OsewaSceneState.EndDetailDialog;
     }
-    //<<< closeDetailDialog
     
-    //>>> kamauStart
-    private void kamauStart(SsSprite SsSprite)
+    private void kamauStart(SsSprite sprite)
     {
         state = OsewaSceneState.BeginKamauDialog;
     }
-    //<<< kamauStart
     
-    //>>> dialogAkirameru
-    private void dialogAkirameru(CommonDialogDComponent arg)
+    private void dialogAkirameru(CommonDialogDComponent sender)
     {
         state = OsewaSceneState.EndNigasuDialog;
     }
-    //<<< dialogAkirameru
     
-    //>>> nigasuStart
     private void nigasuStart(SsSprite sprite)
     {
         am.PlayNigasu();
         state = OsewaSceneState.BeginNigashitaMessageDialog;
     }
-    //<<< nigasuStart
     
-    //>>> nigasiStart
     private void nigasiStart()
     {
         state = OsewaSceneState.BeginNigashitaMessageDialog;
     }
-    //<<< nigasiStart
     
-    //>>> EndNigashitaMessage
     private void EndNigashitaMessage(CommonDialogAComponent sender)
     {
         state = OsewaSceneState.EndNigashitaMessageDialog;
     }
-    //<<< EndNigashitaMessage
     
-    //>>> EndKamauMessage
     private void EndKamauMessage(CommonDialogAComponent sender)
     {
         state = OsewaSceneState.EndKamauDialog;
     }
-    //<<< EndKamauMessage
     
-    //>>> EndEvolution
     private void EndEvolution(SsSprite sprite)
     {
         state = OsewaSceneState.EndEvolution;
     }
-    //<<< EndEvolution
     
-    //>>> OnReturnFromHunting
     private void OnReturnFromHunting()
     {
         state = OsewaSceneState.WaitForTreeMap;
     }
-    //<<< OnReturnFromHunting
     
-    //>>> layingEggs
     private void layingEggs()
     {
         am.PlayTamago();
@@ -661,11 +601,11 @@ public class OsewaScene : LocalSceneBase
             md = ad.GetMogumonData(
                 md.GetNextEggIndex(ud.IsEventFirstUnlocked()));
             selectedMogumon = ud.AddNewMogumon(md);
-            goes = MonoBehaviourHelper.InstantiateFromResource(
-                string.Format("Prefabs/SpriteStudio/Eggs/MogumonEgg{0}", (int)(md.Index/10)+1));
+            goEgg = MonoBehaviourHelper.InstantiateFromResource(
+                string.Format("Prefabs/SpriteStudio/Eggs/MogumonEgg{0}", md.Index/10+1));
             SpriteStudioHelper.Disable(mogumonSprite);
             SpriteStudioHelper.Disable(mogumonLayingEggs);
-            eggSprite = goes.GetComponent<SsSprite>();
+            eggSprite = goEgg.GetComponent<SsSprite>();
             SpriteStudioHelper.ReserveInst(eggSprite, this, () => {
                 eggSprite.PlayCount = 1;
                 eggSprite.Pause();
@@ -675,37 +615,27 @@ public class OsewaScene : LocalSceneBase
             state = OsewaSceneState.EndLayingEggs;
         };
     }
-    //<<< layingEggs
     
-    //>>> closeOverloadResultDialog
     private void closeOverloadResultDialog(CommonDialogAComponent sender)
     {
         state = OsewaSceneState.OnBeginHuntingResultWindow;
     }
-    //<<< closeOverloadResultDialog
     
-    //>>> disableEndingFlag
     private void disableEndingFlag()
     {
         ud.SetEndingFlag();
     }
-    //<<< disableEndingFlag
     
-    //>>> disableNewEggFlag
     private void disableNewEggFlag()
     {
         ud.SetNewEggFlag();
     }
-    //<<< disableNewEggFlag
     
-    //>>> disableCompleteFlag
     private void disableCompleteFlag()
     {
         ud.SetCompleteFlag();
     }
-    //<<< disableCompleteFlag
     
-    //>>> onAwake
     protected override void onAwake()
     {
         base.onAwake();
@@ -761,9 +691,7 @@ public class OsewaScene : LocalSceneBase
         allRenderer = new RendererSwitcher();
         state = OsewaSceneState.Initialize;
     }
-    //<<< onAwake
     
-    //>>> onUpdate
     protected override void onUpdate()
     {
         base.onUpdate();
@@ -797,10 +725,10 @@ public class OsewaScene : LocalSceneBase
             
         /*** タマゴがかえる ***/
         case OsewaSceneState.BeginEggBreaking:
-            if (goes == null) {
-                goes = MonoBehaviourHelper.InstantiateFromResource(
+            if (goEgg == null) {
+                goEgg = MonoBehaviourHelper.InstantiateFromResource(
                     string.Format("Prefabs/SpriteStudio/Eggs/MogumonEgg{0}", ud.GetMogumonIndex(selectedMogumon) / 10 + 1));
-                eggSprite = goes.GetComponent<SsSprite>();
+                eggSprite = goEgg.GetComponent<SsSprite>();
                 SpriteStudioHelper.Disable(mogumonSprite);
                 mogumonParameterWindowComponent.SetNameAndStateVisible(false);
                 SpriteStudioHelper.ReserveInst(eggSprite, this, EggActive);
@@ -817,8 +745,8 @@ public class OsewaScene : LocalSceneBase
             break;
             
         case OsewaSceneState.EndEggBreaking:
-            MonoBehaviourHelper.DestroySafety(goes);
-            goes = null;
+            MonoBehaviourHelper.DestroySafety(goEgg);
+            goEgg = null;
             SpriteStudioHelper.Enable(mogumonSprite);
             mogumonParameterWindowComponent.SetNameAndStateVisible(true);
             state = OsewaSceneState.BirthMogumon;
@@ -1058,13 +986,13 @@ public class OsewaScene : LocalSceneBase
             commonDialog = MonoBehaviourHelper.InstantiateFromResource("Prefabs/Dialogs/CommonDialogC");
             var dlgC = commonDialog.GetComponent<CommonDialogCComponent>();
             dlgC.SetMogumonInfo(ad.GetMogumonData(ud.GetMogumonIndex(selectedMogumon)), ud.GetMogumonStatus(selectedMogumon));
-            int home = 0;
+            int mogumonsInOsewa = 0;
             for (int i = 0; i < ud.GetMogumons(); i++) {
                 if (ud.IsMogumonInOsewa(i)) {
-                    home++;
+                    mogumonsInOsewa++;
                 }
             }
-            dlgC.NigasuVisible = home > 1;
+            dlgC.NigasuVisible = mogumonsInOsewa > 1;
             dlgC.Closed = closeDetailDialog;
             state = OsewaSceneState.DetailDialog;
             break;
@@ -1194,15 +1122,12 @@ public class OsewaScene : LocalSceneBase
         pagingComponent.NextButtonVisible = selectedMogumon < ud.GetMogumons() - 1;
         ud.SetSelectedMogumon(selectedMogumon);
     }
-    //<<< onUpdate
     
-    //>>> destroyFoodSprites
     private void destroyFoodSprites()
     {
-        MonoBehaviourHelper.DestroySafety(gofs);
-        MonoBehaviourHelper.DestroySafety(gofrs);
-        MonoBehaviourHelper.DestroySafety(gofes);
-        gofs = gofrs = gofes = null;
+        MonoBehaviourHelper.DestroySafety(goFood);
+        MonoBehaviourHelper.DestroySafety(goFoodReturn);
+        MonoBehaviourHelper.DestroySafety(goFoodErase);
+        goFood = goFoodReturn = goFoodErase = null;
     }
-    //<<< destroyFoodSprites
 }

@@ -28,9 +28,9 @@ public class MogumonParameterWindowComponent : MonoBehaviour {
     AppUIFontPlane uifSweet;
     AppUIFontPlane uifRich;
 
-    public void SetNameAndStateVisible(bool v) {
-        Local.MonoBehaviourHelper.SetRenderVisible(kenkouJoutai, v);
-        Local.MonoBehaviourHelper.SetRenderVisible(mogumonName, v);
+    public void SetNameAndStateVisible(bool visible) {
+        Local.MonoBehaviourHelper.SetRenderVisible(kenkouJoutai, visible);
+        Local.MonoBehaviourHelper.SetRenderVisible(mogumonName, visible);
     }
 
     void Awake () {
@@ -84,14 +84,14 @@ public class MogumonParameterWindowComponent : MonoBehaviour {
 
         Local.MonoBehaviourHelper
             .FindChildComponentRecursively<AppUIPlane>(this, "ManzokuGauge")
-            .CutRightMargin((1f - ((float)manzoku.RealDisplayValue / 10f)));
+            .CutRightMargin((1f - (manzoku.RealDisplayValue / 10f)));
         
-        var ft = (MogumonIndex % 10 < 6)
+        var fontType = (MogumonIndex % 10 < 6)
             ? AppUIFontPlane.AppUIFontType.Small
             : AppUIFontPlane.AppUIFontType.Normal;
 
         foreach (var n in numbers) {
-            n.FontType = ft;
+            n.FontType = fontType;
         }
 
         uifHome.VerticesOffsetX = (Home >= 20) ? -12 : 0;

@@ -160,7 +160,7 @@ public class ReizoukoRootComponent : MonoBehaviour
 
 		this.transform.localPosition = this.InitialPoint + this.diff * frame;
 		this.transform.localScale = this.InitialScale + this.scaleDiff * frame;
-		this.SetAlphaValue((float)frame * 1f / this.Frames);
+		this.SetAlphaValue((float)frame / this.Frames);
 	}
 
 	void moveList(float y)
@@ -179,19 +179,19 @@ public class ReizoukoRootComponent : MonoBehaviour
 		{
 			Local.SceneHelper.MousePosition = Input.mousePosition;
 			Local.SceneHelper.MousePositionRay = camera.ScreenPointToRay(Input.mousePosition);
-			cellListMouseEvents(null, 1);
+			cellListMouseEvents(null, SceneHelper.MOUSE_DOWN);
 		}
 		if(Input.GetMouseButtonUp(0))
 		{
 			Local.SceneHelper.MousePosition = Input.mousePosition;
 			Local.SceneHelper.MousePositionRay = camera.ScreenPointToRay(Input.mousePosition);
-			cellListMouseEvents(null, 3);
+			cellListMouseEvents(null, SceneHelper.MOUSE_UP);
 		}
 		if(Input.GetMouseButton(0))
 		{
 			Local.SceneHelper.MousePosition = Input.mousePosition;
 			Local.SceneHelper.MousePositionRay = camera.ScreenPointToRay(Input.mousePosition);
-			cellListMouseEvents(null, 2);
+			cellListMouseEvents(null, SceneHelper.MOUSE_MOVED);
 		}
 
 		if(!isTouching)
@@ -223,38 +223,38 @@ public class ReizoukoRootComponent : MonoBehaviour
 		list.Clear();
 		
 		UserData ud = GameDataInstance.TryLoad().CurrentData;
-		GameUserReizoukoData grd = ud.GetReizoukoData();
-		GameUserSpecialItemData guid = ud.GetSpecialItemData();
+		GameUserReizoukoData reizoukoData = ud.GetReizoukoData();
+		GameUserSpecialItemData specialItemData = ud.GetSpecialItemData();
 		
-		Vector3 v = this.transform.localPosition;
-		v.y += 166f * this.InitialScale.y;
-		v.z += 50.0f;
-		Color[] cs = new Color[] { new Color(0.6328125f, 0.7265625f, 0.8828125f, 1.0f), new Color(0.8203125f, 0.8984375f, 0.9765625f, 1.0f) };
-		int j = 0;
-		int k = 5;
+		Vector3 cellPosition = this.transform.localPosition;
+		cellPosition.y += 166f * this.InitialScale.y;
+		cellPosition.z += 50.0f;
+		Color[] cellColors = new Color[] { new Color(0.6328125f, 0.7265625f, 0.8828125f, 1.0f), new Color(0.8203125f, 0.8984375f, 0.9765625f, 1.0f) };
+		int cellCount = 0;
+		int rowsLeft = 5;
 		
-		for(int i = 20; i < guid.SpecialItemAmount.Length; i++)
+		for(int i = 20; i < specialItemData.SpecialItemAmount.Length; i++)
 		{
-			if(guid.SpecialItemAmount[i] <= 0)
+			if(specialItemData.SpecialItemAmount[i] <= 0)
 				continue;
-			k--;
-			GameObject go = Instantiate(pf, v, Quaternion.identity) as GameObject;
+			rowsLeft--;
+			GameObject go = Instantiate(cellPrefab, cellPosition, Quaternion.identity) as GameObject;
 			go.transform.parent = this.cellRoot.transform;
 			go.transform.localScale = Vector3.one;
-			v.y -= 43.0f * this.InitialScale.y;
+			cellPosition.y -= 43.0f * this.InitialScale.y;
 			ReizoukoListCellComponent rlcc = go.GetComponent<ReizoukoListCellComponent>();
 			
 			rlcc.EmptyFlag = false;
 			rlcc.IsBlankCell = false;
 			rlcc.ItemIndex = 50 + i;
 			rlcc.TabemonoName = ad.GetGameFood(i + 51).Name;
-			rlcc.TabemonoAmount = guid.SpecialItemAmount[i];
+			rlcc.TabemonoAmount = specialItemData.SpecialItemAmount[i];
 			rlcc.TabemonoIndex = i + 51;
-			rlcc.CellColor = cs[j % cs.Length];
-			j++;
+			rlcc.CellColor = cellColors[cellCount % cellColors.Length];
+			cellCount++;
 			list.Add(rlcc);
 			
-			if(k < 0)
+			if(rowsLeft < 0)
 			{
 				rlcc.EmptyFlag = true;
 				rlcc.HideContents();
@@ -264,26 +264,26 @@ public class ReizoukoRootComponent : MonoBehaviour
 		
 		for(int i = 0; i < 70; i++)
 		{
-			if(grd.ItemAmount[i] <= 0)
+			if(reizoukoData.ItemAmount[i] <= 0)
 				continue;
-			k--;
-			GameObject go = Instantiate(pf, v, Quaternion.identity) as GameObject;
+			rowsLeft--;
+			GameObject go = Instantiate(cellPrefab, cellPosition, Quaternion.identity) as GameObject;
 			go.transform.parent = this.cellRoot.transform;
 			go.transform.localScale = Vector3.one;
-			v.y -= 43.0f * this.InitialScale.y;
+			cellPosition.y -= 43.0f * this.InitialScale.y;
 			ReizoukoListCellComponent rlcc = go.GetComponent<ReizoukoListCellComponent>();
 			
 			rlcc.EmptyFlag = false;
 			rlcc.IsBlankCell = false;
 			rlcc.ItemIndex = i;
 			rlcc.TabemonoName = ad.GetGameFood(i + 1).Name;
-			rlcc.TabemonoAmount = grd.ItemAmount[i];
+			rlcc.TabemonoAmount = reizoukoData.ItemAmount[i];
 			rlcc.TabemonoIndex = i + 1;
-			rlcc.CellColor = cs[j % cs.Length];
-			j++;
+			rlcc.CellColor = cellColors[cellCount % cellColors.Length];
+			cellCount++;
 			list.Add(rlcc);
 
-			if(k < 0)
+			if(rowsLeft < 0)
 			{
 				rlcc.EmptyFlag = true;
 				rlcc.HideContents();
@@ -291,14 +291,14 @@ public class ReizoukoRootComponent : MonoBehaviour
 			}
 		}
 		
-		while(k > 0)
+		while(rowsLeft > 0)
 		{
-			k--;
+			rowsLeft--;
 			
-			GameObject go = Instantiate(pf, v, Quaternion.identity) as GameObject;
+			GameObject go = Instantiate(cellPrefab, cellPosition, Quaternion.identity) as GameObject;
 			go.transform.parent = this.cellRoot.transform;
 			go.transform.localScale = Vector3.one;
-			v.y -= 43.0f * this.InitialScale.y;
+			cellPosition.y -= 43.0f * this.InitialScale.y;
 			ReizoukoListCellComponent rlcc = go.GetComponent<ReizoukoListCellComponent>();
 			rlcc.ClearContents();
 			rlcc.EmptyFlag = true;
@@ -310,20 +310,20 @@ public class ReizoukoRootComponent : MonoBehaviour
 		bottomOne = (list[list.Count-1] as ReizoukoListCellComponent).gameObject;
 	}
 
-	void cellListMouseEvents(ReizoukoListCellListener sender, int i)
+	void cellListMouseEvents(ReizoukoListCellListener sender, int evt)
 	{
-		switch(i)
+		switch(evt)
 		{
-			case 1:
-			begining = SceneHelper.MousePositionRay.origin.y;
-			current = begining;
-			prev = begining;
+			case SceneHelper.MOUSE_DOWN:
+			touchStartY = SceneHelper.MousePositionRay.origin.y;
+			current = touchStartY;
+			prev = touchStartY;
 			isTouching = true;
 			speed = 0;
 			dc.Reset();
 			break;
 			
-			case 2:
+			case SceneHelper.MOUSE_MOVED:
 			prev = current;
 			current = SceneHelper.MousePositionRay.origin.y;
 			dc.Save(current - prev);
@@ -331,14 +331,14 @@ public class ReizoukoRootComponent : MonoBehaviour
 			speed = dc.MaxAbsValue;
 			break;
 			
-			case 3:
+			case SceneHelper.MOUSE_UP:
 			prev = current;
-			ending = SceneHelper.MousePositionRay.origin.y;
-			current = ending;
+			touchEndY = SceneHelper.MousePositionRay.origin.y;
+			current = touchEndY;
 			dc.Save(current - prev);
 			speed = dc.MaxAbsValue;
 			
-			if(Mathf.Abs(begining - ending) < 5.0f)
+			if(Mathf.Abs(touchStartY - touchEndY) < 5.0f)
 			{
 				RaycastHit[] hits = Physics.RaycastAll(SceneHelper.MousePositionRay);
 				foreach(RaycastHit hit in hits)
@@ -362,27 +362,27 @@ public class ReizoukoRootComponent : MonoBehaviour
 		if(Direction == PopupDirection.FadeOut)
 			return;
 
-		foreach(ReizoukoListCellComponent a in list)
+		foreach(ReizoukoListCellComponent cell in list)
 		{
-			if(a.transform.position.y > 220f || a.transform.position.y < -70f)
+			if(cell.transform.position.y > 220f || cell.transform.position.y < -70f)
 			{
-				if(!a.EmptyFlag)
+				if(!cell.EmptyFlag)
 				{
-					a.EmptyFlag = true;
-					a.HideContents();
-					a.gameObject.SetActiveRecursively(false);
+					cell.EmptyFlag = true;
+					cell.HideContents();
+					cell.gameObject.SetActiveRecursively(false);
 					continue;
 				}
 			}
 			
-			if(a.transform.position.y < 220f
-				&& a.transform.position.y > -70f)
+			if(cell.transform.position.y < 220f
+				&& cell.transform.position.y > -70f)
 			{
-				if(a.EmptyFlag)
+				if(cell.EmptyFlag)
 				{
-					a.EmptyFlag = false;
-					a.RestoreContents();
-					a.gameObject.SetActiveRecursively(true);
+					cell.EmptyFlag = false;
+					cell.RestoreContents();
+					cell.gameObject.SetActiveRecursively(true);
 				}
 			}
 		}
@@ -435,8 +435,8 @@ public class ReizoukoRootComponent : MonoBehaviour
 		this.SelectedFoodIndex = food - 1;
 	}
 	
-	float begining;
-	float ending;
+	float touchStartY;
+	float touchEndY;
 	
 	float current;
 	float prev;
@@ -452,7 +452,7 @@ public class ReizoukoRootComponent : MonoBehaviour
 
 	ApplicationData ad;
 
-	UnityEngine.Object pf;
+	UnityEngine.Object cellPrefab;
 	void FirstFrame()
 	{
 		ReloadItems();
@@ -503,7 +503,7 @@ public class ReizoukoRootComponent : MonoBehaviour
 		this.IsDestroyed = false;
 		list = new ArrayList();
 		ad = GameDataInstance.TryLoad().CurrentApplicationData;
-		pf = LocalResourceManager.Load("Prefabs/ReizoukoTabemonoCell");
+		cellPrefab = LocalResourceManager.Load("Prefabs/ReizoukoTabemonoCell");
 		
 		this.diff = (this.TerminalPoint - this.InitialPoint) / this.Frames;
 		this.scaleDiff = (this.TerminalScale - this.InitialScale) / this.Frames;
@@ -558,31 +558,31 @@ public class ReizoukoRootComponent : MonoBehaviour
 		Local.MonoBehaviourHelper.FindChildComponentRecursively<ReizoukoButton>(this, "ButtonToridasu").SetEnable(false);
 	}
 
-	void SetAlphaValue(float f)
+	void SetAlphaValue(float alpha)
 	{
-		foreach(ReizoukoListCellComponent a in list)
+		foreach(ReizoukoListCellComponent cell in list)
 		{
-			if(a.EmptyFlag)
+			if(cell.EmptyFlag)
 				continue;
 			
-			a.AllAlphaValue = f;
+			cell.AllAlphaValue = alpha;
 		}
 
-		Local.MonoBehaviourHelper.FindChildComponentRecursively<SimpleAlphaTextureAPlane>(this, "ReizoukoBG").AlphaValue = f;
-		Local.MonoBehaviourHelper.FindChildComponentRecursively<SimpleAlphaPlane>(this, "ListBG").Alpha = f;
-		Local.MonoBehaviourHelper.FindChildComponentRecursively<SimpleAlphaTextureAPlane>(this, "EmptyParamsPlane").AlphaValue = f;
+		Local.MonoBehaviourHelper.FindChildComponentRecursively<SimpleAlphaTextureAPlane>(this, "ReizoukoBG").AlphaValue = alpha;
+		Local.MonoBehaviourHelper.FindChildComponentRecursively<SimpleAlphaPlane>(this, "ListBG").Alpha = alpha;
+		Local.MonoBehaviourHelper.FindChildComponentRecursively<SimpleAlphaTextureAPlane>(this, "EmptyParamsPlane").AlphaValue = alpha;
 		
-		Local.TextMeshHelper.SetRenderColorAlpha(Local.MonoBehaviourHelper.FindChildComponentRecursively<TextMesh>(this, "ParamHome"), f);
-		Local.TextMeshHelper.SetRenderColorAlpha(Local.MonoBehaviourHelper.FindChildComponentRecursively<TextMesh>(this, "ParamSlim"), f);
-		Local.TextMeshHelper.SetRenderColorAlpha(Local.MonoBehaviourHelper.FindChildComponentRecursively<TextMesh>(this, "ParamSpicy"), f);
-		Local.TextMeshHelper.SetRenderColorAlpha(Local.MonoBehaviourHelper.FindChildComponentRecursively<TextMesh>(this, "ParamStamina"), f);
-		Local.TextMeshHelper.SetRenderColorAlpha(Local.MonoBehaviourHelper.FindChildComponentRecursively<TextMesh>(this, "ParamSweet"), f);
-		Local.TextMeshHelper.SetRenderColorAlpha(Local.MonoBehaviourHelper.FindChildComponentRecursively<TextMesh>(this, "ParamRich"), f);
-		Local.TextMeshHelper.SetRenderColorAlpha(Local.MonoBehaviourHelper.FindChildComponentRecursively<TextMesh>(this, "TargetFoodName"), f);
-		Local.MonoBehaviourHelper.FindChildComponentRecursively<AppUIStarAlphaPlane>(this, "ParamManzoku").AlphaValue = f;
-		Local.MonoBehaviourHelper.FindChildComponentRecursively<SimpleAlphaTextureAPlane>(this, "TargetFoodIcon").AlphaValue = f;
-		Local.MonoBehaviourHelper.FindChildComponentRecursively<SimpleAlphaTextureAPlane>(this, "ButtonTojiru").AlphaValue = f;		
-		Local.MonoBehaviourHelper.FindChildComponentRecursively<SimpleAlphaTextureAPlane>(this, "ButtonToridasu").AlphaValue = f;		
+		Local.TextMeshHelper.SetRenderColorAlpha(Local.MonoBehaviourHelper.FindChildComponentRecursively<TextMesh>(this, "ParamHome"), alpha);
+		Local.TextMeshHelper.SetRenderColorAlpha(Local.MonoBehaviourHelper.FindChildComponentRecursively<TextMesh>(this, "ParamSlim"), alpha);
+		Local.TextMeshHelper.SetRenderColorAlpha(Local.MonoBehaviourHelper.FindChildComponentRecursively<TextMesh>(this, "ParamSpicy"), alpha);
+		Local.TextMeshHelper.SetRenderColorAlpha(Local.MonoBehaviourHelper.FindChildComponentRecursively<TextMesh>(this, "ParamStamina"), alpha);
+		Local.TextMeshHelper.SetRenderColorAlpha(Local.MonoBehaviourHelper.FindChildComponentRecursively<TextMesh>(this, "ParamSweet"), alpha);
+		Local.TextMeshHelper.SetRenderColorAlpha(Local.MonoBehaviourHelper.FindChildComponentRecursively<TextMesh>(this, "ParamRich"), alpha);
+		Local.TextMeshHelper.SetRenderColorAlpha(Local.MonoBehaviourHelper.FindChildComponentRecursively<TextMesh>(this, "TargetFoodName"), alpha);
+		Local.MonoBehaviourHelper.FindChildComponentRecursively<AppUIStarAlphaPlane>(this, "ParamManzoku").AlphaValue = alpha;
+		Local.MonoBehaviourHelper.FindChildComponentRecursively<SimpleAlphaTextureAPlane>(this, "TargetFoodIcon").AlphaValue = alpha;
+		Local.MonoBehaviourHelper.FindChildComponentRecursively<SimpleAlphaTextureAPlane>(this, "ButtonTojiru").AlphaValue = alpha;		
+		Local.MonoBehaviourHelper.FindChildComponentRecursively<SimpleAlphaTextureAPlane>(this, "ButtonToridasu").AlphaValue = alpha;		
 	}
 	
 	public enum PopupDirection

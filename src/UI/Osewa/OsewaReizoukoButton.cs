@@ -6,33 +6,33 @@ using Application = UnityEngine.Application;
 
 public class OsewaReizoukoListener : MonoBehaviour {
 	public LocalHandler ButtonClicked = sender => { };
-	private bool clicked;
+	private bool isOpen;
 	private AppAudioMasterComponent am;
 	
 	void Awake() {
 		am = AppAudioMasterComponent.TryLoad();
-		clicked = false;
+		isOpen = false;
 	}
 	
 	public void CloseReizouko() {
-		if (!clicked) return;
+		if (!isOpen) return;
 		am.PlayReizoukoClose();
 		GetComponent<AppUIPlane>().Parts = AppUIPlane.AppUIName.ReizouClose;
 		GetComponent<AppUIPlane>().ApplyCore();
 		var pos = transform.localPosition;
 		pos.x += 4f;
 		transform.localPosition = pos;
-		clicked = false;
+		isOpen = false;
 	}
 	
-	private void proc() {
+	private void openReizoukoRoot() {
 		var rrc = LocalHelper.FindComponentInObject<ReizoukoRootComponent>("ReizoukoRoot");
 		rrc.ResetButtons();
 		MonoBehaviourHelper.Wait(this, 0.1f, () => { rrc.IsAnimationActive = true; });
 	}
 	
 	public void Clicked(int i) {
-		if (clicked) return;
+		if (isOpen) return;
 		am.PlayReizoukoOpen();
 		ButtonClicked(this);
 		GetComponent<AppUIPlane>().Parts = AppUIPlane.AppUIName.ReizouOpen;
@@ -40,7 +40,7 @@ public class OsewaReizoukoListener : MonoBehaviour {
 		var pos = transform.localPosition;
 		pos.x -= 4f;
 		transform.localPosition = pos;
-		clicked = true;
-		proc();
+		isOpen = true;
+		openReizoukoRoot();
 	}
 }

@@ -12,16 +12,16 @@ public class OsewaMogumonListener : MonoBehaviour {
 	}
 	
 	#region Event listener
-	private void Clicked(int i) {
+	private void Clicked(int evt) {
 		if (isClicked) return;
-		if (i == 1) {
+		if (evt == SceneHelper.MOUSE_DOWN) {
 			isClicked = true;
 			MogumonClicked(this);
 		}
 	}
 	
 	private void MogumonOverload(object arg) {
-		Clicked(1);
+		Clicked(SceneHelper.MOUSE_DOWN);
 	}
 	#endregion
 	

@@ -7,7 +7,7 @@ public class ReizoukoListCellComponent : MonoBehaviour {
 	#region Local data
 	private Texture2D iconTex;
 	private TextMesh ListName, ListAmount;
-	private SimpleAlphaTextureAPlane RIcon;
+	private SimpleAlphaTextureAPlane icon;
 	private SimpleAlphaPlane cellBody;
 	#endregion
 	
@@ -18,17 +18,16 @@ public class ReizoukoListCellComponent : MonoBehaviour {
 	
 	public string TabemonoName {
 		set {
-			var o = this.ListName;
-			var flag = o.renderer.enabled;
-			if (!flag) o.renderer.enabled = true;
-			o.text = value;
+			var wasVisible = ListName.renderer.enabled;
+			if (!wasVisible) ListName.renderer.enabled = true;
+			ListName.text = value;
 			var drawName = value;
-			var parentScale = o.transform.parent.parent.parent.localScale.x;
-			while (o.renderer.bounds.size.x / parentScale > 200f) {
+			var parentScale = ListName.transform.parent.parent.parent.localScale.x;
+			while (ListName.renderer.bounds.size.x / parentScale > 200f) {
 				drawName = drawName.Substring(0, drawName.Length - 1);
-				o.text = drawName + "...";
+				ListName.text = drawName + "...";
 			}
-			if (!flag) o.renderer.enabled = false;
+			if (!wasVisible) ListName.renderer.enabled = false;
 		}
 	}
 	
@@ -41,12 +40,11 @@ public class ReizoukoListCellComponent : MonoBehaviour {
 	
 	public int TabemonoIndex {
 		set {
-			var thumbnail = RIcon;
-			thumbnail.CurrentTexture = iconTex;
-			thumbnail.SourceImageWidth = 64;
-			thumbnail.SourceImageHeight = 40;
-			thumbnail.SourceImageTop = ((value - 1) / 8) * 40;
-			thumbnail.SourceImageLeft = ((value - 1) % 8) * 64;
+			icon.CurrentTexture = iconTex;
+			icon.SourceImageWidth = 64;
+			icon.SourceImageHeight = 40;
+			icon.SourceImageTop = ((value - 1) / 8) * 40;
+			icon.SourceImageLeft = ((value - 1) % 8) * 64;
 		}
 	}
 	
@@ -62,7 +60,7 @@ public class ReizoukoListCellComponent : MonoBehaviour {
 			if (EmptyFlag) return;
 			ListName.SetRenderColorAlpha(value);
 			ListAmount.SetRenderColorAlpha(value);
-			RIcon.BaseColorAlpha = value;
+			icon.BaseColorAlpha = value;
 			cellBody.Alpha = value;
 		}
 	}
@@ -73,7 +71,7 @@ public class ReizoukoListCellComponent : MonoBehaviour {
 		iconTex = LocalResourceManager.Load("Drawable/FoodThumbnails/food_thumbnails") as Texture2D;
 		ListName = MonoBehaviourHelper.FindChildComponentRecursively<TextMesh>(this, "ReizoukoListName");
 		ListAmount = MonoBehaviourHelper.FindChildComponentRecursively<TextMesh>(this, "ReizoukoListAmount");
-		RIcon = MonoBehaviourHelper.FindChildComponentRecursively<SimpleAlphaTextureAPlane>(this, "ReizoukoIcon");
+		icon = MonoBehaviourHelper.FindChildComponentRecursively<SimpleAlphaTextureAPlane>(this, "ReizoukoIcon");
 		cellBody = MonoBehaviourHelper.FindChildComponentRecursively<SimpleAlphaPlane>(this, "ReizoukoListCell");
 		IsBlankCell = false;
 	}
@@ -86,21 +84,21 @@ public class ReizoukoListCellComponent : MonoBehaviour {
 	public void HideContents() {
 		ListName.renderer.enabled = false;
 		ListAmount.renderer.enabled = false;
-		RIcon.renderer.enabled = false;
+		icon.renderer.enabled = false;
 		cellBody.renderer.enabled = false;
 	}
 	
 	public void ClearContents() {
 		ListName.text = string.Empty;
 		ListAmount.text = string.Empty;
-		RIcon.CurrentTexture = null;
+		icon.CurrentTexture = null;
 	}
 	
 	public void RestoreContents() {
 		if (EmptyFlag) return;
 		ListName.renderer.enabled = true;
 		ListAmount.renderer.enabled = true;
-		RIcon.renderer.enabled = true;
+		icon.renderer.enabled = true;
 		cellBody.renderer.enabled = true;
 	}
 	#endregion
