@@ -77,21 +77,21 @@ public class DicMogumonListRootComponent : MonoBehaviour
 								Local.SceneHelper.MousePosition = Input.mousePosition;
 								Local.SceneHelper.MousePositionRay = cam.ScreenPointToRay (Input.mousePosition);
 
-								mouseProc (1, 0);
+								mouseProc (Local.SceneHelper.MOUSE_DOWN, 0);
 						}
 
 						if (Input.GetMouseButtonUp (0)) {
 								Local.SceneHelper.MousePosition = Input.mousePosition;
 								Local.SceneHelper.MousePositionRay = cam.ScreenPointToRay (Input.mousePosition);
 
-								mouseProc (3, 0);
+								mouseProc (Local.SceneHelper.MOUSE_UP, 0);
 						}
 
 						if (Input.GetMouseButton(0)) {
 								Local.SceneHelper.MousePosition = Input.mousePosition;
 								Local.SceneHelper.MousePositionRay = cam.ScreenPointToRay (Input.mousePosition);
 
-								mouseProc (2, 0);
+								mouseProc (Local.SceneHelper.MOUSE_MOVED, 0);
 						}
 
 						if (!isTouching && bottomOne != null) {
@@ -132,17 +132,17 @@ public class DicMogumonListRootComponent : MonoBehaviour
 				};
 		}
 
-		private void mouseProc (int i, int mogudex)
+		private void mouseProc (int evt, int mogudex)
 		{
-				switch (i) {
-				case 1:
+				switch (evt) {
+				case Local.SceneHelper.MOUSE_DOWN:
 						downPoint = Local.SceneHelper.MousePositionRay.origin.y;
 						currentPoint = downPoint;
 						prevPoint = currentPoint;
 						dc.Reset ();
 						isTouching = true;
 						break;
-				case 2:
+				case Local.SceneHelper.MOUSE_MOVED:
 						prevPoint = currentPoint;
 						currentPoint = Local.SceneHelper.MousePositionRay.origin.y;
 						if (bottomOne == null) {
@@ -153,7 +153,7 @@ public class DicMogumonListRootComponent : MonoBehaviour
 								root.transform.Translate (0, dc.Latest, 0);
 						}
 						break;
-				case 3:
+				case Local.SceneHelper.MOUSE_UP:
 						prevPoint = currentPoint;
 						isTouching = false;
 
@@ -165,10 +165,10 @@ public class DicMogumonListRootComponent : MonoBehaviour
 						}
 						if (Mathf.Abs (downPoint - upPoint) < 5 && upPoint < 188) {
 								AppAudioMasterComponent.ButtonClick ();
-								RaycastHit[] rhs = Physics.RaycastAll (Local.SceneHelper.MousePositionRay);
-								foreach (RaycastHit rh in rhs) {
-										if (rh.transform.gameObject.name.Contains ("DicMogumonListCellBody") && htMogu.Contains (rh.transform.parent.gameObject)) {
-												callDetailWindow ((int)htMogu [rh.transform.parent.gameObject]);
+								RaycastHit[] hits = Physics.RaycastAll (Local.SceneHelper.MousePositionRay);
+								foreach (RaycastHit hit in hits) {
+										if (hit.transform.gameObject.name.Contains ("DicMogumonListCellBody") && htMogu.Contains (hit.transform.parent.gameObject)) {
+												callDetailWindow ((int)htMogu [hit.transform.parent.gameObject]);
 										}
 								}
 						}
@@ -202,17 +202,17 @@ public class DicMogumonListRootComponent : MonoBehaviour
 				foreach (GameObject go in cellList) {
 						Vector3 pos = go.transform.position;
 						float y = pos.y;
-						bool af = go.GetComponent<DicMogumonListCellComponent> ().ActiveFlag;
+						bool isActive = go.GetComponent<DicMogumonListCellComponent> ().ActiveFlag;
 
 
 						if ((y < (-235) || y > (206)) == true) {
-								if (af == true) {
+								if (isActive == true) {
 										go.GetComponent<DicMogumonListCellComponent> ().HideContents ();
 										go.GetComponent<DicMogumonListCellComponent> ().ActiveFlag = false;
 										go.SetActiveRecursively (false);
 								}
 						} else if ((y >= (-235) && y <= (206)) == true) {
-								if (af == false) {
+								if (isActive == false) {
 										go.GetComponent<DicMogumonListCellComponent> ().RestoreContents ();
 										go.GetComponent<DicMogumonListCellComponent> ().ActiveFlag = true;
 										go.SetActiveRecursively (true);
@@ -237,17 +237,17 @@ public class DicMogumonListRootComponent : MonoBehaviour
 				var posy = 166f;
 
 				for (int i = 0; i < 40; i++) {
-						bool d = ud.GetMogumonDiscoverFlag (i);
-						bool f = ud.GetFukenkouMogumonDiscoverFlag (i);
-						if (d || f) {
+						bool discovered = ud.GetMogumonDiscoverFlag (i);
+						bool fukenkouDiscovered = ud.GetFukenkouMogumonDiscoverFlag (i);
+						if (discovered || fukenkouDiscovered) {
 								// Discovered
-								int discovered = ((d ? 1 : 0) + (f ? 2 : 0));
+								int discoverState = ((discovered ? 1 : 0) + (fukenkouDiscovered ? 2 : 0));
 
 								Mogumon mogu = ad.GetMogumonData (i);
 						
 								GameObject go = Local.MonoBehaviourHelper.InstantiateFromResource ("Prefabs/MogumonZukan/DicMogumonListCell");
 								go.GetComponent<DicMogumonListCellComponent> ().SetName (i + 1, mogu.Name);
-								go.GetComponent<DicMogumonListCellComponent> ().SetIcon (i, discovered);
+								go.GetComponent<DicMogumonListCellComponent> ().SetIcon (i, discoverState);
 								go.GetComponent<DicMogumonListCellComponent> ().ActiveFlag = true;
 
 								go.transform.position = root.transform.position;

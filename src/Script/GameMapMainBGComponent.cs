@@ -2,8 +2,8 @@ using UnityEngine;
 
 public partial class GameMapMainBGComponent : MonoBehaviour
 {
-	private SimpleTextureAPlane getPlacePlane(int i) {
-		switch (i) {
+	private SimpleTextureAPlane getPlacePlane(int placeId) {
+		switch (placeId) {
 		case 0:
 			return placeBokurano;
 		case 1:
@@ -24,12 +24,12 @@ public partial class GameMapMainBGComponent : MonoBehaviour
 		public void SetReachableVisible (int growLevel, int manpuku, MapPlaceData data)
 		{
 
-				foreach (MapPlaceDataEntry mpde in data.Entries) {
-						SimpleTextureAPlane stap = getPlacePlane(mpde.id);
-						if (mpde.requiredGrowLevel <= growLevel && mpde.requiredManpuku <= manpuku) {
-								Local.MonoBehaviourHelper.SetRenderVisible (stap, true);
+				foreach (MapPlaceDataEntry entry in data.Entries) {
+						SimpleTextureAPlane placePlane = getPlacePlane(entry.id);
+						if (entry.requiredGrowLevel <= growLevel && entry.requiredManpuku <= manpuku) {
+								Local.MonoBehaviourHelper.SetRenderVisible (placePlane, true);
 						} else {
-								Local.MonoBehaviourHelper.SetRenderVisible (stap, false);
+								Local.MonoBehaviourHelper.SetRenderVisible (placePlane, false);
 						}
 				}
 

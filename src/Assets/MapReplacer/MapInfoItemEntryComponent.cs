@@ -11,11 +11,11 @@ public class MapInfoItemEntryComponent : MonoBehaviour
 	}
 
 
-	public void SetAlpha(float a)
+	public void SetAlpha(float alpha)
 	{
-		this.icon.AlphaValue = a;
-		Local.TextMeshHelper.SetRenderColorAlpha(this.itemName, a);
-		Local.TextMeshHelper.SetRenderColorAlpha(this.itemTeku, a);
+		this.icon.AlphaValue = alpha;
+		Local.TextMeshHelper.SetRenderColorAlpha(this.itemName, alpha);
+		Local.TextMeshHelper.SetRenderColorAlpha(this.itemTeku, alpha);
 	}
 	
 	public void SetItemData(GameItem item)

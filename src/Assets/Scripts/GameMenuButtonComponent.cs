@@ -7,7 +7,7 @@ public class GameMenuButtonComponent : AppUIPlane {
             case AppUIName.ButtonGuideH:
             case AppUIName.ButtonGuideT:
             case AppUIName.ButtonGuideB:
-                Parts = (s == (int)GameMenuButtonsComponent.MenuButtonState.None)
+                Parts = (s == 0)
                     ? AppUIName.ButtonGuideH
                     : (s == 1)
                         ? AppUIName.ButtonGuideT
@@ -16,16 +16,16 @@ public class GameMenuButtonComponent : AppUIPlane {
             case AppUIName.ButtonMapH:
             case AppUIName.ButtonMapT:
             case AppUIName.ButtonMapB:
-                Parts = (s == (int)GameMenuButtonsComponent.MenuButtonState.None)
+                Parts = (s == 0)
                     ? AppUIName.ButtonMapH
-                    : (s == (int)GameMenuButtonsComponent.MenuButtonState.Map)
+                    : (s == 1)
                         ? AppUIName.ButtonMapT
                         : AppUIName.ButtonMapB;
                 break;
             case AppUIName.ButtonOmiseH:
             case AppUIName.ButtonOmiseT:
             case AppUIName.ButtonOmiseB:
-                Parts = (s == (int)GameMenuButtonsComponent.MenuButtonState.None)
+                Parts = (s == 0)
                     ? AppUIName.ButtonOmiseH
                     : (s == 1)
                         ? AppUIName.ButtonOmiseT
@@ -34,7 +34,7 @@ public class GameMenuButtonComponent : AppUIPlane {
             case AppUIName.ButtonShiikuH:
             case AppUIName.ButtonShiikuT:
             case AppUIName.ButtonShiikuB:
-                Parts = (s == (int)GameMenuButtonsComponent.MenuButtonState.None)
+                Parts = (s == 0)
                     ? AppUIName.ButtonShiikuH
                     : (s == 1)
                         ? AppUIName.ButtonShiikuT
@@ -43,7 +43,7 @@ public class GameMenuButtonComponent : AppUIPlane {
             case AppUIName.ButtonZukanH:
             case AppUIName.ButtonZukanT:
             case AppUIName.ButtonZukanB:
-                Parts = (s == (int)GameMenuButtonsComponent.MenuButtonState.None)
+                Parts = (s == 0)
                     ? AppUIName.ButtonZukanH
                     : (s == 1)
                         ? AppUIName.ButtonZukanT

@@ -10,8 +10,8 @@ public partial class GameMenuButtonsComponent : MonoBehaviour {
         Asobikata,
     }
 
-    public void ModifyButtonState(MenuButtonState bs, int s) {
-        buttonState = bs;
+    public void ModifyButtonState(MenuButtonState button, int s) {
+        buttonState = button;
 
         switch (buttonState) {
             case MenuButtonState.Asobikata:
@@ -32,8 +32,8 @@ public partial class GameMenuButtonsComponent : MonoBehaviour {
         }
     }
 
-    public void SetButtonState(MenuButtonState bs, int s) {
-        buttonState = bs;
+    public void SetButtonState(MenuButtonState button, int s) {
+        buttonState = button;
 
         switch (buttonState) {
             case MenuButtonState.Asobikata:

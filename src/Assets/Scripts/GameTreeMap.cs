@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// モグモンの遊び方メニューのMap
+/// モグモン図鑑の進化ツリーのMap
 /// アイコン配置済み
 /// </summary>
 public class GameTreeMap : SimpleTextureAPlane {
@@ -62,13 +62,13 @@ public class GameTreeMap : SimpleTextureAPlane {
         }
     }
 
-    public void SetAutoFocusMode(bool b, int page) {
+    public void SetAutoFocusMode(bool autoFocus, int page) {
         currentPage = page;
         if (page == 0) {
             return;
         }
         autoScrollStepAmount = page * 320 / 8;
-        isAutoFocus = b;
+        isAutoFocus = autoFocus;
         isAutoScrolling = false;
     }
 
@@ -85,7 +85,7 @@ public class GameTreeMap : SimpleTextureAPlane {
         yield break;
     }
 
-    private void _bc() {
+    private void updatePageAndScroll() {
         currentPage = (int)((160 + (480 - transform.position.x)) / 320);
         for (int i = 0; i < 4; ++i) {
             if (i == currentPage) {
@@ -141,28 +141,28 @@ public class GameTreeMap : SimpleTextureAPlane {
     }
 
     protected override void buildCore() {
-        _bc();
+        updatePageAndScroll();
         base.buildCore();
     }
 
-    private void mouseProc(int i) {
+    private void mouseProc(int evt) {
         if (isAutoFocus) {
             return;
         }
 
         IsAutoAdjustEnable = true;
-        switch (i) {
-            case 1:
+        switch (evt) {
+            case Local.SceneHelper.MOUSE_DOWN:
                 currentX = Local.SceneHelper.MousePositionRay.origin.x;
                 prevX = currentX;
                 isTouching = true;
                 break;
-            case 2:
+            case Local.SceneHelper.MOUSE_MOVED:
                 prevX = currentX;
                 currentX = Local.SceneHelper.MousePositionRay.origin.x;
                 transform.Translate(currentX - prevX, 0, 0);
                 break;
-            case 3:
+            case Local.SceneHelper.MOUSE_UP:
                 prevX = currentX;
                 currentX = Local.SceneHelper.MousePositionRay.origin.x;
                 transform.Translate(currentX - prevX, 0, 0);

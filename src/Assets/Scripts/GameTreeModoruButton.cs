@@ -4,20 +4,20 @@ public class GameTreeModoruButton : SimpleTextureAPlane {
     public delegate void DClickedReceived(MonoBehaviour sender);
     public DClickedReceived ClickedReceived = delegate(MonoBehaviour sender) { };
 
-    private bool flag;
+    private bool isClicked;
 
     protected override void OnBeforeAwake() {
-        flag = false;
+        isClicked = false;
         base.OnBeforeAwake();
     }
 
-    public void MogumonZukanClicked(int i) {
-        if (flag) {
+    public void MogumonZukanClicked(int evt) {
+        if (isClicked) {
             return;
         }
         AppAudioMasterComponent.ButtonClick();
         SourceImageTop += 48;
-        flag = true;
+        isClicked = true;
         ClickedReceived(this);
     }
 }

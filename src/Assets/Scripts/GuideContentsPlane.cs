@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class GuideContentsPlane : SimpleTextureAPlane {
-    private Mesh forCollider;
+    private Mesh colliderMesh;
     public Local.DelayCounter counter = new Local.DelayCounter(6, 3);
 
 
@@ -29,13 +29,13 @@ public class GuideContentsPlane : SimpleTextureAPlane {
         InputFieldRight = 240;
     }
     public override void OnDestroy() {
-        DestroySafety(forCollider);
+        DestroySafety(colliderMesh);
         base.OnDestroy();
     }
 
     protected override Mesh CreateMeshForCollider() {
-        if (forCollider == null) forCollider = new Mesh();
-        Mesh mesh = forCollider;
+        if (colliderMesh == null) colliderMesh = new Mesh();
+        Mesh mesh = colliderMesh;
         Vector3[] vertices = new Vector3[] {
             new Vector3(InputFieldLeft, InputFieldBottom, 0),
             new Vector3(InputFieldRight, InputFieldBottom, 0),
@@ -76,23 +76,23 @@ public class GuideContentsPlane : SimpleTextureAPlane {
         base.ModifyMeshOnPostBuild(mesh);
     }
 
-    public void Clicked(int i) {
-        switch(i) {
-            case 1:
+    public void Clicked(int evt) {
+        switch(evt) {
+            case Local.SceneHelper.MOUSE_DOWN:
                 currentPoint = Local.SceneHelper.MousePositionRay.origin.y;
                 prevPoint = currentPoint;
                 counter.Reset();
                 speed = counter.Latest;
                 isTouching = true;
                 break;
-            case 2:
+            case Local.SceneHelper.MOUSE_MOVED:
                 if (!isTouching) break;
                 prevPoint = currentPoint;
                 currentPoint = Local.SceneHelper.MousePositionRay.origin.y;
                 counter.Save(currentPoint - prevPoint);
                 speed = counter.Latest;
                 break;
-            case 3:
+            case Local.SceneHelper.MOUSE_UP:
                 speed = counter.MaxAbsValue;
                 isTouching = false;
                 break;

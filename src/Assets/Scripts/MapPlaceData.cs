@@ -31,7 +31,7 @@ public class MapPlaceData {
 
 public class MapPlaceDataEntry {
 	public int id;						// 場所ID
-	public int requiredGrowLevel;		// 必要なだんじょんの
+	public int requiredGrowLevel;		// 必要な成長段階
 	public int secondToExplore;			// かかる時間.
 	public int requiredManpuku;			// かかる腹具合
 	public int [] mapItems;				// 発生するアイテム
@@ -39,11 +39,11 @@ public class MapPlaceDataEntry {
 	public MapPlaceDataEntry() {
 	}
 	
-	public void SetAll(int i, int g, int s, int m, int[] items) {
-		id = i;
-		requiredGrowLevel = g;
-		secondToExplore   = s;
-		requiredManpuku   = m;
+	public void SetAll(int placeId, int growLevel, int seconds, int manpuku, int[] items) {
+		id = placeId;
+		requiredGrowLevel = growLevel;
+		secondToExplore   = seconds;
+		requiredManpuku   = manpuku;
 		mapItems          = items;
 	}
 }

@@ -14,7 +14,7 @@ public class MogumonDetailRootComponent : MonoBehaviour {
     }
     void procModoru() {
         Local.TransformHelper.FindChildComponent<MogumonZukanModoruButton>(transform, "ModoruButton")
-            .MogumonZukanClicked(1);
+            .MogumonZukanClicked(Local.SceneHelper.MOUSE_DOWN);
     }
 
     void Awake() {
@@ -32,9 +32,9 @@ public class MogumonDetailRootComponent : MonoBehaviour {
         Local.MonoBehaviourHelper.FindChildComponentRecursively<SimpleTexturePlane>(this, "MogumonDetailBG").CurrentTexture = tex;
     }
 
-    public void SetLeftBlackMarginVisible(bool v) {
+    public void SetLeftBlackMarginVisible(bool visible) {
         var margin = Local.TransformHelper.FindChildComponent<BlackMarginComponent>(transform, "BlackMargin");
-        margin.SetLeftMarginVisible(v);
+        margin.SetLeftMarginVisible(visible);
     }
 
     public int TargetMogumonIndex {
@@ -43,7 +43,7 @@ public class MogumonDetailRootComponent : MonoBehaviour {
             Mogumon mogumon = ad.GetMogumonData(value);
 
             Local.TransformHelper.FindChildComponent<TextMesh>(transform, "MogumonName").text = mogumon.Name;
-            if (value == 29 && ud.IsEventFirstUnlocked()) {
+            if (value == (int)Mogumon.MogumonEnum.KingMogu && ud.IsEventFirstUnlocked()) {
                 Local.TransformHelper.FindChildComponent<TextMesh>(transform, "MogumonDescription")
                     .text = Local.StringHelper.ReplaceSpecialChar(ad.GetString("sceneMode03a.moguo"));
             }

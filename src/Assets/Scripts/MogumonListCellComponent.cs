@@ -12,8 +12,8 @@ public class DicMogumonListCellComponent : MonoBehaviour {
     public void SetName(int id, string name) {
         MonoBehaviourHelper.FindChildComponentRecursively<TextMesh>(this, "DicMogumonListName").text = string.Format("{0:D2}.{1}", id, name);
     }
-    public void SetIcon(int i, int idx) {
-        Texture2D mogumonIcon = LocalResourceManager.Load(ProgramData.CreateMogumonListIconResourcePath(i, idx)) as Texture2D;
+    public void SetIcon(int mogumonIndex, int discoverState) {
+        Texture2D mogumonIcon = LocalResourceManager.Load(ProgramData.CreateMogumonListIconResourcePath(mogumonIndex, discoverState)) as Texture2D;
         this.FindChildComponentRecursively<SimpleTextureAPlane>("MogumonIcon").CurrentTexture = mogumonIcon;
     }
     public void ClearContents() {

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class MogumonZukanModoruButton : GameTreeModoruButton {
 
-    private void MogumonDetailClicked(int i) {
-        MogumonZukanClicked(i);
+    private void MogumonDetailClicked(int evt) {
+        MogumonZukanClicked(evt);
     }
 }

@@ -60,8 +60,8 @@ public class StatusWindowComponent : MonoBehaviour
 		
 		if(IsAnimateByDenominator)
 		{
-			uiKenkouGauge.CutRightMargin(1.0f - (float)kenkouCurrentNum.RealDisplayValue / (float)kenkouMaxNum.RealDisplayValue);
-			uiManpukuGauge.CutRightMargin(1.0f - (float)manpukuCurrentNum.RealDisplayValue / (float)manpukuMaxNum.RealDisplayValue);
+			uiKenkouGauge.CutRightMargin(1.0f - kenkouCurrentNum.RealDisplayValue / kenkouMaxNum.RealDisplayValue);
+			uiManpukuGauge.CutRightMargin(1.0f - manpukuCurrentNum.RealDisplayValue / manpukuMaxNum.RealDisplayValue);
 
 			if(!kenkouMaxNum.IsAnimating && !manpukuMaxNum.IsAnimating)
 			{
@@ -70,8 +70,8 @@ public class StatusWindowComponent : MonoBehaviour
 		}
 		else
 		{
-			uiKenkouGauge.CutRightMargin(1.0f - (float)kenkouCurrentNum.RealDisplayValue / (float)kenkouMaxNum.CurrentValue);
-			uiManpukuGauge.CutRightMargin(1.0f - (float)manpukuCurrentNum.RealDisplayValue / (float)manpukuMaxNum.CurrentValue);
+			uiKenkouGauge.CutRightMargin(1.0f - kenkouCurrentNum.RealDisplayValue / (float)kenkouMaxNum.CurrentValue);
+			uiManpukuGauge.CutRightMargin(1.0f - manpukuCurrentNum.RealDisplayValue / (float)manpukuMaxNum.CurrentValue);
 		}
 	}
 	

@@ -76,7 +76,7 @@ public class MapScene: LocalSceneBase
         slideMogumon(-1);
     }
 	
-	void slideMogumon(int a) {
+	void slideMogumon(int step) {
 		if (isSliding) {
 			return;
 		}
@@ -87,7 +87,7 @@ public class MapScene: LocalSceneBase
 		state = LocalState.None;
 		
 		mogumonSlider.OnFadeOut = () => {
-			selectedMogumon += a;
+			selectedMogumon += step;
 			if (selectedMogumon < 0) {
 				selectedMogumon = 0;
 			}
@@ -135,7 +135,7 @@ public class MapScene: LocalSceneBase
             break;
           case GameMenuButtonsComponent.MenuButtonState.Asobikata:
             am.PlayButtonClick();
-            var _prev_apm = state;
+            var stateBeforeGuide = state;
             state = LocalState.None;
             tekuBGComponent.transform.Translate(0, 0, 400);
             AndroidAdMob.SetShowAds(false);
@@ -149,7 +149,7 @@ public class MapScene: LocalSceneBase
                     LocalHelper.FindComponentInObject<GameMenuButtonsComponent>("MenuButtons").SetButtonState(GameMenuButtonsComponent.MenuButtonState.Map, 1);
                     Resources.UnloadUnusedAssets();
                     tekuBGComponent.transform.Translate(0, 0, -400);
-                    state = _prev_apm;
+                    state = stateBeforeGuide;
                 };
                 goGuide.GetComponent<Slider>().ReverseSliding();
             };
@@ -161,7 +161,7 @@ public class MapScene: LocalSceneBase
             break;
           case GameMenuButtonsComponent.MenuButtonState.Zukan:
             am.PlayButtonClick();
-            var _prev_amd = state;
+            var stateBeforeZukan = state;
             state = LocalState.None;
             tekuBGComponent.transform.Translate(0, 0, 400);
             AndroidAdMob.SetShowAds(false);
@@ -175,7 +175,7 @@ public class MapScene: LocalSceneBase
                     LocalHelper.FindComponentInObject<GameMenuButtonsComponent>("MenuButtons").SetButtonState(GameMenuButtonsComponent.MenuButtonState.Map, 1);
                     Resources.UnloadUnusedAssets();
                     tekuBGComponent.transform.Translate(0, 0, -400);
-                    state = _prev_amd;
+                    state = stateBeforeZukan;
                 };
                 goDicRoot.GetComponent<Slider>().ReverseSliding();
             };
@@ -446,15 +446,15 @@ public class MapScene: LocalSceneBase
 		var p = org;
 		p.z += 500; 
 		tekuBGComponent.transform.localPosition = p;
-		GameObject go = MonoBehaviourHelper.InstantiateFromResource("Prefabs/Dialogs/SellSelectMainBG");
-		var component = go.GetComponent<SellSelectMainComponent>();
-		component.DialogClosed = () => {
-			go.DestroySafety();
+		GameObject goSellDialog = MonoBehaviourHelper.InstantiateFromResource("Prefabs/Dialogs/SellSelectMainBG");
+		var sellDialog = goSellDialog.GetComponent<SellSelectMainComponent>();
+		sellDialog.DialogClosed = () => {
+			goSellDialog.DestroySafety();
 			Resources.UnloadUnusedAssets();
 			tekuBGComponent.transform.localPosition = org;
 			state = prev;
 		};
-		component.StartDialog();
+		sellDialog.StartDialog();
 		state = LocalState.OnSellingDialog;
 	}
 }

@@ -28,9 +28,9 @@ public class MogumonZukanScene : MonoBehaviour
     public GameTreeModoruButton.DClickedReceived ModoruButtonClicked = (sender) => {};
 	
 	public void 
-	SetAutoFocusMode(bool b, int pos){
+	SetAutoFocusMode(bool autoFocus, int mogumonIndex){
 		GameObject.Find( "TreeMap" ).GetComponent< GameTreeMap >().
-			SetAutoFocusMode(b , pos / 10);
+			SetAutoFocusMode(autoFocus , mogumonIndex / 10);
 	}
 	
 	public void 
@@ -58,11 +58,11 @@ public class MogumonZukanScene : MonoBehaviour
 			
 			LocalHelper.FindComponentInObject< MeshRenderer > ("CursorTarget").enabled = true;
 			
-			int idx1 = value % 10;
-			int idx2 = value / 10;
+			int slot = value % 10;
+			int page = value / 10;
 			
-			Vector3 offset = new Vector3(320 * idx2 , 0 , -50);
-			GameObject.Find ( "CursorTarget" ).transform.localPosition = IconPosition [ idx1 ] + offset;
+			Vector3 offset = new Vector3(320 * page , 0 , -50);
+			GameObject.Find ( "CursorTarget" ).transform.localPosition = IconPosition [ slot ] + offset;
 		}
 	}
 	
@@ -92,15 +92,14 @@ public class MogumonZukanScene : MonoBehaviour
 
     void procModoru() {
         var modoru = TransformHelper.FindChildComponentRecursively<GameTreeModoruButton>(transform, "ModoruButton");
-        modoru.MogumonZukanClicked(1);
+        modoru.MogumonZukanClicked(Local.SceneHelper.MOUSE_DOWN);
     }
 
 	void Start () 
 	{
 		TransformHelper.FindChildComponentRecursively< GameTreeModoruButton >( transform , "ModoruButton" ).ClickedReceived = ModoruButtonReceived;
 		
-		var lang = Application.systemLanguage;
-		if (lang != SystemLanguage.Japanese) {
+		if (Application.systemLanguage != SystemLanguage.Japanese) {
 			TransformHelper.FindChildComponentRecursively< SimpleTexturePlane > ( transform , "MainBG" ).SetTexture2DFromResources("Drawable/Tree/tree00_us"); 
 			TransformHelper.FindChildComponentRecursively< GameTreeModoruButton > ( transform , "ModoruButton" ).SetTexture2DFromResources("Drawable/Tree/tree00_us"); 
 			TransformHelper.FindChildComponentRecursively< SimpleTextureAPlane > ( transform , "PagingDot01" ).SetTexture2DFromResources("Drawable/Tree/tree00_us"); 
@@ -144,26 +143,26 @@ public class MogumonZukanScene : MonoBehaviour
 		GameObject prefab = LocalResourceManager.Load("Prefabs/MogumonZukan/MoguIcon") as GameObject;
 		iconsArray = new ArrayList();
 
-		for (int idx1 = 0; idx1 < 4; ++idx1) {
-			for (int idx2 = 0; idx2 < 10; ++idx2) {
-				bool discovered     = userData.GetMogumonDiscoverFlag     (idx1 * 10 + idx2);
-				bool fuKenkouOshimi = userData.GetFukenkouMogumonDiscoverFlag(idx1 * 10 + idx2);
-				if (!discovered && !fuKenkouOshimi) {
+		for (int page = 0; page < 4; ++page) {
+			for (int slot = 0; slot < 10; ++slot) {
+				bool discovered         = userData.GetMogumonDiscoverFlag     (page * 10 + slot);
+				bool fukenkouDiscovered = userData.GetFukenkouMogumonDiscoverFlag(page * 10 + slot);
+				if (!discovered && !fukenkouDiscovered) {
 					continue;
 				}
 
-				var iconPosition = position + IconPosition [ idx2 ] ;
-				iconPosition.x += idx1 * 320 + 480 ;
+				var iconPosition = position + IconPosition [ slot ] ;
+				iconPosition.x += page * 320 + 480 ;
 
 				var icon = Object.Instantiate(prefab , iconPosition , Quaternion.identity) as GameObject ;
-				icon.transform.GetComponent< GameTreeIcon >().IconMogumonName = (Mogumon.MogumonEnum) (idx1 * 10 + idx2);
+				icon.transform.GetComponent< GameTreeIcon >().IconMogumonName = (Mogumon.MogumonEnum) (page * 10 + slot);
 				
 				if ( discovered == true )
 					icon.transform.GetComponent< GameTreeIcon >().SourceImageLeft = 0 ;
 				else
 					icon.transform.GetComponent< GameTreeIcon >().SourceImageLeft = 40 ;
 					
-				icon.transform.GetComponent< GameTreeIcon >().IconPage = idx1;
+				icon.transform.GetComponent< GameTreeIcon >().IconPage = page;
 				
 				iconsArray.Add(icon.transform.GetComponent< GameTreeIcon >());
 				icon.transform.parent = parentTreeMap.transform;
@@ -191,32 +190,32 @@ public class MogumonZukanScene : MonoBehaviour
 		var userData = data.CurrentData;
 		var appData = data.CurrentApplicationData;
 		
-		int num = userData.GetDiscoveredMogumons();
-		if (num < 5) {
+		int discoveredCount = userData.GetDiscoveredMogumons();
+		if (discoveredCount < 5) {
 			return appData.GetString ( "recordTreeView.talk01" );
 		}
-		else if (num < 10) {
+		else if (discoveredCount < 10) {
 			return appData.GetString ( "recordTreeView.talk05" );
 		}
-		else if (num < 15) {
+		else if (discoveredCount < 15) {
 			return appData.GetString ( "recordTreeView.talk10" );
 		}
-		else if (num == 15 && !userData.IsEventNormalEndingDone()) {
+		else if (discoveredCount == 15 && !userData.IsEventNormalEndingDone()) {
 			return appData.GetString ( "recordTreeView.talk15" );
 		}
-		else if (num < 30) {
+		else if (discoveredCount < 30) {
 			return appData.GetString ( "recordTreeView.talk16" );
 		}
-		else if (num == 30 && !userData.IsEventFirstUnlocked()) {
+		else if (discoveredCount == 30 && !userData.IsEventFirstUnlocked()) {
 			return appData.GetString ( "recordTreeView.talk30a" );
 		}
-		else if (num == 30 && userData.IsEventFirstUnlocked()) {
+		else if (discoveredCount == 30 && userData.IsEventFirstUnlocked()) {
 			return appData.GetString ( "recordTreeView.talk30b" );
 		}
-		else if (num < 40) {
+		else if (discoveredCount < 40) {
 			return appData.GetString ( "recordTreeView.talk31" );
 		}
-		else if (num == 40) {
+		else if (discoveredCount == 40) {
 			return appData.GetString ( "recordTreeView.talk40" );
 		}
 		return string.Empty;

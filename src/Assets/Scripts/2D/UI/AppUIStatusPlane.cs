@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 難易度設定現用の星の数を表示する
+/// 食べ物の満足度とレア度の星の数を表示する
 /// </summary>
 public class AppUIStarPlane : SimpleTextureAPlane {
 

@@ -96,9 +96,9 @@ public class HuntingCollectDialogComponent : MonoBehaviour {
 	public int TotalTeku {
 		get {
 			var res = 0;
-			foreach(var l in list) {
-				if(l.checkState) {
-					res += l.IntTeku;
+			foreach(var entry in list) {
+				if(entry.checkState) {
+					res += entry.IntTeku;
 				}
 			}
 			return res;
@@ -106,14 +106,14 @@ public class HuntingCollectDialogComponent : MonoBehaviour {
 	}
 	
 	public int[] GotItems() {
-		var al = new System.Collections.ArrayList();
-		foreach(var l in list) {
-			if(l.checkState == false) {
-				al.Add(l.ItemId);
+		var gotItemIds = new System.Collections.ArrayList();
+		foreach(var entry in list) {
+			if(entry.checkState == false) {
+				gotItemIds.Add(entry.ItemId);
 			}
 		}
 		
-		return (int[])al.ToArray(typeof(int));
+		return (int[])gotItemIds.ToArray(typeof(int));
 	}
 	
 	public float AlphaValue {

@@ -24,39 +24,39 @@ public partial class MapInfoDialogComponent : MonoBehaviour {
 	/// <summary>
 	/// 表示するターゲットを設定する
 	/// </summary>
-	public void SetTargetDestination(int val, int effect) {
+	public void SetTargetDestination(int placeId, int effect) {
 		var ad = AppHelper.GetApplicationData();
 
-		place.SourceImageTop = val * 40;
+		place.SourceImageTop = placeId * 40;
 
 		var scale = 1f;
 		if((effect & 1) != 0) {
-			scale = 0.6666667f;
+			scale = 2.0f / 3.0f;
 		}
 		if((effect & 2) != 0) {
-			scale = 0.33333334f;
+			scale = 1.0f / 3.0f;
 		}
 
-		time.text = Local.IntHelper.ToHHMMSSString((int)(ad.MapData.Entries[val].secondToExplore * AppConfig.HuntingJikanRatio * scale));
-		manpuku.text = ad.MapData.Entries[val].requiredManpuku.ToString();
-		ent1.SetItemData(ad.GetGameItem(ad.MapData.Entries[val].mapItems[0]));
-		ent2.SetItemData(ad.GetGameItem(ad.MapData.Entries[val].mapItems[1]));
-		ent3.SetItemData(ad.GetGameItem(ad.MapData.Entries[val].mapItems[2]));
-		ent4.SetItemData(ad.GetGameItem(ad.MapData.Entries[val].mapItems[3]));
+		time.text = Local.IntHelper.ToHHMMSSString((int)(ad.MapData.Entries[placeId].secondToExplore * AppConfig.HuntingJikanRatio * scale));
+		manpuku.text = ad.MapData.Entries[placeId].requiredManpuku.ToString();
+		ent1.SetItemData(ad.GetGameItem(ad.MapData.Entries[placeId].mapItems[0]));
+		ent2.SetItemData(ad.GetGameItem(ad.MapData.Entries[placeId].mapItems[1]));
+		ent3.SetItemData(ad.GetGameItem(ad.MapData.Entries[placeId].mapItems[2]));
+		ent4.SetItemData(ad.GetGameItem(ad.MapData.Entries[placeId].mapItems[3]));
 	}
 
-	public void SetAlpha(float a) {
-		dialog.AlphaValue = a;
-		place.AlphaValue = a;
-		buttons.AlphaValue = a;
-		modoru.AlphaValue = a;
-		iku.AlphaValue = a;
-		Local.TextMeshHelper.SetRenderColorAlpha(time, a);
-		Local.TextMeshHelper.SetRenderColorAlpha(manpuku, a);
-		ent1.SetAlpha(a);
-		ent2.SetAlpha(a);
-		ent3.SetAlpha(a);
-		ent4.SetAlpha(a);
+	public void SetAlpha(float alpha) {
+		dialog.AlphaValue = alpha;
+		place.AlphaValue = alpha;
+		buttons.AlphaValue = alpha;
+		modoru.AlphaValue = alpha;
+		iku.AlphaValue = alpha;
+		Local.TextMeshHelper.SetRenderColorAlpha(time, alpha);
+		Local.TextMeshHelper.SetRenderColorAlpha(manpuku, alpha);
+		ent1.SetAlpha(alpha);
+		ent2.SetAlpha(alpha);
+		ent3.SetAlpha(alpha);
+		ent4.SetAlpha(alpha);
 	}
 
 	public void CancelDialog() {
@@ -80,7 +80,7 @@ public partial class MapInfoDialogComponent : MonoBehaviour {
 		AppAudioMasterComponent.ButtonClick();
 		modoru.SourceImageTop += 56;
 
-		Local.MonoBehaviourHelper.Wait(this, 0.06666667f, delegate {
+		Local.MonoBehaviourHelper.Wait(this, 4f / 60f, delegate {
 			Close();
 		});
 	}
@@ -118,7 +118,7 @@ public partial class MapInfoDialogComponent : MonoBehaviour {
 		iku.SourceImageTop += 56;
 		DialogResult = MapInfoDialogResult.Iku;
 
-		Local.MonoBehaviourHelper.Wait(this, 0.06666667f, delegate {
+		Local.MonoBehaviourHelper.Wait(this, 4f / 60f, delegate {
 			DialogStartClosing();
 			state = LocalState.FadingOut;
 		});
