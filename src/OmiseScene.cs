@@ -15,7 +15,7 @@ public class OmiseScene : LocalSceneBase
 		WaitForUserSelect
 	}
 
-	private OmiseScene.LocalState state;
+	private LocalState state;
 
 	private UserData ud;
 
@@ -46,7 +46,7 @@ public class OmiseScene : LocalSceneBase
 		this.omiseMain.SetSpecialItemEffectForInitMessage(ud.GetSpecialItemEffect());
 		this.ud.SetOmiseFoodItems(ad);
 
-		this.state = OmiseScene.LocalState.Initialize;
+		this.state = LocalState.Initialize;
 	}
 
 	protected override void onStart()
@@ -66,7 +66,7 @@ public class OmiseScene : LocalSceneBase
 
 		AppHelper.CallFadeIn(this, delegate {
 
-			this.state = OmiseScene.LocalState.WaitForUserSelect;
+			this.state = LocalState.WaitForUserSelect;
 
 			this.omiseMain.BeginOpeningAnimetion();
 		});
@@ -79,7 +79,7 @@ public class OmiseScene : LocalSceneBase
 		case GameMenuButtonsComponent.MenuButtonState.Map:
 			am.PlayButtonClick();
 
-			this.state = OmiseScene.LocalState.None;
+			this.state = LocalState.None;
 
 			this.omiseMain.BeginOnExitAnimation(delegate
 			{
@@ -94,7 +94,7 @@ public class OmiseScene : LocalSceneBase
 		case GameMenuButtonsComponent.MenuButtonState.Shiiku:
 			am.PlayButtonClick();
 
-			this.state = OmiseScene.LocalState.None;
+			this.state = LocalState.None;
 
 			this.omiseMain.BeginOnExitAnimation(delegate
 			{
@@ -109,9 +109,9 @@ public class OmiseScene : LocalSceneBase
 		case GameMenuButtonsComponent.MenuButtonState.Asobikata:
 			am.PlayButtonClick();
 
-			var prev = this.state;
+			var stateBeforeGuide = this.state;
 
-			this.state = OmiseScene.LocalState.None;
+			this.state = LocalState.None;
 
 			AndroidAdMob.SetShowAds(false);
 
@@ -135,7 +135,7 @@ public class OmiseScene : LocalSceneBase
 					
 					Resources.UnloadUnusedAssets();
 
-					this.state = prev;
+					this.state = stateBeforeGuide;
 
 				};
 				goGuide.GetComponent<Slider>().ReverseSliding();
@@ -154,17 +154,17 @@ public class OmiseScene : LocalSceneBase
 		case GameMenuButtonsComponent.MenuButtonState.Zukan:
 			am.PlayButtonClick();
 
-			var prev2 = this.state;
+			var stateBeforeZukan = this.state;
 
-			this.state = OmiseScene.LocalState.None;
+			this.state = LocalState.None;
 
 			AndroidAdMob.SetShowAds(false);
 
-			var zanPositionOffset1 = new Vector3(320f, 0f, -500f);
+			var zukanPositionOffset = new Vector3(320f, 0f, -500f);
 
 			var goDicRoot = MonoBehaviourHelper.InstantiateFromResource(
 				"Prefabs/Dialogs/DictionaryRoot",
-				zanPositionOffset1);
+				zukanPositionOffset);
 
 			goDicRoot.GetComponent<DictionaryRootComponent>().OnModoruButton = delegate
 			{
@@ -180,7 +180,7 @@ public class OmiseScene : LocalSceneBase
 
 					Resources.UnloadUnusedAssets();
 
-					this.state = prev2;
+					this.state = stateBeforeZukan;
 				};
 
 				goDicRoot.GetComponent<Slider>().ReverseSliding();
@@ -204,15 +204,15 @@ public class OmiseScene : LocalSceneBase
 
 		switch (state)
 		{
-		case OmiseScene.LocalState.Initialize:
+		case LocalState.Initialize:
 		{
 			Resources.UnloadUnusedAssets();
 
-			state = OmiseScene.LocalState.None;
+			state = LocalState.None;
 		}
 		break;
 
-		case OmiseScene.LocalState.WaitForUserSelect:
+		case LocalState.WaitForUserSelect:
 			// 料理おばちゃんが喋ってない間だけ走る
 			if (this.omiseMain.IsObachanSpeaking == false)
 			{

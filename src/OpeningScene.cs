@@ -154,16 +154,16 @@ public class OpeningScene : MonoBehaviour
 			this.state = LocalState.Initial;
 		}
 
-        var loader = LocalResourceManager.Load("Prefabs/Fader");
+        var faderPrefab = LocalResourceManager.Load("Prefabs/Fader");
         if (this.isReplayMode == false)
         {
 			AndroidAdMob.SetShowAds(true);
 			
-			this.Fader = Instantiate(loader) as GameObject;
+			this.Fader = Instantiate(faderPrefab) as GameObject;
         }
         else
         {
-			this.Fader = Instantiate(loader, new Vector3 (0, 0, -400), Quaternion.identity) as GameObject;
+			this.Fader = Instantiate(faderPrefab, new Vector3 (0, 0, -400), Quaternion.identity) as GameObject;
 		}
 
         this.FadePlane = this.Fader.GetComponent<SimpleAlphaPlane>();
@@ -371,9 +371,9 @@ public class OpeningScene : MonoBehaviour
         MonoBehaviourHelper.DestroySafety(this.Fader);
     }
 
-	private static void applyLocalize(OpeningScene.Scenario[] ss)
+	private static void applyLocalize(Scenario[] scenarios)
 	{
-		foreach (var scenario in ss)
+		foreach (var scenario in scenarios)
 		{
 			if (string.IsNullOrEmpty(scenario.text))
 			{

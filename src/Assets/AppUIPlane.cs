@@ -125,7 +125,7 @@ public class AppUIPlane : SimpleTextureAPlane {
 	}
 	
 	public AppUIName Parts = AppUIName.None;
-	private Texture2D parts;
+	private Texture2D partsTexture;
 	
 	public void ApplyCore(){
 		
@@ -190,17 +190,17 @@ public class AppUIPlane : SimpleTextureAPlane {
 		
 		switch(Application.systemLanguage){
 			case SystemLanguage.Japanese:
-				this.parts = LocalResourceManager.Load("Drawable/UI/ui_parts") as Texture2D;
+				this.partsTexture = LocalResourceManager.Load("Drawable/UI/ui_parts") as Texture2D;
 				break;
 			default:
-				this.parts = LocalResourceManager.Load("Drawable/UI/ui_parts_us") as Texture2D;
+				this.partsTexture = LocalResourceManager.Load("Drawable/UI/ui_parts_us") as Texture2D;
 				break;
 		}
 	}
 	
 	protected override void buildCore ()
 	{
-		this.CurrentTexture = this.parts;
+		this.CurrentTexture = this.partsTexture;
 		this.ApplyCore();
 	}
 }

@@ -12,9 +12,9 @@ public class AdjustAspect : MonoBehaviour {
 		float originalSize = transform.camera.orthographicSize;
 		float ratio = (float) Screen.height/Screen.width;
 		if(ratio > 1.5F) {	
-			float w = Screen.width*1.5F;
-			float h = (float) Screen.height/w;
-			float newsize = originalSize*h;
+			float baseHeight = Screen.width*1.5F;
+			float scale = (float) Screen.height/baseHeight;
+			float newsize = originalSize*scale;
 			this.transform.camera.orthographicSize = newsize;
 			float ty = originalSize*(ratio/1.5F-1) - 2;
 			this.transform.camera.transform.Translate(0, ty, 0);

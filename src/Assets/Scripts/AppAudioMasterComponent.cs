@@ -49,8 +49,8 @@ public class AppAudioMasterComponent : MonoBehaviour {
 		}
 	}
 	
-	static WaitForSeconds wait(float frame){
-		return new WaitForSeconds(frame/30f);
+	static WaitForSeconds wait(float frames){
+		return new WaitForSeconds(frames/30f);
 	}
 
 	/* SE */

@@ -23,14 +23,14 @@ public class CommonDialogAButton : MonoBehaviour {
 	/// <summary>
 	/// ダイアログのマウスクリック情報
 	/// </summary>
-	/// <param name="i">I.</param>
-	public void DialogMouseClicked(int i){
+	/// <param name="evt">マウスイベント</param>
+	public void DialogMouseClicked(int evt){
 
 		if (isClicked) {
 			return;						// ボタンは押せない
 		}
 		
-		if (i == 1) {
+		if (evt == Local.SceneHelper.MOUSE_DOWN) {
 			AppAudioMasterComponent.ButtonClick(); // ボタン音
 			
 			GetComponent<SimpleAlphaTextureAPlane>().SourceImageTop += 56;
@@ -152,7 +152,7 @@ public class CommonDialogAComponent : MonoBehaviour {
 			
 			if(LocalSceneBase.CheckBackKeyDownOnce()) {
 				// Escキーを押してダイアログを閉じる
-				Local.MonoBehaviourHelper.FindChildComponentRecursively<CommonDialogAButton>(this, "CommonDialogButton").DialogMouseClicked(1);
+				Local.MonoBehaviourHelper.FindChildComponentRecursively<CommonDialogAButton>(this, "CommonDialogButton").DialogMouseClicked(Local.SceneHelper.MOUSE_DOWN);
 			}
 			
 			break;

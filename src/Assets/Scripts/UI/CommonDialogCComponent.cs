@@ -38,14 +38,14 @@ public class CommonDialogCButton : MonoBehaviour {
 	/// <summary>
 	/// ダイアログのマウスクリック情報
 	/// </summary>
-	/// <param name="i">I.</param>
-	public void DialogMouseClicked(int i){
+	/// <param name="evt">マウスイベント</param>
+	public void DialogMouseClicked(int evt){
 		
 		if (isClicked) {
 			return;						// ボタンは押せない
 		}
 		
-		if (i == 1) {
+		if (evt == Local.SceneHelper.MOUSE_DOWN) {
 			AppAudioMasterComponent.ButtonClick(); // ボタン音
 			
 			GetComponent<SimpleAlphaTextureAPlane>().SourceImageTop += 56;
@@ -101,7 +101,7 @@ public class CommonDialogCComponent : MonoBehaviour {
 	float currentAlpha;
 
 	/// <summary>
-	/// ニガスは押されているか
+	/// ニガスを押せるか
 	/// </summary>
 	public bool NigasuVisible {
 		set {
@@ -214,7 +214,7 @@ public class CommonDialogCComponent : MonoBehaviour {
 			
 			if(LocalSceneBase.CheckBackKeyDownOnce()) {
 				// Escキーを押してダイアログを閉じる
-				Local.MonoBehaviourHelper.FindChildComponentRecursively<CommonDialogCButton>(this, "ButtonKamau").DialogMouseClicked(1);
+				Local.MonoBehaviourHelper.FindChildComponentRecursively<CommonDialogCButton>(this, "ButtonKamau").DialogMouseClicked(Local.SceneHelper.MOUSE_DOWN);
 			}
 			
 			break;

@@ -37,7 +37,7 @@ public partial class CommonDialogDComponent {
 
 			if(LocalSceneBase.CheckBackKeyDownOnce()) {
 				// Escキーを押してダイアログを閉じる（ニガサナイ）
-				Local.MonoBehaviourHelper.FindChildComponentRecursively<CommonDialogDButton>(this, "CDDButtonNigasanai").DialogMouseClicked(1);
+				Local.MonoBehaviourHelper.FindChildComponentRecursively<CommonDialogDButton>(this, "CDDButtonNigasanai").DialogMouseClicked(Local.SceneHelper.MOUSE_DOWN);
 			}
 
 			break;

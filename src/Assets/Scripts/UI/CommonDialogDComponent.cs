@@ -106,9 +106,9 @@ public partial class CommonDialogDComponent : MonoBehaviour {
 		GetComponent<SimpleAlphaTextureAPlane>().CurrentTexture = tex;
 		
 		// ボタンの画像セット
-		var btnN = Local.MonoBehaviourHelper.FindChildComponentRecursively<SimpleAlphaTextureAPlane>(this, "CDDButtonNigasu");
-		var btnK = Local.MonoBehaviourHelper.FindChildComponentRecursively<SimpleAlphaTextureAPlane>(this, "CDDButtonNigasanai");
-		btnN.CurrentTexture = tex;
-		btnK.CurrentTexture = tex;
+		var btnNigasu = Local.MonoBehaviourHelper.FindChildComponentRecursively<SimpleAlphaTextureAPlane>(this, "CDDButtonNigasu");
+		var btnNigasanai = Local.MonoBehaviourHelper.FindChildComponentRecursively<SimpleAlphaTextureAPlane>(this, "CDDButtonNigasanai");
+		btnNigasu.CurrentTexture = tex;
+		btnNigasanai.CurrentTexture = tex;
 	}
 }

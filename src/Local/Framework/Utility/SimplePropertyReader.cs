@@ -7,15 +7,15 @@ using UnityEngine;
 /// "key" = "value"; 形式 (Apple の .strings) の文字列表を読む.
 /// </summary>
 public class SimplePropertyReader {
-	private static readonly Regex line = new Regex("^\\s*\"((?:[^\"\\\\]|\\\\.)*)\"\\s*=\\s*\"((?:[^\"\\\\]|\\\\.)*)\"\\s*;");
+	private static readonly Regex entryPattern = new Regex("^\\s*\"((?:[^\"\\\\]|\\\\.)*)\"\\s*=\\s*\"((?:[^\"\\\\]|\\\\.)*)\"\\s*;");
 
 	public Hashtable Read(string path) {
 		Hashtable table = new Hashtable();
 		TextAsset textAsset = LocalResourceManager.Load(path) as TextAsset;
 		using (StringReader reader = new StringReader(textAsset.text)) {
-			string s;
-			while ((s = reader.ReadLine()) != null) {
-				Match m = line.Match(s);
+			string line;
+			while ((line = reader.ReadLine()) != null) {
+				Match m = entryPattern.Match(line);
 				if (m.Success) {
 					table[m.Groups[1].Value] = m.Groups[2].Value;
 				}

@@ -27,8 +27,8 @@ public class LogoScene : MonoBehaviour {
 		waitFrames = Application.targetFrameRate;
 
 		// フェーダー用の板
-        var obj = LocalResourceManager.Load( "Prefabs/Fader" );
-		Fader = Instantiate( obj ) as GameObject;
+        var faderPrefab = LocalResourceManager.Load( "Prefabs/Fader" );
+		Fader = Instantiate( faderPrefab ) as GameObject;
 
 		FadePlane.CurrentColor = Color.black;
 		FadePlane.Alpha = 0.0f;

@@ -16,7 +16,6 @@ public class LocalizationUtility
     public static string GetLocalizeName( string fileName )
     {
         string localeStr = string.Empty;
-        string retFileStr = string.Empty;
 
         // switchで出来なくはないけど可読性は向上しなさそう
         if( Application.systemLanguage.ToString().Equals( "Japanese" ) )
@@ -28,9 +27,7 @@ public class LocalizationUtility
             localeStr = "_en";
         }
 
-        retFileStr = fileName + localeStr;
-
-        return retFileStr;
+        return fileName + localeStr;
     }
 
     /// <summary>

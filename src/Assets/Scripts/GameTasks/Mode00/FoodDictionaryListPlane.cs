@@ -149,8 +149,7 @@ public class FoodDictionaryListPlane : MonoBehaviour
 		Vector3 pos = new Vector3 (320, 0, -900);
 		GameObject goDetailPage = Local.MonoBehaviourHelper.InstantiateFromResource ("Prefabs/TabemonoZukan/TabemonoZukanDetailPage", pos);
 		FoodDetailPage page = goDetailPage.GetComponentInChildren<FoodDetailPage> ();
-		ApplicationData app = AppHelper.GetApplicationData ();
-		GameFood food = app.GetGameFood(foodid);
+		GameFood food = this.app.GetGameFood(foodid);
 		page.FoodName = food.Name;
 		page.FoodManzoku = food.Manzoku;
 		page.FoodRare = food.Rare;
@@ -174,13 +173,13 @@ public class FoodDictionaryListPlane : MonoBehaviour
 
 	}
 
-	public void Clicked (int i, int foodid)
+	public void Clicked (int evt, int foodid)
 	{
 		if (Local.SceneHelper.MousePositionRay.origin.y > 200.0f) {
-			if (i == Local.SceneHelper.MOUSE_UP) isTouching = false;
+			if (evt == Local.SceneHelper.MOUSE_UP) isTouching = false;
 			return;
 		}
-		switch (i) {
+		switch (evt) {
 		case Local.SceneHelper.MOUSE_DOWN:
 			currentPoint = Local.SceneHelper.MousePositionRay.origin.y;
 			mouseDownPointY = currentPoint;
@@ -207,10 +206,10 @@ public class FoodDictionaryListPlane : MonoBehaviour
 					this.speed = 0.0f;
 				} else {
 				AppAudioMasterComponent.ButtonClick();
-					RaycastHit[] arh = Physics.RaycastAll (Local.SceneHelper.MousePositionRay);
-					foreach (RaycastHit rh in arh) {
-						if (rh.transform.gameObject.name.Contains ("TabemonoCell")) {
-							onCellClick ((int)htCells [rh.transform.parent.gameObject]);
+					RaycastHit[] hits = Physics.RaycastAll (Local.SceneHelper.MousePositionRay);
+					foreach (RaycastHit hit in hits) {
+						if (hit.transform.gameObject.name.Contains ("TabemonoCell")) {
+							onCellClick ((int)htCells [hit.transform.parent.gameObject]);
 						}
 					}
 				}
@@ -223,16 +222,16 @@ public class FoodDictionaryListPlane : MonoBehaviour
 	{
 		foreach (GameObject go in this.cellList) {
 			float y = go.transform.position.y;
-			FoodListCell plane = go.GetComponent<FoodListCell>();
+			FoodListCell cell = go.GetComponent<FoodListCell>();
 			if (y < -260.0f || y > 240.0f) {
-				if (plane.ActiveFlag) {
-					plane.ActiveFlag = false;
+				if (cell.ActiveFlag) {
+					cell.ActiveFlag = false;
 					go.SetActiveRecursively(false);
 					continue;
 				}
 			}
-			if (y > -260.0f && y < 240.0f && plane.ActiveFlag == false) {
-				plane.ActiveFlag = true;
+			if (y > -260.0f && y < 240.0f && cell.ActiveFlag == false) {
+				cell.ActiveFlag = true;
 				go.SetActiveRecursively(true);
 			}
 		}

@@ -6,7 +6,7 @@ public class SellSelectAmountComponent : MonoBehaviour
 	public System.Action OnUranaiClicked = delegate {};
 	public System.Action OnUcchauClicked = delegate {};
 	public System.Action DialogFinished = delegate {};
-	private LocalState ls;
+	private LocalState state;
 	private SimpleTextureAPlane itemIcon;
 	private TextMesh itemName;
 	private TextMesh itemType;
@@ -26,8 +26,8 @@ public class SellSelectAmountComponent : MonoBehaviour
 	public int sellAmount;
 	private int itemMax;
 	private int itemId;
-	private ApplicationData apd;
-	private UserData usd;
+	private ApplicationData ad;
+	private UserData ud;
 	private enum LocalState
 	{
 		None,
@@ -54,7 +54,7 @@ public class SellSelectAmountComponent : MonoBehaviour
 		this.buttonUranai = this.FindChildComponentRecursively<SimpleAlphaTextureAPlane>("SellAmountButtonUranai");
 		this.buttonUcchau = this.FindChildComponentRecursively<SimpleAlphaTextureAPlane>("SellAmountButtonUcchau");
 		this.tekuBG = this.FindChildComponentRecursively<TekuBGComponent>("TekuBG");
-		this.ls = LocalState.UserInput;
+		this.state = LocalState.UserInput;
 	}
 
 	// Use this for initialization
@@ -76,13 +76,13 @@ public class SellSelectAmountComponent : MonoBehaviour
 	private void onUcchau (params object[] args)
 	{
 		AppAudioMasterComponent.SeisanClick();
-		this.ls = LocalState.None;
+		this.state = LocalState.None;
 		this.buttonUcchau.SourceImageTop += 56;
 		this.OnUcchauClicked();
 		if (14 <= this.itemId && this.itemId <= 19) {
-			message.text = Local.StringHelper.ReplaceSpecialChar(this.apd.GetString("sceneMode00a.sellMain00"));
+			message.text = Local.StringHelper.ReplaceSpecialChar(this.ad.GetString("sceneMode00a.sellMain00"));
 		} else if (20 <= this.itemId && this.itemId <= 27) {
-			message.text = Local.StringHelper.ReplaceSpecialChar(this.apd.GetString("sceneMode00a.sellMain01"));
+			message.text = Local.StringHelper.ReplaceSpecialChar(this.ad.GetString("sceneMode00a.sellMain01"));
 		}
 		this.Wait(1.0f, delegate {
 			this.DialogFinished();
@@ -92,15 +92,15 @@ public class SellSelectAmountComponent : MonoBehaviour
 	private void onUranai (params object[] args)
 	{
 		AppAudioMasterComponent.ButtonClick();
-		this.ls = LocalState.None;
+		this.state = LocalState.None;
 		this.buttonUranai.SourceImageTop += 56;
 		this.OnUranaiClicked();
 		this.DialogFinished();
 	}
 	
-	private void onMouseEvent (int p, params object[] args)
+	private void onMouseEvent (int evt, params object[] args)
 	{
-		switch (p) {
+		switch (evt) {
 		case Local.SceneHelper.MOUSE_DOWN:
 			this.isMovingCursor = true;
 			break;
@@ -116,14 +116,14 @@ public class SellSelectAmountComponent : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		this.tekuBG.Teku = (int)this.usd.GetTeku();
-		switch (this.ls) {
+		this.tekuBG.Teku = (int)this.ud.GetTeku();
+		switch (this.state) {
 		case LocalState.UserInput:
 			int evt = Local.SceneHelper.MouseProcess (this, "SellAmountScrollBar");
 			switch (evt) {
 			case Local.SceneHelper.MOUSE_UP:
 				this.isMovingCursor = false;
-				break;;
+				break;
 			}
 			if (this.isMovingCursor) {
 				this.cursorPoint = Local.SceneHelper.MousePositionRay.origin.x;
@@ -152,30 +152,30 @@ public class SellSelectAmountComponent : MonoBehaviour
 			if (LocalSceneBase.CheckBackKeyDownOnce()) {
 				this.procModoru();
 			}
-			break;;
+			break;
 		}
 	}
 	
 	public void SetTargetItemInfo(int id, ApplicationData ad, UserData ud)
 	{
-		this.apd = ad;
-		this.usd = ud;
+		this.ad = ad;
+		this.ud = ud;
 		this.itemId = id;
 		GameItem item = ad.GetGameItem(id);
 		int alt_id = this.itemId;
 		switch (this.itemId) {
 		case 14:
 			alt_id = 18;
-			break;;
+			break;
 		case 16:
 			alt_id = 17;
-			break;;
+			break;
 		case 17:
 			alt_id = 14;
-			break;;
+			break;
 		case 18:
 			alt_id = 16;
-			break;;
+			break;
 		}
         this.itemIcon.SourceImageTop = (alt_id - 1) / 8 * 32;
         this.itemIcon.SourceImageLeft = (alt_id - 1) % 8 * 32;

@@ -38,16 +38,16 @@ public class SellSelectCellComponent : MonoBehaviour
 		switch (alt_id) {
 		case 14:
 			alt_id = 18;
-			break;;
+			break;
 		case 16:
 			alt_id = 17;
-			break;;
+			break;
 		case 17:
 			alt_id = 14;
-			break;;
+			break;
 		case 18:
 			alt_id = 16;
-			break;;
+			break;
 		}
         this.itemIcon.SourceImageTop = (alt_id - 1) / 8 * 32;
         this.itemIcon.SourceImageLeft = (alt_id - 1) % 8 * 32;

@@ -19,7 +19,7 @@ public partial class SellSelectMainComponent
 		this.bg = this.FindChildComponentRecursively<SimpleAlphaPlane>("SellSelectListBG");
 		this.message = this.FindChildComponentRecursively<TextMesh>("SellSelectMessage");
 		this.pfCell = LocalResourceManager.Load("Prefabs/Dialogs/SellSelectCell");
-		this.pfNext = LocalResourceManager.Load("Prefabs/Dialogs/SellSelectAmount");
+		this.pfAmount = LocalResourceManager.Load("Prefabs/Dialogs/SellSelectAmount");
 		this.list = new ArrayList();
 		this.cellList = new ArrayList();
 		this.diff = (this.TermPosition - this.InitialPosition) / (float)this.steps;
@@ -44,12 +44,12 @@ public partial class SellSelectMainComponent
 			SellSelectCellComponent cell = this.addCell();
 			cell.SetCellInfo(i, amounts[i], this.ad);
 			// セルへの入力を onCellMouseEvent (id, 動き) へ渡す
-			MouseEventListener l = cell.gameObject.AddComponent<MouseEventListener>();
-			l.Message = "SellSelectClicked";
-			l.Target = this.gameObject;
-			l.Method = "onCellMouseEvent";
-			l.EveryEvent = true;
-			l.Argument = i;
+			MouseEventListener listener = cell.gameObject.AddComponent<MouseEventListener>();
+			listener.Message = "SellSelectClicked";
+			listener.Target = this.gameObject;
+			listener.Method = "onCellMouseEvent";
+			listener.EveryEvent = true;
+			listener.Argument = i;
 		}
 		while (this.list.Count < minCells) {
 			this.addCell().ClearContents();

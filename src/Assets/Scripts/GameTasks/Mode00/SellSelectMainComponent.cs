@@ -7,7 +7,7 @@ public partial class SellSelectMainComponent : LocalSceneBase
 	public System.Action DialogClosed = delegate {};
 	private LocalState state;
 	private Object pfCell;
-	private Object pfNext;
+	private Object pfAmount;
 	private UserData ud;
 	private ApplicationData ad;
 	private ArrayList list;
@@ -74,16 +74,16 @@ public partial class SellSelectMainComponent : LocalSceneBase
 	private void onCellClicked (int id)
 	{
 		this.state = LocalState.None;
-		GameObject go = Instantiate (this.pfNext) as GameObject;
-		SellSelectAmountComponent ac = go.GetComponent<SellSelectAmountComponent>();
-		ac.SetTargetItemInfo (id, this.ad, this.ud);
+		GameObject go = Instantiate (this.pfAmount) as GameObject;
+		SellSelectAmountComponent amountDialog = go.GetComponent<SellSelectAmountComponent>();
+		amountDialog.SetTargetItemInfo (id, this.ad, this.ud);
 		this.GetComponent<Slider>().StartSliding();
 		go.GetComponent<Slider>().StartSliding();
-		ac.OnUcchauClicked = delegate {
-			this.ud.SellSpecialItem(id, ac.sellAmount, this.ad);
+		amountDialog.OnUcchauClicked = delegate {
+			this.ud.SellSpecialItem(id, amountDialog.sellAmount, this.ad);
 			this.createListItems(true);
 		};
-		ac.DialogFinished = delegate {
+		amountDialog.DialogFinished = delegate {
 			go.GetComponent<Slider>().OnSlidingFinished = delegate {
 				go.DestroySafety();
 				Resources.UnloadUnusedAssets();
@@ -113,7 +113,7 @@ public partial class SellSelectMainComponent : LocalSceneBase
 			this.current = 0;
 			this.SetOuterCellVisible(false);
 			this.state = LocalState.FadeIn;
-			break;;
+			break;
 		case LocalState.FadeIn:
 			if (this.current >= this.steps) {
 				this.transform.localScale = Vector3.one;
@@ -128,20 +128,20 @@ public partial class SellSelectMainComponent : LocalSceneBase
 				this.AlphaValue = f;
 				++this.current;
 			}
-			break;;
+			break;
 		case LocalState.Dialog:	
     	
 			Local.SceneHelper.MouseProcess(this, "SellSelectClicked");
 			if (LocalSceneBase.CheckBackKeyDownOnce()) {
 				this.procModoru();
 			}
-			break;;
+			break;
 		case LocalState.BeginFadeOut:
 			this.SetOuterCellVisible(false);
 			this.AlphaValue = 1.0f;
 			this.current = this.steps;
 			this.state = LocalState.FadeOut;
-			break;;
+			break;
 		case LocalState.FadeOut:
 			if (this.current < 0) {
 				this.AlphaValue = 0.0f;
@@ -155,11 +155,11 @@ public partial class SellSelectMainComponent : LocalSceneBase
 				this.AlphaValue = f;
 				--this.current;
 			}
-			break;;
+			break;
 		case LocalState.End:
 			this.DialogClosed();
 			this.state = LocalState.None;
-			break;;
+			break;
 		}
 		if (this.isTouching) {
 			if (this.goTopOne == null || this.goBottomOne == null) {
