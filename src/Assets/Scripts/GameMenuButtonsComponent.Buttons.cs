@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// メニューボタンの残り半分: 五つのボタンと, 押されたボタンをシーンのメニューハンドラへ渡すところ.
+// メニューボタン: 五つのボタンと, 押されたボタンをシーンのメニューハンドラへ渡すところ.
 public partial class GameMenuButtonsComponent {
     private GameMenuButtonComponent buttonMap;
     private GameMenuButtonComponent buttonShiiku;
